@@ -1,0 +1,191 @@
+// Stand-in for the Unity engine: the UnityEngine.UI components; nothing is drawn.
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public TextAnchor alignment;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1;
+    }
+
+    public class Outline : MonoBehaviour { }
+
+    public class GridLayoutGroup : MonoBehaviour { }
+
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite;
+        public Sprite pressedSprite;
+    }
+
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+
+        public Mode mode;
+        public Selectable selectOnUp;
+        public Selectable selectOnDown;
+        public Selectable selectOnLeft;
+        public Selectable selectOnRight;
+    }
+
+    public class Selectable : MonoBehaviour, IPointerDownHandler
+    {
+        public bool interactable = true;
+        public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
+        public SpriteState spriteState;
+
+        public virtual void Select()
+        {
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (interactable && navigation.mode != Navigation.Mode.None && EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+        }
+
+        public Selectable FindSelectableOnUp() { return Find(navigation.selectOnUp, 0, 1); }
+
+        public Selectable FindSelectableOnDown() { return Find(navigation.selectOnDown, 0, -1); }
+
+        public Selectable FindSelectableOnLeft() { return Find(navigation.selectOnLeft, -1, 0); }
+
+        public Selectable FindSelectableOnRight() { return Find(navigation.selectOnRight, 1, 0); }
+
+        // Explicit navigation gives its target; otherwise the nearest active selectable in that direction, by position.
+        Selectable Find(Selectable explicitTarget, float dx, float dy)
+        {
+            if (navigation.mode == Navigation.Mode.Explicit) return explicitTarget;
+            Selectable best = null;
+            float bestScore = 0;
+            Vector3 me = transform.position;
+            foreach (Selectable s in FindObjectsOfType<Selectable>())
+            {
+                if (s == this || !s.interactable || !s.enabled || s.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 p = s.transform.position - me;
+                float dot = dx * p.x + dy * p.y;
+                if (dot <= 0) continue;
+                float score = dot / (p.x * p.x + p.y * p.y + p.z * p.z);
+                if (score > bestScore)
+                {
+                    bestScore = score;
+                    best = s;
+                }
+            }
+            return best;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && isActiveAndEnabled && interactable) onClick.Invoke();
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        [SerializeField] bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (value && group != null)
+                    foreach (Toggle t in FindObjectsOfType<Toggle>())
+                        if (t != this && t.group == group) t.isOn = false;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !isActiveAndEnabled || !interactable) return;
+            if (!m_IsOn || group == null || group.allowSwitchOff) isOn = !m_IsOn;
+        }
+    }
+
+    public class InputField : Selectable, IPointerClickHandler
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        public class SubmitEvent : UnityEvent<string> { }
+
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        [SerializeField] string m_Text = "";
+        bool activated;
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                value = value ?? "";
+                if (m_Text == value) return;
+                m_Text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public bool isFocused
+        {
+            get { return activated && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject; }
+        }
+
+        public void ActivateInputField() { activated = true; }
+
+        public virtual void OnPointerClick(PointerEventData eventData) { ActivateInputField(); }
+    }
+
+    public class Slider : Selectable
+    {
+        public float minValue;
+        public float maxValue = 1;
+        [SerializeField] float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
+        }
+    }
+}
