@@ -48,15 +48,14 @@ namespace UnityEngine
             Execute<EventSystems.IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
+        // Like Unity's ExecuteEvents.ExecuteHierarchy: the first object upwards with an enabled handler gets the event.
         static void Execute<T>(GameObject target, Action<T> call)
         {
             for (Transform t = target.transform; t != null; t = t.parent)
             {
-                T[] handlers = t.gameObject.GetComponents<T>();
-                if (handlers.Length == 0) continue;
-                foreach (T h in handlers)
-                    if (!(h is Behaviour b) || b.isActiveAndEnabled) Guard(() => call(h));
-                return;
+                List<T> handlers = new List<T>(t.gameObject.GetComponents<T>()).FindAll(h => !(h is Behaviour b) || b.isActiveAndEnabled);
+                foreach (T h in handlers) Guard(() => call(h));
+                if (handlers.Count > 0) return;
             }
         }
 
@@ -95,15 +94,15 @@ namespace UnityEngine
         // Runs frames for the given real seconds, about 30 a second; stops early once Application.Quit was called.
         public static void Run(float seconds)
         {
-            double end = clock.Elapsed.TotalSeconds + seconds;
+            double next = clock.Elapsed.TotalSeconds, end = next + seconds - 0.001;
             while (!QuitRequested)
             {
-                double start = clock.Elapsed.TotalSeconds;
                 Step();
-                double now = clock.Elapsed.TotalSeconds;
-                if (now >= end) break;
-                double sleep = Math.Min(FrameTime - (now - start), end - now);
+                next += FrameTime;
+                double sleep = next - clock.Elapsed.TotalSeconds;
                 if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));
+                else next = clock.Elapsed.TotalSeconds;
+                if (next >= end) break;
             }
         }
 

@@ -31,7 +31,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public override string ToString() { return Alive ? name + " (" + GetType().FullName + ")" : "null"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 
