@@ -7,18 +7,13 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class Material : Object { }
-
-    public class Font : Object { }
-
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class Animator : Behaviour
@@ -32,8 +27,6 @@ namespace UnityEngine
     {
         public void Play() { }
     }
-
-    public class Camera : Behaviour { }
 
     public class Canvas : Behaviour { }
 }

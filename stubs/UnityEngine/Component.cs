@@ -23,11 +23,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -72,7 +67,6 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return m_Parent == null ? localRotation : m_Parent.rotation * localRotation; }
-            set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
         Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
@@ -116,18 +110,12 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? Engine.rootOrder.IndexOf(go) : m_Parent.children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
-            if (m_Parent == null) return;
+            if (m_Parent is null) return;
             m_Parent.children.Remove(this);
-            m_Parent.children.Insert(Math.Min(index, m_Parent.children.Count), this);
+            m_Parent.children.Insert(0, this);
         }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }

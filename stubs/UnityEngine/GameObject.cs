@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool m_Active = true;
         internal SceneManagement.SceneData sceneData;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -83,12 +81,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -103,16 +95,6 @@ namespace UnityEngine
                 if (c is T t) list.Add(t);
             foreach (Transform child in go.transform.children)
                 Collect(child.gameObject, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         // Active objects only; a name with '/' is a path whose first part is any active object ("/A/B": a root).

@@ -28,11 +28,6 @@ namespace UnityEngine
                 if (c.owner == this && c.routine == routine) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines)
@@ -49,8 +44,6 @@ namespace UnityEngine
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
 
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
     }
 
     public class YieldInstruction { }

@@ -34,8 +34,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
 
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
@@ -49,7 +47,6 @@ namespace UnityEngine
         public static string identifier { get; set; }
 
         public static bool runInBackground { get; set; }
-        public static bool isPlaying { get { return true; } }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
 
         public static void Quit() { Engine.QuitRequested = true; }

@@ -51,14 +51,10 @@ namespace UnityEngine.SceneManagement
         // Host: a scene is a builder that creates its root objects with the plain Unity API.
         public static void RegisterScene(string name, Action builder) { builders[name] = builder; }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (Registered(sceneName)) Load(sceneName, mode);
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         // The scene is built at the start of the next frame.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -68,8 +64,6 @@ namespace UnityEngine.SceneManagement
             pending.Add(new KeyValuePair<AsyncOperation, Action>(op, () => Load(sceneName, mode)));
             return op;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, MiddleLeft }
 }
 
 namespace UnityEngine.UI
@@ -109,17 +109,11 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ToggleGroup : MonoBehaviour
-    {
-        public bool allowSwitchOff;
-    }
-
     public class Toggle : Selectable, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
         [SerializeField] bool m_IsOn;
 
         public bool isOn
@@ -129,17 +123,13 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (value && group != null)
-                    foreach (Toggle t in FindObjectsOfType<Toggle>())
-                        if (t != this && t.group == group) t.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !isActiveAndEnabled || !interactable) return;
-            if (!m_IsOn || group == null || group.allowSwitchOff) isOn = !m_IsOn;
+            if (eventData.button == PointerEventData.InputButton.Left && isActiveAndEnabled && interactable) isOn = !m_IsOn;
         }
     }
 
@@ -152,7 +142,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         [SerializeField] string m_Text = "";
-        bool activated;
 
         public string text
         {
@@ -166,26 +155,14 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool isFocused
-        {
-            get { return activated && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject; }
-        }
+        // Nothing to draw: focus is the EventSystem's selection.
+        public void ActivateInputField() { }
 
-        public void ActivateInputField() { activated = true; }
-
-        public virtual void OnPointerClick(PointerEventData eventData) { ActivateInputField(); }
+        public virtual void OnPointerClick(PointerEventData eventData) { }
     }
 
     public class Slider : Selectable
     {
-        public float minValue;
-        public float maxValue = 1;
-        [SerializeField] float m_Value;
-
-        public float value
-        {
-            get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
-        }
+        public float value;
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public string url { get; }
         public string text { get; private set; } = "";
-        public string error { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
 
@@ -33,12 +32,10 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.GetAsync(url))
                 {
                     text = await response.Content.ReadAsStringAsync();
-                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
-            catch (Exception e)
+            catch (HttpRequestException)
             {
-                error = e.Message;
             }
         }
     }
