@@ -1,9 +1,43 @@
+// Stand-in for the game server: start options and the two loopback listeners.
+using System;
+using System.IO;
+using System.Threading;
+
 namespace GameServer
 {
-	public static class Program
-	{
-		public static void Main(string[] args)
-		{
-		}
-	}
+    /// <summary>
+    /// Options: --port (SmartFox port, 9957), --http-port (report API, 9958), --round (seconds a
+    /// round lasts, 60), --accounts (accounts file, accounts.txt beside the program), --version
+    /// (game version the client must send, 1.0), --maintenance (every login gets 208).
+    /// </summary>
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int port = 9957;
+            int httpPort = 9958;
+            int round = 60;
+            string accounts = Path.Combine(AppContext.BaseDirectory, "accounts.txt");
+            string version = "1.0";
+            bool maintenance = false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                switch (args[i])
+                {
+                    case "--port": port = int.Parse(args[++i]); break;
+                    case "--http-port": httpPort = int.Parse(args[++i]); break;
+                    case "--round": round = int.Parse(args[++i]); break;
+                    case "--accounts": accounts = args[++i]; break;
+                    case "--version": version = args[++i]; break;
+                    case "--maintenance": maintenance = true; break;
+                    default: throw new ArgumentException("unknown option " + args[i]);
+                }
+            }
+            Server server = new Server(Account.Load(accounts), round, version, maintenance);
+            server.Start(port);
+            new ReportApi(server).Start(httpPort);
+            Console.WriteLine("GameServer ready on 127.0.0.1:" + port + ", report API on 127.0.0.1:" + httpPort);
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
 }

@@ -1,0 +1,238 @@
+// Stand-in for the game server: connections, login, lobby and the extension commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Sfs2X.Entities.Data;
+using Sfs2X.Util;
+
+namespace GameServer
+{
+    public class Server
+    {
+        public readonly object Sync = new object();
+        public readonly List<SettledRound> Settled = new List<SettledRound>();
+
+        private readonly Dictionary<string, Account> accounts;
+        private readonly List<Session> sessions = new List<Session>();
+        private readonly List<GameRoom> rooms;
+        private readonly string version;
+        private readonly bool maintenance;
+        private int lastUserId;
+
+        public Server(Dictionary<string, Account> accounts, int roundLength, string version, bool maintenance)
+        {
+            this.accounts = accounts;
+            this.version = version;
+            this.maintenance = maintenance;
+            Random r = Random.Shared;
+            Func<string> twoDigits = () => r.Next(100).ToString("D2");
+            int[] dcPrizes = { 9, 90 };
+            int[] boardLimits = { 5000, 2000, 1000 };
+            int[] groupLimits = { 5000, 5000, 5000 };
+            rooms = new List<GameRoom>
+            {
+                new GameRoom(1, "TC1", "Triple Chance X", () => r.Next(1000).ToString("D3"), new[] { 9, 90, 900 }, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(2, "DC1", "Double Chance", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 8, roundLength, Settled),
+                new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 8, roundLength, Settled),
+                new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 8, roundLength, Settled),
+                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 9, roundLength, Settled),
+                new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+            };
+        }
+
+        public void Start(int port)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            new Thread(() => Accept(listener)) { IsBackground = true }.Start();
+            new Thread(Tick) { IsBackground = true }.Start();
+        }
+
+        private void Accept(TcpListener listener)
+        {
+            while (true)
+            {
+                Session s = new Session(listener.AcceptTcpClient());
+                lock (Sync)
+                    sessions.Add(s);
+                new Thread(() => Serve(s)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Tick()
+        {
+            while (true)
+            {
+                Thread.Sleep(100);
+                lock (Sync)
+                    foreach (GameRoom room in rooms)
+                        room.Tick(DateTime.UtcNow);
+            }
+        }
+
+        private void Serve(Session s)
+        {
+            StreamReader reader = new StreamReader(s.Client.GetStream());
+            try
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    lock (Sync)
+                    {
+                        // A message the server cannot handle is logged and dropped.
+                        try
+                        {
+                            Handle(s, JsonNode.Parse(line).AsObject());
+                        }
+                        catch (Exception e)
+                        {
+                            Console.Error.WriteLine("dropped " + line + ": " + e.Message);
+                        }
+                    }
+                }
+            }
+            catch (IOException)
+            {
+            }
+            lock (Sync)
+            {
+                LeaveGame(s);
+                sessions.Remove(s);
+            }
+            s.Client.Close();
+        }
+
+        private void Handle(Session s, JsonObject msg)
+        {
+            switch ((string)msg["t"])
+            {
+                case "ping":
+                    s.Send(new JsonObject { ["t"] = "pong" });
+                    break;
+                case "login":
+                    Login(s, (string)msg["user"], (string)msg["pw"], WireCodec.Decode(msg["params"].AsObject()));
+                    break;
+                case "logout":
+                    LeaveGame(s);
+                    s.Account = null;
+                    s.Send(new JsonObject { ["t"] = "logout" });
+                    break;
+                case "leave":
+                    CloseGame(s);
+                    break;
+                case "ext":
+                    Extension(s, (string)msg["cmd"], WireCodec.Decode(msg["params"].AsObject()));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// A login carrying old_password is a change-password login whose password is the new one:
+        /// 210 wrong old password, 212 not changed, 211 changed; it never logs in.
+        /// </summary>
+        private void Login(Session s, string name, string password, SFSObject data)
+        {
+            Account a;
+            accounts.TryGetValue(name, out a);
+            bool change = data.ContainsKey("old_password");
+            int code = name == string.Empty || password == string.Empty ? 200
+                : maintenance ? 208
+                : data.GetText("game_version") != version ? 204
+                : a == null ? 202
+                : a.Blocked ? 206
+                : change ? (data.GetText("old_password") != a.Password ? 210 : password == a.Password ? 212 : 211)
+                : password != a.Password ? 201
+                : a.Expired ? 209
+                : sessions.Any(x => x.Account == a) ? 203
+                : 0;
+            if (code == 211)
+            {
+                a.Password = password;
+                a.Expired = false;
+            }
+            if (code != 0)
+            {
+                s.Send(new JsonObject { ["t"] = "login_error", ["code"] = code });
+                return;
+            }
+            s.Account = a;
+            s.Id = ++lastUserId;
+            a.DeviceType = data.GetText("device_type");
+            s.Send(new JsonObject { ["t"] = "login", ["id"] = s.Id, ["name"] = a.Name });
+            JoinLobby(s);
+        }
+
+        private void Extension(Session s, string cmd, SFSObject data)
+        {
+            switch (cmd)
+            {
+                case "join_room":
+                    GameRoom room = rooms.Find(r => r.Name == data.GetText("room_name"));
+                    if (room == null || !s.Account.Rooms.Split(',').Contains(room.Name))
+                    {
+                        SFSObject refused = new SFSObject();
+                        refused.PutLong("error_code", 1);
+                        s.Ext("join_room", refused);
+                        break;
+                    }
+                    LeaveGame(s);
+                    s.Room = room;
+                    room.Players.Add(s);
+                    s.Send(new JsonObject { ["t"] = "join", ["room"] = RoomJson(room.Id, room.Name, true) });
+                    break;
+                case "spawnMe":
+                    s.Ext("init", s.Room.Init(s, DateTime.UtcNow));
+                    break;
+                case "bet":
+                    s.Room.Bet(s, data);
+                    break;
+                case "close_game":
+                    CloseGame(s);
+                    break;
+                case "change_password":
+                    bool valid = data.GetText("old_password") == s.Account.Password && data.GetText("new_password") != string.Empty;
+                    if (valid)
+                        s.Account.Password = data.GetText("new_password");
+                    s.Ext(valid ? "password_change_success" : "password_change_invalid", new SFSObject());
+                    break;
+            }
+        }
+
+        private void CloseGame(Session s)
+        {
+            if (s.Room == null)
+                return;
+            s.Send(new JsonObject { ["t"] = "exit", ["room"] = RoomJson(s.Room.Id, s.Room.Name, true), ["user"] = s.Id });
+            LeaveGame(s);
+            JoinLobby(s);
+        }
+
+        private void LeaveGame(Session s)
+        {
+            if (s.Room != null)
+                s.Room.Players.Remove(s);
+            s.Room = null;
+        }
+
+        private void JoinLobby(Session s)
+        {
+            s.Send(new JsonObject { ["t"] = "join", ["room"] = RoomJson(0, "Lobby", false) });
+            JsonObject vars = new JsonObject { ["name"] = s.Account.Name, ["balance"] = s.Account.Balance.ToString(), ["rooms"] = s.Account.Rooms };
+            s.Send(new JsonObject { ["t"] = "vars", ["user"] = s.Id, ["vars"] = vars });
+        }
+
+        private static JsonObject RoomJson(int id, string name, bool isGame)
+        {
+            return new JsonObject { ["id"] = id, ["name"] = name, ["game"] = isGame };
+        }
+    }
+}
