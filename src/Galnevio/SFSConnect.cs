@@ -73,8 +73,8 @@ namespace Galnevio
             }
 
             cfg = new ConfigData();
-            cfg.Host = defaultHost;
-            cfg.Port = defaultTcpPort;
+            cfg.Host = Environment.GetEnvironmentVariable("SFS_HOST") ?? defaultHost;
+            cfg.Port = int.Parse(Environment.GetEnvironmentVariable("SFS_PORT") ?? defaultTcpPort.ToString());
             cfg.Zone = defaultZone;
             cfg.Debug = false;
             cfg.UseBlueBox = false;
