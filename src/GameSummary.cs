@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SFSLitJson;
+using LitJson;
 using Galnevio;
 public class GameSummary : MonoBehaviour {
 

@@ -1,0 +1,8 @@
+public enum ButtonType
+{
+    CLEAR,
+    DOUBLE,
+    INFO,
+    REMOVE,
+    REPEAT
+}

@@ -1,0 +1,6 @@
+public enum GameState
+{
+    COUNTDOWN,
+    STOP_BETTING,
+    STOP_COUNTDOWN
+}

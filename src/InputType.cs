@@ -1,0 +1,7 @@
+public enum InputType
+{
+    Mouse,
+    KEYBOARD,
+    KEY,
+    INPUT_KEYBOARD
+}
