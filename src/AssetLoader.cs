@@ -20,11 +20,7 @@ public class AssetLoader : MonoBehaviour
     /// </summary>
     public IEnumerator DownloadAsset(string assetBundleName, string sceneName, bool forceDownload)
     {
-        AsyncOperation load = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        while (!load.isDone)
-        {
-            yield return null;
-        }
+        yield return SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
 
         GameObject game = null;
         foreach (GameObject obj in SceneManager.GetSceneByName(sceneName).GetRootGameObjects())
