@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Galnevio.Tests
+{
+    /// <summary>
+    /// One run of the program as the Player starts it, against a fresh server stand-in on loopback:
+    /// the typed commands go through Player.Commands and what they print is returned.
+    /// </summary>
+    public sealed class Session : IDisposable
+    {
+        public readonly GameServer.Server Server;
+        public readonly int Port;
+
+        public Session(int round = 15, bool maintenance = false, bool server = true)
+        {
+            Port = FreePort();
+            int httpPort = FreePort();
+            if (server)
+            {
+                Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance);
+                Server.Start(Port);
+                new GameServer.ReportApi(Server).Start(httpPort);
+            }
+            Environment.SetEnvironmentVariable("SFS_HOST", "127.0.0.1");
+            Environment.SetEnvironmentVariable("SFS_PORT", Port.ToString());
+            Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + httpPort);
+            Start();
+        }
+
+        // Starts the program again in the same process, as a player starting it anew.
+        public void Start()
+        {
+            Player.Program.Start();
+            Engine.Run(1f);
+        }
+
+        // Applies each line as the Player does and returns what they printed.
+        public string Run(params string[] lines)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string line in lines)
+                Player.Commands.Run(line, output);
+            return output.ToString();
+        }
+
+        // Logs the user in from the login screen and waits for the lobby.
+        public string LogIn(string user = "player1", string password = "secret1")
+        {
+            return Run("type Canvas/Login/UserName " + user, "type Canvas/Login/Password " + password, "click Canvas/Login/LoginButton", "wait 3", "show");
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+        }
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+}
