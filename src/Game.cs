@@ -649,7 +649,7 @@ public class Game : MonoBehaviour, GameCentre
 				instance.GetComponent<UISetup>().DisableInputField();
 				instance.transform.GetChild(0).GetComponent<Text>().text = index+"";
 				instance.transform.GetChild(0).GetComponent<Outline>().enabled = false;
-				instance.name = string.Format("{0:D3}", index);
+				instance.name = string.Format("{0:D3}", i*100+index);
 			}
 		}
 	}
