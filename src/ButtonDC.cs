@@ -1,0 +1,80 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// A Double Chance bet seat, named by its number. A click bets the current chip; a number typed
+/// in its input field replaces the stake.
+/// </summary>
+public class ButtonDC : MonoBehaviour, IPointerClickHandler
+{
+    public bool redBtn;
+    public InputField inputField;
+    public Text chipsTxt;
+
+    public string seat { get { return name; } }
+
+    GameDC game { get { return UIManager.Instance.game.GetComponent<GameDC>(); } }
+
+    void Awake()
+    {
+        GameDC.betButtons.Add(this);
+        inputField.onEndEdit.AddListener(OnEndEdit);
+    }
+
+    void OnDestroy()
+    {
+        GameDC.betButtons.Remove(this);
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        game.SendBetRequest(seat, game.OnError);
+    }
+
+    void OnEndEdit(string text)
+    {
+        int amount;
+        if (int.TryParse(text, out amount))
+            game.SendBetRequest(seat, amount, game.OnError);
+        inputField.text = string.Empty;
+    }
+
+    public void numberSelection()
+    {
+        game.DisableInputFields();
+        inputField.gameObject.SetActive(true);
+        inputField.Select();
+        inputField.ActivateInputField();
+    }
+
+    public void DisableInputField()
+    {
+        inputField.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows chip as the seat's stake; 0 puts the seat back to its plain look.
+    /// </summary>
+    public void valueUpdates(int chip, bool showInfo)
+    {
+        if (chip <= 0)
+        {
+            clear();
+            return;
+        }
+        GetComponent<Image>().sprite = redBtn ? UIManager.Instance.redSelectedImg : UIManager.Instance.greenSelectedImg;
+        chipsTxt.text = chip.ToString();
+    }
+
+    public void OnUndo(int chip)
+    {
+        valueUpdates(chip, false);
+    }
+
+    public void clear()
+    {
+        GetComponent<Image>().sprite = redBtn ? UIManager.Instance.redImg : UIManager.Instance.greenImg;
+        chipsTxt.text = string.Empty;
+    }
+}
