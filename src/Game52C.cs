@@ -1474,9 +1474,9 @@ public class Game52C : MonoBehaviour, GameCentre
         {
             foreach (KeyValuePair<string, int> pair in groupBetDict)
             {
-                // Group keys must name a scene object carrying GroupButtonJJ. Otherwise Find
+                // Group keys must name a scene object carrying GroupBtn52C. Otherwise Find
                 // returns null and this line throws.
-                GroupButtonJJ s = GameObject.Find(pair.Key).GetComponent<GroupButtonJJ>();
+                GroupBtn52C s = GameObject.Find(pair.Key).GetComponent<GroupBtn52C>();
                 var bet = new SFSObject();
                 var seat = new SFSArray();
                 

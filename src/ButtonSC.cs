@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// A 16 Cards seat, named by its two digits ("31"). A click stakes the current chip through
+/// GameJoker16C.SendBetRequest; a typed amount replaces the stake. A staked seat shows the game's
+/// betSprite and its total on valueChipG, an empty one normalSprite and "Play".
+/// </summary>
+public class ButtonSC : MonoBehaviour, IPointerClickHandler
+{
+    public GameObject valueChipG;
+    public InputField inputField;
+    public int groupBetCount;
+    public List<string> parentName = new List<string>();
+    public bool lastbetGroup;
+
+    private int chips;
+
+    public string seat
+    {
+        get { return name; }
+    }
+
+    private GameJoker16C game
+    {
+        get { return UIManager.Instance.game.GetComponent<GameJoker16C>(); }
+    }
+
+    void Awake()
+    {
+        GameJoker16C.betButtons.Add(this);
+    }
+
+    void Start()
+    {
+        inputField.onEndEdit.AddListener(OnAmountTyped);
+    }
+
+    void OnDestroy()
+    {
+        GameJoker16C.betButtons.Remove(this);
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (eventData.button == PointerEventData.InputButton.Left)
+            game.SendBetRequest(seat, game.OnError);
+    }
+
+    /// <summary>
+    /// Selects the seat for keyboard play: its field takes the amount to stake.
+    /// </summary>
+    public void numberSelection()
+    {
+        inputField.interactable = true;
+        inputField.text = string.Empty;
+        inputField.Select();
+        inputField.ActivateInputField();
+    }
+
+    public void DisableInputField()
+    {
+        inputField.interactable = false;
+    }
+
+    private void OnAmountTyped(string text)
+    {
+        int amount;
+        if (int.TryParse(text, out amount))
+            game.SendBetRequest(seat, amount, game.OnError);
+        inputField.text = string.Empty;
+    }
+
+    public void valueUpdates(int chip, bool unused)
+    {
+        chips = chip;
+        GetComponent<Image>().sprite = chip > 0 ? UIManager.Instance.betSprite : UIManager.Instance.normalSprite;
+        valueChipG.GetComponent<Image>().enabled = chip > 0;
+        valueChipG.transform.GetChild(0).GetComponent<Text>().text = chip > 0 ? chip.ToString() : "Play";
+    }
+
+    public void OnUndo(int chip)
+    {
+        valueUpdates(chip, false);
+    }
+
+    public void clear()
+    {
+        groupBetCount = 0;
+        parentName.Clear();
+        lastbetGroup = false;
+        valueUpdates(0, false);
+    }
+
+    /// <summary>
+    /// With enable the "Play" label of an empty seat is taken away (betting is closed).
+    /// </summary>
+    public void clearPlay(bool enable)
+    {
+        if (chips <= 0)
+            valueChipG.transform.GetChild(0).GetComponent<Text>().text = enable ? string.Empty : "Play";
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// A Jeeto Joker group seat (a row or a column: "AK", "AH" ...) covering the seats named in
+/// ConnectButtons. A click stakes the current chip on the whole group through
+/// GameJoker.SendGroupBetRequest; the stake is sent as one "GRP" + seat count bet.
+/// GroupbetCount, chipValueHistory and childBetValue count the chips SendBetArrayRequest spreads
+/// over the covered seats.
+/// </summary>
+public class GroupButtonJJ : MonoBehaviour, IPointerClickHandler
+{
+    public string[] ConnectButtons;
+    public GameObject valueChipG;
+    public int GroupbetCount;
+    public List<int> chipValueHistory = new List<int>();
+    public int[] childBetValue = new int[4];
+
+    private int chips;
+
+    public string seat
+    {
+        get { return name; }
+    }
+
+    void Awake()
+    {
+        GameJoker.grpBetButtons.Add(this);
+    }
+
+    void OnDestroy()
+    {
+        GameJoker.grpBetButtons.Remove(this);
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (eventData.button == PointerEventData.InputButton.Left)
+        {
+            GameJoker game = UIManager.Instance.game.GetComponent<GameJoker>();
+            game.SendGroupBetRequest(seat, name, game.OnError);
+        }
+    }
+
+    public void valueUpdates(int chip, bool unused)
+    {
+        chips = chip;
+        UpdateTotalAmount();
+    }
+
+    public void OnUndo(int chip)
+    {
+        valueUpdates(chip, false);
+    }
+
+    /// <summary>
+    /// Shows the group's stake on its chip; an empty group shows no chip.
+    /// </summary>
+    public void UpdateTotalAmount()
+    {
+        valueChipG.GetComponent<Image>().enabled = chips > 0;
+        valueChipG.transform.GetChild(0).GetComponent<Text>().text = chips > 0 ? chips.ToString() : string.Empty;
+    }
+
+    public void clear()
+    {
+        valueUpdates(0, false);
+    }
+
+    public void clearV()
+    {
+        GroupbetCount = 0;
+        chipValueHistory.Clear();
+        Array.Clear(childBetValue, 0, childBetValue.Length);
+    }
+
+    /// <summary>
+    /// A group shows no "Play" label, so closing the betting changes nothing on it.
+    /// </summary>
+    public void clearPlay(bool enable)
+    {
+    }
+}
