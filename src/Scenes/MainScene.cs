@@ -17,7 +17,8 @@ public static class MainScene
         // Created first: the Awake and OnEnable of the others use EventSystem.current and SFSConnect.Instance.
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("SFSConnect").AddComponent<SFSConnect>();
-        new GameObject("AudioManager").AddComponent<AudioManager>();
+        // One clip a roulette number, 0 to 37 (AudioManager.PlayNumberSounds); blank here.
+        new GameObject("AudioManager").AddComponent<AudioManager>().numberClips = new AudioClip[38];
         new GameObject("AssetLoader").AddComponent<AssetLoader>();
         GameObject mainCamera = new GameObject("Main Camera");
         LoginController loginController = mainCamera.AddComponent<LoginController>();
@@ -137,7 +138,13 @@ public static class MainScene
 
         // Password dialog (key button, expired password)
         GameObject passObj = Child(canvas, "PasswordDialog");
-        ui.passwordDialog = passObj.AddComponent<PasswordDialog>();
+        PasswordDialog passwordDialog = passObj.AddComponent<PasswordDialog>();
+        passwordDialog.oldPassInput = Add<InputField>(passObj.transform, "OldPassword");
+        passwordDialog.newPassInput = Add<InputField>(passObj.transform, "NewPassword");
+        passwordDialog.confirmPassInput = Add<InputField>(passObj.transform, "ConfirmPassword");
+        NewButton(passObj.transform, "SubmitButton", "SUBMIT").onClick.AddListener(passwordDialog.OnSubmit);
+        NewButton(passObj.transform, "CloseButton", "CLOSE").onClick.AddListener(passwordDialog.OnClose);
+        ui.passwordDialog = passwordDialog;
         passObj.SetActive(false);
 
         ui.retryConPanel = Child(canvas, "RetryPanel");
@@ -152,10 +159,12 @@ public static class MainScene
 
         ui.signupPanel = Child(canvas, "SignUp");
         ui.signupPanel.AddComponent<Signup>();
+        Label(ui.signupPanel.transform, "Title", "SIGN UP");
+        NewButton(ui.signupPanel.transform, "CloseButton", "CLOSE").onClick.AddListener(() => ui.signupPanel.SetActive(false));
         ui.signupPanel.SetActive(false);
 
         ui.updateDialog = Child(canvas, "UpdateDialog");
-        ui.updateDialog.AddComponent<UpdateDialog>();
+        ui.updateDialog.AddComponent<UpdateDialog>().msgTxt = Label(ui.updateDialog.transform, "Message", string.Empty);
         ui.updateDialog.SetActive(false);
 
         ui.alertDialog = NewAlert(canvas, "AlertDialog", string.Empty).gameObject;
@@ -175,6 +184,9 @@ public static class MainScene
         report.gameSummaryContant = Child(r, "Entries");
         Child(Child(report.gameSummaryContant.transform, "Viewport").transform, "Content");
         report.gameSummaryPrefab = NewSummaryRow(prefabs);
+        // The result card sprites are looked up by name; there are none here.
+        report.resultImages = new Sprite[0];
+        report.resultImages52C = new Sprite[0];
         report.increaseBtn = NewButton(r, "NextButton", ">");
         report.decreaseBtn = NewButton(r, "PrevButton", "<");
         report.pageNumberTxt = Label(r, "PageNumber", string.Empty);
@@ -234,19 +246,24 @@ public static class MainScene
     {
         GameObject go = Child(parent, name);
         AlertDialog alert = go.AddComponent<AlertDialog>();
-        Label(go.transform, "Message", message);
-        NewButton(go.transform, "CloseButton", "OK");
+        alert.msgTxt = Label(go.transform, "Message", message);
+        alert.closeButton = NewButton(go.transform, "CloseButton", "OK");
         return alert;
     }
 
     /// <summary>
-    /// Child 0 is the calendar pop-up that GameSummary hides.
+    /// Clicking the date opens the pop-up, child 0, which GameSummary hides; the pop-up steps the day.
     /// </summary>
     static CalendarController NewCalendar(Transform parent, string name)
     {
         GameObject go = Child(parent, name);
         CalendarController calendar = go.AddComponent<CalendarController>();
-        Child(go.transform, "Calendar").SetActive(false);
+        GameObject popup = Child(go.transform, "Calendar");
+        NewButton(popup.transform, "PrevDay", "<").onClick.AddListener(calendar.OnPreviousDay);
+        NewButton(popup.transform, "NextDay", ">").onClick.AddListener(calendar.OnNextDay);
+        popup.SetActive(false);
+        calendar.dateTxt = Label(go.transform, "Date", string.Empty);
+        go.AddComponent<Button>().onClick.AddListener(calendar.OnCalendarPressed);
         return calendar;
     }
 
