@@ -132,7 +132,7 @@ public class Game52C : MonoBehaviour, GameCentre
     /// </summary>
     void Update()
     {
-        if(UIManager.Instance.inputType == UIManager.InputType.KEYBOARD)
+        if(UIManager.Instance.inputType == InputType.KEYBOARD)
         { 
             if (EventSystem.current.currentSelectedGameObject != null)
             {
