@@ -16,7 +16,8 @@ public class AssetLoader : MonoBehaviour
     public Action<GameObject> onDownloadSuccess;
 
     /// <summary>
-    /// The game object handed on is the scene's root object named after the scene.
+    /// The game object handed on is the first child of the scene's root that holds a Canvas, as
+    /// UIManager.OnDownloadSuccess reads Game90; it is named after the scene.
     /// </summary>
     public IEnumerator DownloadAsset(string assetBundleName, string sceneName, bool forceDownload)
     {
@@ -25,8 +26,8 @@ public class AssetLoader : MonoBehaviour
         GameObject game = null;
         foreach (GameObject obj in SceneManager.GetSceneByName(sceneName).GetRootGameObjects())
         {
-            if (obj.name == sceneName)
-                game = obj;
+            if (obj.GetComponent<Canvas>() != null && obj.transform.childCount > 0)
+                game = obj.transform.GetChild(0).gameObject;
         }
 
         if (onDownloadSuccess != null)
