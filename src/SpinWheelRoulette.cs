@@ -10,7 +10,6 @@ public class SpinWheelRoulette : MonoBehaviour
 
     public void startRotationImmediate(string value, int wheel)
     {
-        LeanTween.cancel(gameObject);
         transform.localRotation = Quaternion.Euler(0f, 0f, -int.Parse(value) * 360f / numberOfSegments);
     }
 }
