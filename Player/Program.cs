@@ -20,6 +20,11 @@ namespace Player
 		static readonly (string name, Action build)[] scenes =
 		{
 			("Main", MainScene.Build),
+			("Game90", Game90Scene.Build),
+			("GameDC", GameDCScene.Build),
+			("GameS2W", GameS2WScene.Build),
+			("GameDC_AB", GameDC_ABScene.Build),
+			("GameAB", GameABScene.Build),
 		};
 
 		public static void Main(string[] args)

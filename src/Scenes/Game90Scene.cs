@@ -1,0 +1,174 @@
+using Galnevio;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Triple Chance (TC1): the root "Game90" with a Canvas, its child 0 the game object "Game90"
+/// holding Game and its board. Seats, bet-info boxes and the win labels come from the prefabs.
+/// </summary>
+public static class Game90Scene
+{
+    static readonly int[] chips = { 1, 5, 10, 50, 100, 500, 1000 };
+
+    public static void Build()
+    {
+        GameObject root = new GameObject("Game90");
+        root.AddComponent<Canvas>();
+        GameObject gameObj = Child(root.transform, "Game90");
+        Transform prefabs = Child(root.transform, "Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        Game game = gameObj.AddComponent<Game>();
+        Transform g = gameObj.transform;
+
+        game.singleBetSlotPrefab = Seat(prefabs, "SingleSeat");
+        game.doubleBetSlotPrefab = Seat(prefabs, "DoubleSeat");
+        game.tripleBetSlotPrefab = Seat(prefabs, "TripleSeat");
+        game.betSlotInfoPrefab = BetSlotInfo(prefabs, "BetSlotInfo");
+        game.betSlotInfoRPrefab = BetSlotInfo(prefabs, "BetSlotInfoR");
+
+        // Seat containers "000Pan".."900Pan" of the ten triple tabs, each with its "InnerFrame".
+        GameObject rightPanel = Child(g, "RightPanel");
+        tripleNumberPanelSwitch tabs = rightPanel.AddComponent<tripleNumberPanelSwitch>();
+        tabs.tabs = new GameObject[10];
+        Transform tabButtons = Child(g, "Tabs").transform;
+        for (int i = 0; i < 10; i++)
+        {
+            int tab = i;
+            tabs.tabs[i] = Child(rightPanel.transform, (i * 100).ToString("000") + "Pan");
+            Child(tabs.tabs[i].transform, "InnerFrame");
+            tabs.tabs[i].SetActive(i == 0);
+            NewButton(tabButtons, "Tab" + i).onClick.AddListener(() => tabs.panSwitcher(tab));
+        }
+        game.rightPanel = rightPanel;
+        game.tripleBetContainer = rightPanel;
+
+        // A row or column button stakes the current chip on its ten seats; the triple ones on the shown tab.
+        Transform doubleRows = Child(g, "DoubleRows").transform, doubleCols = Child(g, "DoubleCols").transform;
+        Transform tripleRows = Child(g, "TripleRows").transform, tripleCols = Child(g, "TripleCols").transform;
+        for (int i = 0; i < 10; i++)
+        {
+            string n = i.ToString();
+            NewButton(doubleRows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
+            NewButton(doubleCols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
+            NewButton(tripleRows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(3, true, GameController.Instance.tripleBetTabIndex, n, game.OnError));
+            NewButton(tripleCols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(3, false, GameController.Instance.tripleBetTabIndex, n, game.OnError));
+        }
+
+        // Random-bet buttons by the number of seats they stake: 5..75 on the double board, 5..100 on the shown triple tab.
+        game.secLeftRandom = RandomButtons(Child(g, "DoubleRandom").transform, new[] { 5, 10, 15, 20, 25, 50, 75 });
+        game.secRightRandom = RandomButtons(Child(g, "TripleRandom").transform, new[] { 5, 10, 15, 20, 25, 50, 100 });
+        game.randSpritesDisabled = new Sprite[8];
+        game.randSpritesEnabled = new Sprite[8];
+
+        game.clearBtn = NewButton(g, "clearBtn");
+        game.rebetBtn = NewButton(g, "rebetBtn");
+        game.doubleUpBtn = NewButton(g, "doubleUpBtn");
+        game.infoBtn = NewButton(g, "infoBtn");
+        game.infoBtn.gameObject.AddComponent<Animator>();
+
+        Transform chipRow = Child(g, "Chips").transform;
+        game.selectedChip = new GameObject[chips.Length];
+        for (int i = 0; i < chips.Length; i++)
+        {
+            GameObject chip = Child(chipRow, "Chip" + chips[i]);
+            chip.AddComponent<HoverButton>().chips = chips[i];
+            Child(chip.transform, "Face");
+            game.selectedChip[i] = chip;
+        }
+
+        GameObject wheel = Child(g, "Wheel");
+        wheel.AddComponent<Wheel>();
+        foreach (string ring in new[] { "outerWheel", "midWheel", "innerWheel" })
+            Child(wheel.transform, ring).AddComponent<SpinWheelnew>();
+        game.wheel = wheel;
+
+        GameObject highlight = Child(g, "Highlight");
+        Highlight marks = highlight.AddComponent<Highlight>();
+        marks.outerHighlight = Mark(highlight.transform, "Outer");
+        marks.midHighlight = Mark(highlight.transform, "Mid");
+        marks.innerHighlight = Mark(highlight.transform, "Inner");
+        game.highlight = highlight;
+
+        // The last six draws: three digits at 0-5, their last two at 6-11, their last one at 12-17.
+        Transform history = Child(g, "History").transform;
+        game.gamePlayHis = new Text[18];
+        for (int i = 0; i < 18; i++)
+            game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
+
+        game.infoPanel = InfoPanel(g);
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static Button NewButton(Transform parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<Image>();
+        return go.AddComponent<Button>();
+    }
+
+    static GameObject Label(Transform parent, string name, string text)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<Text>().text = text;
+        return go;
+    }
+
+    /// <summary>
+    /// A seat: its number label as child 0; the input field and the chips text come as placeholders.
+    /// </summary>
+    static GameObject Seat(Transform parent, string name)
+    {
+        GameObject seat = Child(parent, name);
+        seat.AddComponent<Image>();
+        seat.AddComponent<Button>();
+        seat.AddComponent<UISetup>();
+        GameObject number = Child(seat.transform, "Number");
+        number.AddComponent<Text>();
+        number.AddComponent<Outline>();
+        return seat;
+    }
+
+    static GameObject BetSlotInfo(Transform parent, string name)
+    {
+        GameObject info = Child(parent, name);
+        foreach (string text in new[] { "NumberTxt", "PlayForTxt", "WinTxt" })
+            Child(info.transform, text).AddComponent<Text>();
+        return info;
+    }
+
+    static Button[] RandomButtons(Transform parent, int[] seats)
+    {
+        Button[] buttons = new Button[seats.Length];
+        for (int i = 0; i < seats.Length; i++)
+            buttons[i] = NewButton(parent, "Random" + seats[i]);
+        return buttons;
+    }
+
+    // A wheel's mark: child 0 shows the drawn digit.
+    static GameObject Mark(Transform parent, string name)
+    {
+        GameObject mark = Child(parent, name);
+        Child(mark.transform, "Digit").AddComponent<Text>();
+        return mark;
+    }
+
+    static GameObject InfoPanel(Transform parent)
+    {
+        GameObject panel = Child(parent, "InfoPanel");
+        InfoPanel info = panel.AddComponent<InfoPanel>();
+        info.rulesPage = Label(panel.transform, "Rules", "RULES");
+        info.payCheckPage = Label(panel.transform, "PayCheck", "PAY CHECK");
+        info.historyPage = Label(panel.transform, "History", "HISTORY");
+        NewButton(panel.transform, "RulesButton").onClick.AddListener(info.OnRulesPressed);
+        NewButton(panel.transform, "PayCheckButton").onClick.AddListener(info.OnPayCheckPressed);
+        NewButton(panel.transform, "HistoryButton").onClick.AddListener(info.OnHistoryPressed);
+        NewButton(panel.transform, "CloseButton").onClick.AddListener(info.OnCloseInfoDialog);
+        return panel;
+    }
+}

@@ -1,0 +1,147 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Double Chance (DC1): the root "GameDC" with a Canvas, its child 0 the game object "GameDC"
+/// holding GameDC and its board. The rooms played on the same board build it through Build&lt;T&gt;.
+/// </summary>
+public static class GameDCScene
+{
+    static readonly int[] chips = { 1, 5, 10, 50, 100, 500, 1000 };
+
+    public static void Build()
+    {
+        Build<GameDC>("GameDC");
+    }
+
+    /// <summary>
+    /// The Double Chance board under a root and game object named after the scene, with T as its game.
+    /// </summary>
+    public static void Build<T>(string scene) where T : GameDC
+    {
+        GameObject root = new GameObject(scene);
+        root.AddComponent<Canvas>();
+        GameObject gameObj = Child(root.transform, scene);
+        Transform prefabs = Child(root.transform, "Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        T game = gameObj.AddComponent<T>();
+        Transform g = gameObj.transform;
+
+        game.singleBetSlotPrefab = Seat(prefabs, "SingleSeat");
+        game.doubleBetSlotPrefab = Seat(prefabs, "DoubleSeat");
+        game.betSlotInfoPrefab = Child(prefabs, "BetSlotInfo");
+        foreach (string text in new[] { "NumberTxt", "PlayForTxt", "WinTxt" })
+            Child(game.betSlotInfoPrefab.transform, text).AddComponent<Text>();
+        game.winDialogPrefab = Child(prefabs, "WinDialog");
+        game.winDialogPrefab.AddComponent<WinDialog>();
+        game.windialog2X = Child(g, "WinDialog2X");
+        game.windialog2X.AddComponent<Windialog2X>();
+
+        // Random-bet buttons by the number of seats they stake on the double board.
+        Transform random = Child(g, "DoubleRandom").transform;
+        int[] seats = { 5, 10, 15, 20, 25, 50, 75 };
+        game.secLeftRandom = new Button[seats.Length];
+        for (int i = 0; i < seats.Length; i++)
+            game.secLeftRandom[i] = NewButton(random, "Random" + seats[i]);
+        game.randSpritesDisabled = new Sprite[8];
+        game.randSpritesEnabled = new Sprite[8];
+
+        // A row or column button stakes the current chip on its ten seats of the double board.
+        Transform rows = Child(g, "DoubleRows").transform, cols = Child(g, "DoubleCols").transform;
+        for (int i = 0; i < 10; i++)
+        {
+            string n = i.ToString();
+            NewButton(rows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
+            NewButton(cols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
+        }
+
+        game.clearBtn = NewButton(g, "clearBtn");
+        game.rebetBtn = NewButton(g, "rebetBtn");
+        game.doubleUpBtn = NewButton(g, "doubleUpBtn");
+        game.infoBtn = NewButton(g, "infoBtn");
+        game.infoBtn.gameObject.AddComponent<Animator>();
+
+        Transform chipRow = Child(g, "Chips").transform;
+        game.selectedChip = new GameObject[chips.Length];
+        for (int i = 0; i < chips.Length; i++)
+        {
+            GameObject chip = Child(chipRow, "Chip" + chips[i]);
+            chip.AddComponent<HoverButton>().chips = chips[i];
+            Child(chip.transform, "Face");
+            game.selectedChip[i] = chip;
+        }
+
+        GameObject wheel = Child(g, "Wheel");
+        wheel.AddComponent<WheelDC>();
+        Child(wheel.transform, "midWheel").AddComponent<SpinWheelnew>();
+        Child(wheel.transform, "innerWheel").AddComponent<SpinWheelnew>();
+        game.wheel = wheel;
+
+        GameObject highlight = Child(g, "Highlight");
+        HighlightDC marks = highlight.AddComponent<HighlightDC>();
+        marks.midHighlight = Mark(highlight.transform, "Mid");
+        marks.innerHighlight = Mark(highlight.transform, "Inner");
+        game.highlight = highlight;
+
+        // The last ten draws: both digits at 0-9, the last digit at 10-19.
+        Transform history = Child(g, "History").transform;
+        game.gamePlayHis = new Text[20];
+        for (int i = 0; i < 20; i++)
+            game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
+
+        GameObject panel = Child(g, "InfoPanel");
+        InfoPanel info = panel.AddComponent<InfoPanel>();
+        info.rulesPage = Label(panel.transform, "Rules", "RULES");
+        info.payCheckPage = Label(panel.transform, "PayCheck", "PAY CHECK");
+        info.historyPage = Label(panel.transform, "History", "HISTORY");
+        NewButton(panel.transform, "RulesButton").onClick.AddListener(info.OnRulesPressed);
+        NewButton(panel.transform, "PayCheckButton").onClick.AddListener(info.OnPayCheckPressed);
+        NewButton(panel.transform, "HistoryButton").onClick.AddListener(info.OnHistoryPressed);
+        NewButton(panel.transform, "CloseButton").onClick.AddListener(info.OnCloseInfoDialog);
+        game.infoPanel = panel;
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static Button NewButton(Transform parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<Image>();
+        return go.AddComponent<Button>();
+    }
+
+    static GameObject Label(Transform parent, string name, string text)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<Text>().text = text;
+        return go;
+    }
+
+    /// <summary>
+    /// A seat: its number label as child 0; the input field and the chips text come as placeholders.
+    /// </summary>
+    static GameObject Seat(Transform parent, string name)
+    {
+        GameObject seat = Child(parent, name);
+        seat.AddComponent<Image>();
+        seat.AddComponent<Button>();
+        seat.AddComponent<ButtonDC>();
+        GameObject number = Child(seat.transform, "Number");
+        number.AddComponent<Text>();
+        number.AddComponent<Outline>();
+        return seat;
+    }
+
+    // A wheel's mark: child 0 shows the drawn digit.
+    static GameObject Mark(Transform parent, string name)
+    {
+        GameObject mark = Child(parent, name);
+        Child(mark.transform, "Digit").AddComponent<Text>();
+        return mark;
+    }
+}
