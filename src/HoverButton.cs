@@ -144,6 +144,8 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 break;
 
             case UIManager.GameType.DOUBLE_CHANCE:
+            case UIManager.GameType.DC_AB1:
+            case UIManager.GameType.AB1:
 
                 AudioManager.Instance.PlayMusic(Music.CHIPS);
                 siblingCount = transform.parent.childCount;

@@ -3,8 +3,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// A Triple Chance bet seat, named by its number. A click bets the current chip; a number typed
-/// in its input field replaces the stake.
+/// A Triple Chance bet seat, named by its number. A click bets the current chip and opens its
+/// input field, where a typed amount replaces the stake.
 /// </summary>
 public class UISetup : MonoBehaviour, IPointerClickHandler
 {
@@ -30,6 +30,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         game.SendBetRequest(seat, game.OnError);
+        numberSelection();
     }
 
     void OnEndEdit(string text)
@@ -65,6 +66,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
         }
         GetComponent<Image>().sprite = redBtn ? UIManager.Instance.redSelectedImg : UIManager.Instance.greenSelectedImg;
         chipsTxt.text = chip.ToString();
+        game.EnablePlayButton(ButtonType.CLEAR, true);
+        game.EnablePlayButton(ButtonType.DOUBLE, true);
     }
 
     public void OnUndo(int chip)
