@@ -36,15 +36,15 @@ namespace GameServer
             int[] groupLimits = { 5000, 5000, 5000 };
             rooms = new List<GameRoom>
             {
-                new GameRoom(1, "TC1", "Triple Chance X", () => r.Next(1000).ToString("D3"), new[] { 9, 90, 900 }, boardLimits, 5, 8, roundLength, Settled),
-                new GameRoom(2, "DC1", "Double Chance", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(1, "TC1", "Triple Chance X", () => r.Next(1000).ToString("D3"), new[] { 9, 90, 900 }, boardLimits, 5, 12, roundLength, Settled),
+                new GameRoom(2, "DC1", "Double Chance", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
                 new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 9, roundLength, Settled),
-                new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
-                new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
-                new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
+                new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
+                new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
+                new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
             };
         }
 
