@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Triple Chance (TC1): the root "Game90" with a Canvas, its child 0 the game object "Game90"
-/// holding Game and its board. Seats, bet-info boxes and the win labels come from the prefabs.
+/// holding Game and its board. Game.Init makes the seats from the prefabs under the inactive "Prefabs".
 /// </summary>
 public static class Game90Scene
 {

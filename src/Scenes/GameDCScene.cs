@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Double Chance (DC1): the root "GameDC" with a Canvas, its child 0 the game object "GameDC"
-/// holding GameDC and its board. The rooms played on the same board build it through Build&lt;T&gt;.
+/// holding GameDC and its board. Spin 2 Win, Double Chance Pro and Andar Bahar build it through Build&lt;T&gt;.
 /// </summary>
 public static class GameDCScene
 {
