@@ -19,6 +19,7 @@ namespace Player
 		// One entry a scene of src/Scenes/: the name the code loads it by and its Build method, e.g. ("Main", MainScene.Build).
 		static readonly (string name, Action build)[] scenes =
 		{
+			("Main", MainScene.Build),
 		};
 
 		public static void Main(string[] args)
