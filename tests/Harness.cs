@@ -53,7 +53,7 @@ namespace Galnevio.Tests
         // Logs the user in from the login screen and waits for the lobby.
         public string LogIn(string user = "player1", string password = "secret1")
         {
-            return Run("type Canvas/Login/UserName " + user, "type Canvas/Login/Password " + password, "click Canvas/Login/LoginButton", "wait 3", "show");
+            return Run("wait 1", "type Canvas/Login/UserName " + user, "type Canvas/Login/Password " + password, "click Canvas/Login/LoginButton", "wait 3", "show");
         }
 
         public void Dispose()
