@@ -23,6 +23,7 @@ namespace GameServer
         private readonly string version;
         private readonly bool maintenance;
         private int lastUserId;
+        private TcpListener listener;
 
         public Server(Dictionary<string, Account> accounts, int roundLength, string version, bool maintenance)
         {
@@ -50,10 +51,20 @@ namespace GameServer
 
         public void Start(int port)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-            new Thread(() => Accept(listener)) { IsBackground = true }.Start();
+            // Stop ends the accepting with a SocketException.
+            new Thread(() => { try { Accept(listener); } catch (SocketException) { } }) { IsBackground = true }.Start();
             new Thread(Tick) { IsBackground = true }.Start();
+        }
+
+        // Goes down as a lost server would: no new connections, and each client's connection ends.
+        public void Stop()
+        {
+            listener.Stop();
+            lock (Sync)
+                foreach (Session s in sessions)
+                    s.Client.Client.Shutdown(SocketShutdown.Both);
         }
 
         private void Accept(TcpListener listener)
