@@ -20,6 +20,7 @@ namespace Player
 		static readonly (string name, Action build)[] scenes =
 		{
 			("Main", MainScene.Build),
+			("GameR", GameRScene.Build),
 		};
 
 		public static void Main(string[] args)
