@@ -2514,6 +2514,8 @@ public class GameR : MonoBehaviour, GameCentre
     public void UpdateChipsOnSeat(string seatNo, int chip)
     {
         EnableWinLabel(false);
+        EnablePlayButton(ButtonType.CLEAR, true);
+        EnablePlayButton(ButtonType.DOUBLE, true);
 
         if (GameObject.Find(seatNo).GetComponent<BetButton>())
         {
