@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Galnevio.Tests
+{
+    public class RouletteTests
+    {
+        [Fact]
+        public void RT1_BetsOnANumberAndEvenSettleWithTheDrawAndTheBalance()
+        {
+            using (var s = new Session(round: 15))
+            {
+                s.LogIn();
+                s.Run("click Canvas/Lobby/RT1", "wait 5");
+                // Betting closes at 10 seconds left: bet with at least 12 left.
+                for (int i = 0; i < 30 && Number(s, "Canvas/GameR/Timer/Text") < 12; i++)
+                    s.Run("wait 1");
+                int balance = Number(s, "Canvas/GameR/Balance");
+                s.Run("click Canvas/GameR/Chips/Chip100", "click Canvas/GameR/Board/Numbers/17", "click Canvas/GameR/Board/Groups/EVEN");
+                Assert.Equal(balance - 200, Number(s, "Canvas/GameR/Balance"));
+                Assert.Equal("100", Shown(s, "Canvas/GameR/Board/Numbers/17/Chips"));
+
+                GameServer.SettledRound round = null;
+                string result = null;
+                for (int i = 0; i < 40 && (round == null || string.IsNullOrEmpty(result)); i++)
+                {
+                    s.Run("wait 1");
+                    lock (s.Server.Sync)
+                        round = s.Server.Settled.SingleOrDefault(r => r.User == "player1");
+                    result = Shown(s, "Canvas/GameR/ResultPanel/Result");
+                }
+                Assert.NotNull(round);
+                int lucky = int.Parse(round.Lucky);
+                int win = (lucky == 17 ? 3600 : 0) + (lucky > 0 && lucky < 37 && lucky % 2 == 0 ? 200 : 0);
+                Assert.Equal(win, round.Won);
+                Assert.Equal(lucky == 37 ? "00" : round.Lucky, result);
+                Assert.Equal(balance - 200 + win, Number(s, "Canvas/GameR/Balance"));
+                Assert.Equal((balance - 200 + win).ToString(), Shown(s, "Canvas/Header/Balance/Chips"));
+                Assert.Equal(win > 0 ? win.ToString() : null, Shown(s, "Canvas/GameR/Win"));
+            }
+        }
+
+        // The text `show` prints for the object at path, or null when it is not shown.
+        static string Shown(Session s, string path)
+        {
+            string line = s.Run("show " + path).Split('\n').FirstOrDefault(l => l.StartsWith(path + ": "));
+            return line == null ? null : line.Substring(path.Length + 2).TrimEnd('\r');
+        }
+
+        static int Number(Session s, string path)
+        {
+            int n;
+            return int.TryParse(Shown(s, path), out n) ? n : 0;
+        }
+    }
+}
