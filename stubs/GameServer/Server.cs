@@ -41,7 +41,8 @@ namespace GameServer
                 new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 8, roundLength, Settled),
-                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 9, roundLength, Settled),
+                // RT1 clears a losing board 9 s after its own countdown ends, which can trail the draw: reset after that.
+                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 11, roundLength, Settled),
                 new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
                 new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
                 new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 8, roundLength, Settled),
