@@ -13,8 +13,8 @@ namespace Galnevio.Tests
             {
                 s.LogIn();
                 s.Run("click Canvas/Lobby/RT1", "wait 5");
-                // Betting closes at 10 seconds left: bet with at least 12 left.
-                for (int i = 0; i < 30 && Number(s, "Canvas/GameR/Timer/Text") < 12; i++)
+                // Betting closes at 10 seconds left: bet with at least 11 left.
+                for (int i = 0; i < 30 && Number(s, "Canvas/GameR/Timer/Text") < 11; i++)
                     s.Run("wait 1");
                 int balance = Number(s, "Canvas/GameR/Balance");
                 s.Run("click Canvas/GameR/Chips/Chip100", "click Canvas/GameR/Board/Numbers/17", "click Canvas/GameR/Board/Groups/EVEN");
