@@ -20,6 +20,9 @@ namespace Player
 		static readonly (string name, Action build)[] scenes =
 		{
 			("Main", MainScene.Build),
+			("GameJJ_PS", GameJJ_PSScene.Build),
+			("Game16C", Game16CScene.Build),
+			("Game52C", Game52CScene.Build),
 		};
 
 		public static void Main(string[] args)
