@@ -77,6 +77,11 @@ public class Button52C : MonoBehaviour, IPointerClickHandler
 
     public void valueUpdates(int chip, bool unused)
     {
+        if (chip > 0)
+        {
+            UIManager.Instance.EnablePlayButton(ButtonType.CLEAR, true);
+            UIManager.Instance.EnablePlayButton(ButtonType.DOUBLE, true);
+        }
         GetComponent<Image>().sprite = chip > 0 ? UIManager.Instance.betSprite : UIManager.Instance.normalSprite;
         valueChipG.SetActive(chip > 0);
         valueChipG.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();

@@ -76,6 +76,11 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     public void valueUpdates(int chip, bool unused)
     {
         chips = chip;
+        if (chip > 0)
+        {
+            UIManager.Instance.EnablePlayButton(ButtonType.CLEAR, true);
+            UIManager.Instance.EnablePlayButton(ButtonType.DOUBLE, true);
+        }
         valueChipG.GetComponent<Image>().enabled = chip > 0;
         valueChipG.transform.GetChild(0).GetComponent<Text>().text = chip > 0 ? chip.ToString() : "Play";
     }

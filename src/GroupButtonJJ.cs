@@ -48,6 +48,11 @@ public class GroupButtonJJ : MonoBehaviour, IPointerClickHandler
     public void valueUpdates(int chip, bool unused)
     {
         chips = chip;
+        if (chip > 0)
+        {
+            UIManager.Instance.EnablePlayButton(ButtonType.CLEAR, true);
+            UIManager.Instance.EnablePlayButton(ButtonType.DOUBLE, true);
+        }
         UpdateTotalAmount();
     }
 
