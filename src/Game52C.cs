@@ -1303,7 +1303,7 @@ public class Game52C : MonoBehaviour, GameCentre
 					}
 					if (!limitTmp) {
 						UpdateChipsOnSeat (seat, doubledChips);
-						// isGroupKey recognises keys only for GameJJ1, Game16C and RT1. For any
+						// isGroupKey recognises keys only for GameJJ1, Game16C, Game52C and RT1. For any
 						// other game type it returns false, and the doubled value is written to
 						// seatBetDict.
 						if (isGroupKey (seat)) {
@@ -1914,6 +1914,9 @@ public class Game52C : MonoBehaviour, GameCentre
                     else
                         ischeck = false;
                 }
+                break;
+            case UIManager.GameType.Game52C:
+                ischeck = groupBetDict.ContainsKey(key);
                 break;
             case UIManager.GameType.RT1:
                 {
