@@ -21,6 +21,9 @@ namespace Player
 		{
 			("Main", MainScene.Build),
 			("GameR", GameRScene.Build),
+			("GameJJ_PS", GameJJ_PSScene.Build),
+			("Game16C", Game16CScene.Build),
+			("Game52C", Game52CScene.Build),
 		};
 
 		public static void Main(string[] args)
