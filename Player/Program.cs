@@ -20,6 +20,10 @@ namespace Player
 		static readonly (string name, Action build)[] scenes =
 		{
 			("Main", MainScene.Build),
+			("GameR", GameRScene.Build),
+			("GameJJ_PS", GameJJ_PSScene.Build),
+			("Game16C", Game16CScene.Build),
+			("Game52C", Game52CScene.Build),
 			("Game90", Game90Scene.Build),
 			("GameDC", GameDCScene.Build),
 			("GameS2W", GameS2WScene.Build),

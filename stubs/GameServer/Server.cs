@@ -23,6 +23,7 @@ namespace GameServer
         private readonly string version;
         private readonly bool maintenance;
         private int lastUserId;
+        private TcpListener listener;
 
         public Server(Dictionary<string, Account> accounts, int roundLength, string version, bool maintenance)
         {
@@ -41,7 +42,8 @@ namespace GameServer
                 new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 8, roundLength, Settled),
                 new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 8, roundLength, Settled),
-                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 9, roundLength, Settled),
+                // RT1 clears a losing board 9 s after its own countdown ends, which can trail the draw: reset after that.
+                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 11, roundLength, Settled),
                 new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
                 new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
                 new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
@@ -50,10 +52,20 @@ namespace GameServer
 
         public void Start(int port)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-            new Thread(() => Accept(listener)) { IsBackground = true }.Start();
+            // Stop ends the accepting with a SocketException.
+            new Thread(() => { try { Accept(listener); } catch (SocketException) { } }) { IsBackground = true }.Start();
             new Thread(Tick) { IsBackground = true }.Start();
+        }
+
+        // Goes down as a lost server would: no new connections, and each client's connection ends.
+        public void Stop()
+        {
+            listener.Stop();
+            lock (Sync)
+                foreach (Session s in sessions)
+                    s.Client.Client.Shutdown(SocketShutdown.Both);
         }
 
         private void Accept(TcpListener listener)
