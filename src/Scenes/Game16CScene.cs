@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using static GameJJ_PSScene;
+using static MainScene;
 
 /// <summary>
 /// The 16 Cards scene (room SC1): GameJoker16C on "Game16C" under the Canvas root. Seats "00" ..

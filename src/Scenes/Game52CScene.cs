@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using static GameJJ_PSScene;
+using static MainScene;
 
 /// <summary>
 /// The 52 Cards scene (room FC1): Game52C on "Game52C" under the Canvas root. The game builds the

@@ -1,6 +1,7 @@
 using Galnevio;
 using UnityEngine;
 using UnityEngine.UI;
+using static MainScene;
 
 /// <summary>
 /// Triple Chance (TC1): the root "Game90" with a Canvas, its child 0 the game object "Game90"
@@ -20,9 +21,9 @@ public static class Game90Scene
         Game game = gameObj.AddComponent<Game>();
         Transform g = gameObj.transform;
 
-        game.singleBetSlotPrefab = Seat(prefabs, "SingleSeat");
-        game.doubleBetSlotPrefab = Seat(prefabs, "DoubleSeat");
-        game.tripleBetSlotPrefab = Seat(prefabs, "TripleSeat");
+        game.singleBetSlotPrefab = Seat<UISetup>(prefabs, "SingleSeat");
+        game.doubleBetSlotPrefab = Seat<UISetup>(prefabs, "DoubleSeat");
+        game.tripleBetSlotPrefab = Seat<UISetup>(prefabs, "TripleSeat");
         game.betSlotInfoPrefab = BetSlotInfo(prefabs, "BetSlotInfo");
         game.betSlotInfoRPrefab = BetSlotInfo(prefabs, "BetSlotInfoR");
 
@@ -37,7 +38,7 @@ public static class Game90Scene
             tabs.tabs[i] = Child(rightPanel.transform, (i * 100).ToString("000") + "Pan");
             Child(tabs.tabs[i].transform, "InnerFrame");
             tabs.tabs[i].SetActive(i == 0);
-            NewButton(tabButtons, "Tab" + i).onClick.AddListener(() => tabs.panSwitcher(tab));
+            NewButton(tabButtons, "Tab" + i, null).onClick.AddListener(() => tabs.panSwitcher(tab));
         }
         game.rightPanel = rightPanel;
         game.tripleBetContainer = rightPanel;
@@ -48,10 +49,10 @@ public static class Game90Scene
         for (int i = 0; i < 10; i++)
         {
             string n = i.ToString();
-            NewButton(doubleRows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
-            NewButton(doubleCols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
-            NewButton(tripleRows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(3, true, GameController.Instance.tripleBetTabIndex, n, game.OnError));
-            NewButton(tripleCols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(3, false, GameController.Instance.tripleBetTabIndex, n, game.OnError));
+            NewButton(doubleRows, "Row" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
+            NewButton(doubleCols, "Col" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
+            NewButton(tripleRows, "Row" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(3, true, GameController.Instance.tripleBetTabIndex, n, game.OnError));
+            NewButton(tripleCols, "Col" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(3, false, GameController.Instance.tripleBetTabIndex, n, game.OnError));
         }
 
         // Random-bet buttons by the number of seats they stake: 5..75 on the double board, 5..100 on the shown triple tab.
@@ -60,10 +61,10 @@ public static class Game90Scene
         game.randSpritesDisabled = new Sprite[8];
         game.randSpritesEnabled = new Sprite[8];
 
-        game.clearBtn = NewButton(g, "clearBtn");
-        game.rebetBtn = NewButton(g, "rebetBtn");
-        game.doubleUpBtn = NewButton(g, "doubleUpBtn");
-        game.infoBtn = NewButton(g, "infoBtn");
+        game.clearBtn = NewButton(g, "clearBtn", null);
+        game.rebetBtn = NewButton(g, "rebetBtn", null);
+        game.doubleUpBtn = NewButton(g, "doubleUpBtn", null);
+        game.infoBtn = NewButton(g, "infoBtn", null);
         game.infoBtn.gameObject.AddComponent<Animator>();
 
         Transform chipRow = Child(g, "Chips").transform;
@@ -95,39 +96,18 @@ public static class Game90Scene
         for (int i = 0; i < 18; i++)
             game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
 
-        game.infoPanel = InfoPanel(g);
-    }
-
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static Button NewButton(Transform parent, string name)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        return go.AddComponent<Button>();
-    }
-
-    static GameObject Label(Transform parent, string name, string text)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Text>().text = text;
-        return go;
+        game.infoPanel = NewInfoPanel(g);
     }
 
     /// <summary>
     /// A seat: its number label as child 0; the input field and the chips text come as placeholders.
     /// </summary>
-    static GameObject Seat(Transform parent, string name)
+    internal static GameObject Seat<T>(Transform parent, string name) where T : Component
     {
         GameObject seat = Child(parent, name);
         seat.AddComponent<Image>();
         seat.AddComponent<Button>();
-        seat.AddComponent<UISetup>();
+        seat.AddComponent<T>();
         GameObject number = Child(seat.transform, "Number");
         number.AddComponent<Text>();
         number.AddComponent<Outline>();
@@ -146,29 +126,15 @@ public static class Game90Scene
     {
         Button[] buttons = new Button[seats.Length];
         for (int i = 0; i < seats.Length; i++)
-            buttons[i] = NewButton(parent, "Random" + seats[i]);
+            buttons[i] = NewButton(parent, "Random" + seats[i], null);
         return buttons;
     }
 
     // A wheel's mark: child 0 shows the drawn digit.
-    static GameObject Mark(Transform parent, string name)
+    internal static GameObject Mark(Transform parent, string name)
     {
         GameObject mark = Child(parent, name);
         Child(mark.transform, "Digit").AddComponent<Text>();
         return mark;
-    }
-
-    static GameObject InfoPanel(Transform parent)
-    {
-        GameObject panel = Child(parent, "InfoPanel");
-        InfoPanel info = panel.AddComponent<InfoPanel>();
-        info.rulesPage = Label(panel.transform, "Rules", "RULES");
-        info.payCheckPage = Label(panel.transform, "PayCheck", "PAY CHECK");
-        info.historyPage = Label(panel.transform, "History", "HISTORY");
-        NewButton(panel.transform, "RulesButton").onClick.AddListener(info.OnRulesPressed);
-        NewButton(panel.transform, "PayCheckButton").onClick.AddListener(info.OnPayCheckPressed);
-        NewButton(panel.transform, "HistoryButton").onClick.AddListener(info.OnHistoryPressed);
-        NewButton(panel.transform, "CloseButton").onClick.AddListener(info.OnCloseInfoDialog);
-        return panel;
     }
 }

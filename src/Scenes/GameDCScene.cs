@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static MainScene;
+using static Game90Scene;
 
 /// <summary>
 /// Double Chance (DC1): the root "GameDC" with a Canvas, its child 0 the game object "GameDC"
@@ -27,8 +29,8 @@ public static class GameDCScene
         T game = gameObj.AddComponent<T>();
         Transform g = gameObj.transform;
 
-        game.singleBetSlotPrefab = Seat(prefabs, "SingleSeat");
-        game.doubleBetSlotPrefab = Seat(prefabs, "DoubleSeat");
+        game.singleBetSlotPrefab = Seat<ButtonDC>(prefabs, "SingleSeat");
+        game.doubleBetSlotPrefab = Seat<ButtonDC>(prefabs, "DoubleSeat");
         game.betSlotInfoPrefab = Child(prefabs, "BetSlotInfo");
         foreach (string text in new[] { "NumberTxt", "PlayForTxt", "WinTxt" })
             Child(game.betSlotInfoPrefab.transform, text).AddComponent<Text>();
@@ -42,7 +44,7 @@ public static class GameDCScene
         int[] seats = { 5, 10, 15, 20, 25, 50, 75 };
         game.secLeftRandom = new Button[seats.Length];
         for (int i = 0; i < seats.Length; i++)
-            game.secLeftRandom[i] = NewButton(random, "Random" + seats[i]);
+            game.secLeftRandom[i] = NewButton(random, "Random" + seats[i], null);
         game.randSpritesDisabled = new Sprite[8];
         game.randSpritesEnabled = new Sprite[8];
 
@@ -51,14 +53,14 @@ public static class GameDCScene
         for (int i = 0; i < 10; i++)
         {
             string n = i.ToString();
-            NewButton(rows, "Row" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
-            NewButton(cols, "Col" + n).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
+            NewButton(rows, "Row" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(2, true, 0, n, game.OnError));
+            NewButton(cols, "Col" + n, null).onClick.AddListener(() => game.SendBetArrayRequest(2, false, 0, n, game.OnError));
         }
 
-        game.clearBtn = NewButton(g, "clearBtn");
-        game.rebetBtn = NewButton(g, "rebetBtn");
-        game.doubleUpBtn = NewButton(g, "doubleUpBtn");
-        game.infoBtn = NewButton(g, "infoBtn");
+        game.clearBtn = NewButton(g, "clearBtn", null);
+        game.rebetBtn = NewButton(g, "rebetBtn", null);
+        game.doubleUpBtn = NewButton(g, "doubleUpBtn", null);
+        game.infoBtn = NewButton(g, "infoBtn", null);
         game.infoBtn.gameObject.AddComponent<Animator>();
 
         Transform chipRow = Child(g, "Chips").transform;
@@ -89,59 +91,6 @@ public static class GameDCScene
         for (int i = 0; i < 20; i++)
             game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
 
-        GameObject panel = Child(g, "InfoPanel");
-        InfoPanel info = panel.AddComponent<InfoPanel>();
-        info.rulesPage = Label(panel.transform, "Rules", "RULES");
-        info.payCheckPage = Label(panel.transform, "PayCheck", "PAY CHECK");
-        info.historyPage = Label(panel.transform, "History", "HISTORY");
-        NewButton(panel.transform, "RulesButton").onClick.AddListener(info.OnRulesPressed);
-        NewButton(panel.transform, "PayCheckButton").onClick.AddListener(info.OnPayCheckPressed);
-        NewButton(panel.transform, "HistoryButton").onClick.AddListener(info.OnHistoryPressed);
-        NewButton(panel.transform, "CloseButton").onClick.AddListener(info.OnCloseInfoDialog);
-        game.infoPanel = panel;
-    }
-
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static Button NewButton(Transform parent, string name)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        return go.AddComponent<Button>();
-    }
-
-    static GameObject Label(Transform parent, string name, string text)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Text>().text = text;
-        return go;
-    }
-
-    /// <summary>
-    /// A seat: its number label as child 0; the input field and the chips text come as placeholders.
-    /// </summary>
-    static GameObject Seat(Transform parent, string name)
-    {
-        GameObject seat = Child(parent, name);
-        seat.AddComponent<Image>();
-        seat.AddComponent<Button>();
-        seat.AddComponent<ButtonDC>();
-        GameObject number = Child(seat.transform, "Number");
-        number.AddComponent<Text>();
-        number.AddComponent<Outline>();
-        return seat;
-    }
-
-    // A wheel's mark: child 0 shows the drawn digit.
-    static GameObject Mark(Transform parent, string name)
-    {
-        GameObject mark = Child(parent, name);
-        Child(mark.transform, "Digit").AddComponent<Text>();
-        return mark;
+        game.infoPanel = NewInfoPanel(g);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static MainScene;
 
 /// <summary>
 /// The Jeeto Joker scene (room JJ1): GameJoker on "GameJJ_PS" under the Canvas root. Seats "00" ..
@@ -120,18 +121,6 @@ public static class GameJJ_PSScene
         return buttons;
     }
 
-    internal static GameObject NewInfoPanel(Transform game)
-    {
-        InfoPanel info = Add<InfoPanel>(game, "InfoPanel");
-        Transform t = info.transform;
-        info.historyItemTxt = Label(t, "HistoryItem", string.Empty);
-        NewButton(t, "RulesButton", "RULES").onClick.AddListener(info.OnRulesPressed);
-        NewButton(t, "PayCheckButton", "PAY CHECK").onClick.AddListener(info.OnPayCheckPressed);
-        NewButton(t, "HistoryButton", "HISTORY").onClick.AddListener(info.OnHistoryPressed);
-        NewButton(t, "CloseButton", "CLOSE").onClick.AddListener(info.OnCloseInfoDialog);
-        return info.gameObject;
-    }
-
     /// <summary>
     /// The wheel with its turning rings "outerWheel" (values) and "midWheel" (suits).
     /// </summary>
@@ -183,36 +172,5 @@ public static class GameJJ_PSScene
         for (int i = 0; i < names.Length; i++)
             sprites[i] = new Sprite { name = names[i] };
         return sprites;
-    }
-
-    internal static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    internal static T Add<T>(Transform parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
-    internal static Text Label(Transform parent, string name, string text)
-    {
-        Text t = Add<Text>(parent, name);
-        t.text = text;
-        return t;
-    }
-
-    /// <summary>
-    /// A button with its image and, when given, a text as child 0.
-    /// </summary>
-    internal static Button NewButton(Transform parent, string name, string text)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        if (text != null)
-            Label(go.transform, "Text", text);
-        return go.AddComponent<Button>();
     }
 }

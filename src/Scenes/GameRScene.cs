@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static MainScene;
 
 /// <summary>
 /// The Jeeto VIP 36 (RT1) scene "GameR": a Canvas root whose child 0 is the GameR object with its
@@ -104,17 +105,7 @@ public static class GameRScene
         game.spinWheelCtrl = Child(game.wheel.transform, "NumberRing");
         game.spinWheelCtrl.AddComponent<SpinWheelRoulette>();
 
-        game.infoPanel = Child(g, "InfoPanel");
-        InfoPanel info = game.infoPanel.AddComponent<InfoPanel>();
-        Transform p = game.infoPanel.transform;
-        info.rulesPage = Child(p, "Rules");
-        info.payCheckPage = Child(p, "PayCheck");
-        info.historyPage = Child(p, "History");
-        info.historyItemTxt = Label(info.historyPage.transform, "Item", string.Empty);
-        NewButton(p, "RulesButton", "RULES").onClick.AddListener(info.OnRulesPressed);
-        NewButton(p, "PayCheckButton", "PAY CHECK").onClick.AddListener(info.OnPayCheckPressed);
-        NewButton(p, "HistoryButton", "HISTORY").onClick.AddListener(info.OnHistoryPressed);
-        NewButton(p, "CloseButton", "CLOSE").onClick.AddListener(info.OnCloseInfoDialog);
+        game.infoPanel = NewInfoPanel(g);
 
         game.winDialog = Child(g, "WinDialog").AddComponent<WindialogR>();
         game.winDialog.winTxt = Label(game.winDialog.transform, "Win", string.Empty);
@@ -144,35 +135,5 @@ public static class GameRScene
         group.ConnectButtons = seats.Select(s => s.ToString()).ToArray();
         group.chipsTxt = Label(group.transform, "Chips", string.Empty);
         group.chipsTxt.gameObject.SetActive(false);
-    }
-
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static T Add<T>(Transform parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
-    static Text Label(Transform parent, string name, string text)
-    {
-        Text t = Add<Text>(parent, name);
-        t.text = text;
-        return t;
-    }
-
-    /// <summary>
-    /// A button with its image and its text as child 0.
-    /// </summary>
-    static Button NewButton(Transform parent, string name, string text)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        Label(go.transform, "Text", text);
-        return go.AddComponent<Button>();
     }
 }

@@ -203,19 +203,19 @@ public static class MainScene
         reportObj.SetActive(false);
     }
 
-    static GameObject Child(Transform parent, string name)
+    internal static GameObject Child(Transform parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
         return go;
     }
 
-    static T Add<T>(Transform parent, string name) where T : Component
+    internal static T Add<T>(Transform parent, string name) where T : Component
     {
         return Child(parent, name).AddComponent<T>();
     }
 
-    static Text Label(Transform parent, string name, string text)
+    internal static Text Label(Transform parent, string name, string text)
     {
         Text t = Add<Text>(parent, name);
         t.text = text;
@@ -225,7 +225,7 @@ public static class MainScene
     /// <summary>
     /// A button with its image and, when given, a text as child 0.
     /// </summary>
-    static Button NewButton(Transform parent, string name, string text)
+    internal static Button NewButton(Transform parent, string name, string text)
     {
         GameObject go = Child(parent, name);
         go.AddComponent<Image>();
@@ -284,5 +284,23 @@ public static class MainScene
         Image card = Add<Image>(result, "Card");
         Label(card.transform, "Text", string.Empty);
         return row;
+    }
+
+    /// <summary>
+    /// A game's info dialog: its three pages, the history item and the page buttons.
+    /// </summary>
+    internal static GameObject NewInfoPanel(Transform game)
+    {
+        InfoPanel info = Add<InfoPanel>(game, "InfoPanel");
+        Transform t = info.transform;
+        info.rulesPage = Label(t, "Rules", "RULES").gameObject;
+        info.payCheckPage = Label(t, "PayCheck", "PAY CHECK").gameObject;
+        info.historyPage = Label(t, "History", "HISTORY").gameObject;
+        info.historyItemTxt = Label(info.historyPage.transform, "Item", string.Empty);
+        NewButton(t, "RulesButton", "RULES").onClick.AddListener(info.OnRulesPressed);
+        NewButton(t, "PayCheckButton", "PAY CHECK").onClick.AddListener(info.OnPayCheckPressed);
+        NewButton(t, "HistoryButton", "HISTORY").onClick.AddListener(info.OnHistoryPressed);
+        NewButton(t, "CloseButton", "CLOSE").onClick.AddListener(info.OnCloseInfoDialog);
+        return info.gameObject;
     }
 }
