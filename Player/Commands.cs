@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Player
 {
 	/// <summary>
-	/// The player's typed input, one command a line: type PATH TEXT, click PATH, key KEYCODE,
+	/// The player's typed input, one command a line: type PATH TEXT, click PATH [right], key KEYCODE,
 	/// wait SECONDS, show [PATH], quit. PATH is the hierarchy path from a root, e.g.
 	/// Canvas/Login/LoginButton; a PATH with spaces given to type is written in double quotes.
 	/// </summary>
@@ -32,8 +33,9 @@ namespace Player
 						Type(rest, output);
 						break;
 					case "click":
-						GameObject target = Find(rest, output);
-						if (target != null) Engine.Click(target);
+						bool right = rest.EndsWith(" right");
+						GameObject target = Find(right ? rest.Substring(0, rest.Length - 6) : rest, output);
+						if (target != null) Engine.Click(target, right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left);
 						break;
 					case "key":
 						if (Enum.TryParse(rest, true, out KeyCode key))

@@ -12,6 +12,7 @@ public class BetButton : MonoBehaviour, IPointerClickHandler
     public InputField inputField;
     public Text chipsTxt;
     int chips;
+    readonly ChipHistory history = new ChipHistory();
 
     public string seat { get { return name; } }
 
@@ -30,6 +31,8 @@ public class BetButton : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat))
+            return;
         game.SendBetRequest(seat, OnError);
     }
 
@@ -69,6 +72,7 @@ public class BetButton : MonoBehaviour, IPointerClickHandler
 
     public void ValueUpdates(int chip, bool showInfo, bool highlight)
     {
+        history.Staked(chip);
         chips = chip;
         chipsTxt.text = chip.ToString();
         CheckForBet();

@@ -14,6 +14,7 @@ public class Button52C : MonoBehaviour, IPointerClickHandler
     public Text valueTxt;
     public GameObject valueChipG;
     public InputField inputField;
+    private readonly ChipHistory history = new ChipHistory();
 
     public string seat
     {
@@ -42,6 +43,8 @@ public class Button52C : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat, this is GroupBtn52C))
+            return;
         if (eventData.button == PointerEventData.InputButton.Left)
             Bet();
     }
@@ -77,6 +80,7 @@ public class Button52C : MonoBehaviour, IPointerClickHandler
 
     public void valueUpdates(int chip, bool unused)
     {
+        history.Staked(chip);
         if (chip > 0)
         {
             UIManager.Instance.EnablePlayButton(ButtonType.CLEAR, true);

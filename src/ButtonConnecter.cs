@@ -15,6 +15,7 @@ public class ButtonConnecter : MonoBehaviour, IPointerClickHandler
     public string[] ConnectButtons;
     public GroupBetType _groupBetTypes;
     public Text chipsTxt;
+    readonly ChipHistory history = new ChipHistory();
 
     public string seat { get { return name; } }
 
@@ -32,6 +33,8 @@ public class ButtonConnecter : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat, true))
+            return;
         game.SendGroupBetRequest(seat, seat, OnError);
     }
 
@@ -42,6 +45,7 @@ public class ButtonConnecter : MonoBehaviour, IPointerClickHandler
 
     public void valueUpdates(int chip, bool showInfo, bool highlight)
     {
+        history.Staked(chip);
         chipsTxt.text = chip.ToString();
         chipsTxt.gameObject.SetActive(chip > 0);
     }

@@ -17,6 +17,7 @@ public class ButtonSC : MonoBehaviour, IPointerClickHandler
     public bool lastbetGroup;
 
     private int chips;
+    private readonly ChipHistory history = new ChipHistory();
 
     public string seat
     {
@@ -45,6 +46,8 @@ public class ButtonSC : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat))
+            return;
         if (eventData.button == PointerEventData.InputButton.Left)
             game.SendBetRequest(seat, game.OnError);
     }
@@ -75,6 +78,7 @@ public class ButtonSC : MonoBehaviour, IPointerClickHandler
 
     public void valueUpdates(int chip, bool unused)
     {
+        history.Staked(chip);
         chips = chip;
         if (chip > 0)
         {

@@ -135,6 +135,7 @@ public class Game : MonoBehaviour, GameCentre
 	public int totalBetWinChips { get; set; }
 	public int inPlay { get; set; }
 	public int gameTimeR { get{ return gameTime; } set{ gameTime = value; } }
+	public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
 	public bool powerSpinMode { get; set;}
 	public int powerSpinValue { get; set;}
 	private void Start()

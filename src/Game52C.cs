@@ -98,6 +98,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			gameTime = value;
 		}
 	}
+    public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
     public bool powerSpinMode {
 		get;set;
 	} 

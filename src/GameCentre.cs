@@ -2,12 +2,13 @@ using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 
 /// <summary>
-/// What UIManager asks of the running game, whichever game it is.
+/// What UIManager and the seats ask of the running game, whichever game it is.
 /// </summary>
 public interface GameCentre
 {
     int curChip { get; set; }
     int gameTimeR { get; }
+    bool bettingOpen { get; }
 
     void Init(string gID);
     void StopGame();
@@ -16,6 +17,7 @@ public interface GameCentre
     void UpdateGameTimer(int seconds, bool hideTimer);
     void EnablePlayButton(ButtonType bttonType, bool enable);
     void UpdateStatusMsg(string msg);
+    void SendClearSingleBetRequest(int lastBet, string seat, bool Group = false);
 
     void UpdateInitResponse(int balance, int inplay, string roomID, int gameTime, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<SpinHistory> spinHistory, bool gameStarted);
     void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount TWA, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV);

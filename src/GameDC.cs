@@ -27,6 +27,7 @@ public class GameDC : MonoBehaviour, GameCentre
             gameTime = value;
         }
     }
+    public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
 
     public  Sprite redImg;
     public  Sprite greenImg;

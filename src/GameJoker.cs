@@ -37,6 +37,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         get{ return gameTime; }
         set{ gameTime = value; }
     }
+    public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
 
     public bool powerSpinMode{ get; set; }
 

@@ -23,6 +23,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     public int inPlay { get; set; }
     private int gameTime;
     public int gameTimeR { get { return gameTime; } set { gameTime = value; } }
+    public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
     public bool powerSpinMode { get; set; }
     public int powerSpinValue { get; set; }
     /// <summary>

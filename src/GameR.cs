@@ -24,6 +24,7 @@ public class GameR : MonoBehaviour, GameCentre
         set => gameTime = value;
         get => gameTime;
     }
+    public bool bettingOpen { get { return gameState == GameState.COUNTDOWN; } }
 
 
     public bool powerSpinMode { get; set; }

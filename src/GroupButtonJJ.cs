@@ -20,6 +20,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerClickHandler
     public int[] childBetValue = new int[4];
 
     private int chips;
+    private readonly ChipHistory history = new ChipHistory();
 
     public string seat
     {
@@ -38,6 +39,8 @@ public class GroupButtonJJ : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat, true))
+            return;
         if (eventData.button == PointerEventData.InputButton.Left)
         {
             GameJoker game = UIManager.Instance.game.GetComponent<GameJoker>();
@@ -47,6 +50,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerClickHandler
 
     public void valueUpdates(int chip, bool unused)
     {
+        history.Staked(chip);
         chips = chip;
         if (chip > 0)
         {

@@ -11,6 +11,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
     public bool redBtn;
     public InputField inputField;
     public Text chipsTxt;
+    readonly ChipHistory history = new ChipHistory();
 
     public string seat { get { return name; } }
 
@@ -29,6 +30,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (history.RightClick(eventData, seat))
+            return;
         game.SendBetRequest(seat, game.OnError);
         numberSelection();
     }
@@ -64,6 +67,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
             clear();
             return;
         }
+        history.Staked(chip);
         GetComponent<Image>().sprite = redBtn ? UIManager.Instance.redSelectedImg : UIManager.Instance.greenSelectedImg;
         chipsTxt.text = chip.ToString();
         game.EnablePlayButton(ButtonType.CLEAR, true);
@@ -77,6 +81,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
 
     public void clear()
     {
+        history.Staked(0);
         GetComponent<Image>().sprite = redBtn ? UIManager.Instance.redImg : UIManager.Instance.greenImg;
         chipsTxt.text = string.Empty;
     }

@@ -18,6 +18,11 @@ namespace Galnevio.Tests
                     s.Run("wait 1");
                 int balance = Number(s, "Canvas/GameR/Balance");
                 s.Run("click Canvas/GameR/Chips/Chip100", "click Canvas/GameR/Board/Numbers/17", "click Canvas/GameR/Board/Groups/EVEN");
+                // A right click takes back the seat's last chip (10, not the chip now picked); 5 is left empty.
+                s.Run("click Canvas/GameR/Chips/Chip10", "click Canvas/GameR/Board/Numbers/17", "click Canvas/GameR/Board/Groups/EVEN", "click Canvas/GameR/Board/Numbers/5", "click Canvas/GameR/Chips/Chip50",
+                    "click Canvas/GameR/Board/Numbers/17 right", "click Canvas/GameR/Board/Groups/EVEN right", "click Canvas/GameR/Board/Numbers/5 right");
+                Assert.Equal("100", Shown(s, "Canvas/GameR/Board/Groups/EVEN/Chips"));
+                Assert.Null(Shown(s, "Canvas/GameR/Board/Numbers/5/Chips"));
                 Assert.Equal(balance - 200, Number(s, "Canvas/GameR/Balance"));
                 Assert.Equal("100", Shown(s, "Canvas/GameR/Board/Numbers/17/Chips"));
 

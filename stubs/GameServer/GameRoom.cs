@@ -104,8 +104,8 @@ namespace GameServer
                         seats.Add(seat.GetText("seat"));
                 int section = flat ? seats[0].Length : 1;
                 int stake = e.GetInt("bet");
-                // A seat cleared on the TC/DC board stays in the client's list with a stake of 0.
-                if (flat && stake == 0)
+                // A seat cleared or undone to 0 stays in the client's list with a stake of 0.
+                if (stake == 0)
                     continue;
                 ok &= stake > 0 && section <= prizes.Length && stake <= limits[section - 1];
                 total += stake;

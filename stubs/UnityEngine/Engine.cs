@@ -41,9 +41,9 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
 
         // Clicks the object as a pointer would: pointer down (selects a Selectable), then the click handler.
-        public static void Click(GameObject target)
+        public static void Click(GameObject target, EventSystems.PointerEventData.InputButton button = EventSystems.PointerEventData.InputButton.Left)
         {
-            var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
+            var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { button = button };
             Execute<EventSystems.IPointerDownHandler>(target, h => h.OnPointerDown(data));
             Execute<EventSystems.IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
