@@ -9,8 +9,6 @@ using static MainScene;
 /// </summary>
 public static class Game90Scene
 {
-    static readonly int[] chips = { 1, 5, 10, 50, 100, 500, 1000 };
-
     public static void Build()
     {
         GameObject root = new GameObject("Game90");
@@ -67,15 +65,7 @@ public static class Game90Scene
         game.infoBtn = NewButton(g, "infoBtn", null);
         game.infoBtn.gameObject.AddComponent<Animator>();
 
-        Transform chipRow = Child(g, "Chips").transform;
-        game.selectedChip = new GameObject[chips.Length];
-        for (int i = 0; i < chips.Length; i++)
-        {
-            GameObject chip = Child(chipRow, "Chip" + chips[i]);
-            chip.AddComponent<HoverButton>().chips = chips[i];
-            Child(chip.transform, "Face");
-            game.selectedChip[i] = chip;
-        }
+        game.selectedChip = ChipRow(g);
 
         GameObject wheel = Child(g, "Wheel");
         wheel.AddComponent<Wheel>();
@@ -136,5 +126,22 @@ public static class Game90Scene
         GameObject mark = Child(parent, name);
         Child(mark.transform, "Digit").AddComponent<Text>();
         return mark;
+    }
+
+    /// <summary>
+    /// The chips "Chip1" .. "Chip1000", each a HoverButton with its face as child 0.
+    /// </summary>
+    internal static GameObject[] ChipRow(Transform game)
+    {
+        int[] chips = { 1, 5, 10, 50, 100, 500, 1000 };
+        Transform chipRow = Child(game, "Chips").transform;
+        GameObject[] row = new GameObject[chips.Length];
+        for (int i = 0; i < chips.Length; i++)
+        {
+            row[i] = Child(chipRow, "Chip" + chips[i]);
+            row[i].AddComponent<HoverButton>().chips = chips[i];
+            Child(row[i].transform, "Face");
+        }
+        return row;
     }
 }

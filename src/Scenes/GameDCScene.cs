@@ -9,8 +9,6 @@ using static Game90Scene;
 /// </summary>
 public static class GameDCScene
 {
-    static readonly int[] chips = { 1, 5, 10, 50, 100, 500, 1000 };
-
     public static void Build()
     {
         Build<GameDC>("GameDC");
@@ -63,15 +61,7 @@ public static class GameDCScene
         game.infoBtn = NewButton(g, "infoBtn", null);
         game.infoBtn.gameObject.AddComponent<Animator>();
 
-        Transform chipRow = Child(g, "Chips").transform;
-        game.selectedChip = new GameObject[chips.Length];
-        for (int i = 0; i < chips.Length; i++)
-        {
-            GameObject chip = Child(chipRow, "Chip" + chips[i]);
-            chip.AddComponent<HoverButton>().chips = chips[i];
-            Child(chip.transform, "Face");
-            game.selectedChip[i] = chip;
-        }
+        game.selectedChip = ChipRow(g);
 
         GameObject wheel = Child(g, "Wheel");
         wheel.AddComponent<WheelDC>();
