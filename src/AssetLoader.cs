@@ -16,15 +16,16 @@ public class AssetLoader : MonoBehaviour
     public Action<GameObject> onDownloadSuccess;
 
     /// <summary>
-    /// The game object handed on is the first child of the scene's root that holds a Canvas, as
-    /// UIManager.OnDownloadSuccess reads Game90; it is named after the scene.
+    /// The game object handed on is the first child of the root that holds a Canvas, as
+    /// UIManager.OnDownloadSuccess reads Game90; it is named after the scene. It is read from the
+    /// copy just loaded, the last scene: a teardown that left an older copy loaded does not matter.
     /// </summary>
     public IEnumerator DownloadAsset(string assetBundleName, string sceneName, bool forceDownload)
     {
         yield return SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
 
         GameObject game = null;
-        foreach (GameObject obj in SceneManager.GetSceneByName(sceneName).GetRootGameObjects())
+        foreach (GameObject obj in SceneManager.GetSceneAt(SceneManager.sceneCount - 1).GetRootGameObjects())
         {
             if (obj.GetComponent<Canvas>() != null && obj.transform.childCount > 0)
                 game = obj.transform.GetChild(0).gameObject;

@@ -187,7 +187,7 @@ namespace Galnevio.Tests
                 Assert.DoesNotContain("Canvas/Header", lost);
 
                 // The server is back before the retry.
-                new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), 15, Player.Program.Version, false).Start(s.Port);
+                s.StartServer();
                 string back = s.Run("wait 4", "show Canvas");
                 Assert.DoesNotContain("RetryPanel", back);
                 Assert.DoesNotContain("NetworkErrorPanel", back);

@@ -15,23 +15,33 @@ namespace Galnevio.Tests
     /// </summary>
     public sealed class Session : IDisposable
     {
-        public readonly GameServer.Server Server;
+        public GameServer.Server Server;
         public readonly int Port;
+        readonly int round;
+        readonly bool maintenance;
 
         public Session(int round = 15, bool maintenance = false, bool server = true)
         {
             Port = FreePort();
             int httpPort = FreePort();
+            this.round = round;
+            this.maintenance = maintenance;
             if (server)
             {
-                Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance);
-                Server.Start(Port);
+                StartServer();
                 new GameServer.ReportApi(Server).Start(httpPort);
             }
             Environment.SetEnvironmentVariable("SFS_HOST", "127.0.0.1");
             Environment.SetEnvironmentVariable("SFS_PORT", Port.ToString());
             Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + httpPort);
             Start();
+        }
+
+        // Starts a server stand-in on the session's port: a new one once the last has stopped, as when it comes back after a lost connection.
+        public void StartServer()
+        {
+            Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance);
+            Server.Start(Port);
         }
 
         // Starts the program again in the same process, as a player starting it anew.

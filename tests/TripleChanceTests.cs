@@ -101,5 +101,30 @@ namespace Galnevio.Tests
                 Assert.Equal("TRIPLE CHANCE", Until(s, "Canvas/Lobby/TC1/Text", t => t != "", 5));
             }
         }
+
+        [Fact]
+        public void AfterALostConnectionInTheGameItOpensAgainAndPlaysARound()
+        {
+            using (var s = new Session(round: 12))
+            {
+                s.LogIn();
+                s.Run("click Canvas/Lobby/TC1");
+                Assert.EndsWith("TC", Until(s, G + "txtRoomID", t => t != "", 10));
+                s.Server.Stop();
+                s.Run("wait 1");
+                s.StartServer();
+                s.Run("wait 4");
+                s.LogIn();
+                s.Run("click Canvas/Lobby/TC1");
+                Assert.EndsWith("TC", Until(s, G + "txtRoomID", t => t != "", 10));
+
+                // Ten singles in a round with time to bet: one of them wins 9 x 10.
+                Until(s, G + "txtTimer", t => t != "" && int.Parse(t) > 8, 30);
+                s.Run("click " + G + "Chips/Chip10");
+                for (int i = 0; i < 10; i++)
+                    s.Run("click " + G + "singleBetContainer/" + i);
+                Assert.Equal("WIN: 90", Until(s, G + "winTxt", t => t != "", 30));
+            }
+        }
     }
 }

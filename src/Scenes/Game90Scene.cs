@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using static MainScene;
 
 /// <summary>
-/// Triple Chance (TC1): the root "Game90" with a Canvas, its child 0 the game object "Game90"
+/// Triple Chance (TC1): the root "Game90" with a Canvas, its only child the game object "Game90"
 /// holding Game and its board. Game.Init makes the seats from the prefabs under the inactive "Prefabs".
 /// </summary>
 public static class Game90Scene
@@ -14,10 +14,9 @@ public static class Game90Scene
         GameObject root = new GameObject("Game90");
         root.AddComponent<Canvas>();
         GameObject gameObj = Child(root.transform, "Game90");
-        Transform prefabs = Child(root.transform, "Prefabs").transform;
-        prefabs.gameObject.SetActive(false);
         Game game = gameObj.AddComponent<Game>();
         Transform g = gameObj.transform;
+        Transform prefabs = GameJJ_PSScene.Prefabs(g);
 
         game.singleBetSlotPrefab = Seat<UISetup>(prefabs, "SingleSeat");
         game.doubleBetSlotPrefab = Seat<UISetup>(prefabs, "DoubleSeat");

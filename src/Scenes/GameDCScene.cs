@@ -4,7 +4,7 @@ using static MainScene;
 using static Game90Scene;
 
 /// <summary>
-/// Double Chance (DC1): the root "GameDC" with a Canvas, its child 0 the game object "GameDC"
+/// Double Chance (DC1): the root "GameDC" with a Canvas, its only child the game object "GameDC"
 /// holding GameDC and its board. Spin 2 Win, Double Chance Pro and Andar Bahar build it through Build&lt;T&gt;.
 /// </summary>
 public static class GameDCScene
@@ -22,10 +22,9 @@ public static class GameDCScene
         GameObject root = new GameObject(scene);
         root.AddComponent<Canvas>();
         GameObject gameObj = Child(root.transform, scene);
-        Transform prefabs = Child(root.transform, "Prefabs").transform;
-        prefabs.gameObject.SetActive(false);
         T game = gameObj.AddComponent<T>();
         Transform g = gameObj.transform;
+        Transform prefabs = GameJJ_PSScene.Prefabs(g);
 
         game.singleBetSlotPrefab = Seat<ButtonDC>(prefabs, "SingleSeat");
         game.doubleBetSlotPrefab = Seat<ButtonDC>(prefabs, "DoubleSeat");

@@ -82,6 +82,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene { data = Engine.activeScene }; }
 
+        // The loaded scenes in the order they were loaded.
+        public static int sceneCount { get { return loaded.Count; } }
+
+        public static Scene GetSceneAt(int index) { return new Scene { data = loaded[index] }; }
+
         static bool Registered(string sceneName)
         {
             if (builders.ContainsKey(sceneName)) return true;
