@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The Jeeto VIP 36 wheel: the spin with the ball shown, over the 8 seconds before the game
-/// reveals the result; the ball is hidden again when betting closes.
+/// reveals the result, after which a win shows the game's win dialog; the ball is hidden again
+/// when betting closes.
 /// </summary>
 public class WheelR1 : MonoBehaviour
 {
@@ -12,7 +13,11 @@ public class WheelR1 : MonoBehaviour
     {
         ball.gameObject.SetActive(true);
         LeanTween.cancel(gameObject);
-        LeanTween.rotateAroundLocal(gameObject, Vector3.back, 5 * 360f, 8f);
+        LeanTween.rotateAroundLocal(gameObject, Vector3.back, 5 * 360f, 8f).setOnComplete(() =>
+        {
+            if (totalWon > 0)
+                UIManager.Instance.game.GetComponent<GameR>().ShowWindialog(totalWon.ToString());
+        });
     }
 
     public void StopWheelSpin()

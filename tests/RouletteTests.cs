@@ -26,14 +26,16 @@ namespace Galnevio.Tests
                 Assert.Equal(balance - 200, Number(s, "Canvas/GameR/Balance"));
                 Assert.Equal("100", Shown(s, "Canvas/GameR/Board/Numbers/17/Chips"));
 
+                // The win dialog shows for 3 s as the wheel stops, before the result.
                 GameServer.SettledRound round = null;
-                string result = null;
+                string result = null, dialog = null;
                 for (int i = 0; i < 40 && (round == null || string.IsNullOrEmpty(result)); i++)
                 {
                     s.Run("wait 1");
                     lock (s.Server.Sync)
                         round = s.Server.Settled.SingleOrDefault(r => r.User == "player1");
                     result = Shown(s, "Canvas/GameR/ResultPanel/Result");
+                    dialog = Shown(s, "Canvas/GameR/WinDialog/Win") ?? dialog;
                 }
                 Assert.NotNull(round);
                 int lucky = int.Parse(round.Lucky);
@@ -43,6 +45,7 @@ namespace Galnevio.Tests
                 Assert.Equal(balance - 200 + win, Number(s, "Canvas/GameR/Balance"));
                 Assert.Equal((balance - 200 + win).ToString(), Shown(s, "Canvas/Header/Balance/Chips"));
                 Assert.Equal(win > 0 ? win.ToString() : null, Shown(s, "Canvas/GameR/Win"));
+                Assert.Equal(win > 0 ? win.ToString() : null, dialog);
             }
         }
 
