@@ -61,6 +61,7 @@ namespace Galnevio.Tests
                 Assert.Contains("Canvas/Game52C/Result/Value: " + values[int.Parse(lucky.Substring(1))], shown);
                 Assert.Contains("Canvas/Game52C/History/H0/Card/Value: " + values[int.Parse(lucky.Substring(1))], shown);
                 Assert.Contains("Canvas/Game52C/Win: " + win, shown);
+                Assert.Contains("Canvas/Game52C/betSlotInfoLayer/WinDialog(Clone)/totalWinTxt: " + win, shown);
                 Assert.Contains("Canvas/Game52C/Balance: " + (10000 - 500 + win), shown);
                 Assert.Contains("Canvas/Game52C/InPlay: 0", shown);
             }
