@@ -139,6 +139,7 @@ public class Header : MonoBehaviour
 
     public void EnableCloseGameBtn(bool enable)
     {
+        closeGameBtn.interactable = enable;
     }
 
     public void SwitchGame(UIManager.GameType gameType)

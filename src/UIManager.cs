@@ -907,9 +907,11 @@ public class UIManager : MonoBehaviour
 
     public void SwapLobbyTabSprite(bool enable)
     {
+        lobbyTab.GetComponent<Image>().sprite = enable ? tabEnableSprite : tabDisableSprite;
     }
     public void SwapTCTabSprite(bool enable)
     {
+        tripleChanceTab.GetComponent<Image>().sprite = enable ? tabEnableSprite : tabDisableSprite;
     }
 
     public void OnRulesPressed()
