@@ -80,10 +80,7 @@ public static class Game90Scene
         game.highlight = highlight;
 
         // The last six draws: three digits at 0-5, their last two at 6-11, their last one at 12-17.
-        Transform history = Child(g, "History").transform;
-        game.gamePlayHis = new Text[18];
-        for (int i = 0; i < 18; i++)
-            game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
+        game.gamePlayHis = HistoryTexts(g, 18, game.GameHistoryItemClicked);
 
         game.infoPanel = NewInfoPanel(g);
     }
@@ -101,6 +98,22 @@ public static class Game90Scene
         number.AddComponent<Text>();
         number.AddComponent<Outline>();
         return seat;
+    }
+
+    /// <summary>
+    /// The history texts "His0" .. under "History"; a click shows the draw in the info panel.
+    /// </summary>
+    internal static Text[] HistoryTexts(Transform game, int count, System.Action<string> clicked)
+    {
+        Transform history = Child(game, "History").transform;
+        Text[] items = new Text[count];
+        for (int i = 0; i < count; i++)
+        {
+            Text item = Child(history, "His" + i).AddComponent<Text>();
+            item.gameObject.AddComponent<Button>().onClick.AddListener(() => clicked(item.text));
+            items[i] = item;
+        }
+        return items;
     }
 
     static GameObject BetSlotInfo(Transform parent, string name)

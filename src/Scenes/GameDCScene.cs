@@ -75,10 +75,7 @@ public static class GameDCScene
         game.highlight = highlight;
 
         // The last ten draws: both digits at 0-9, the last digit at 10-19.
-        Transform history = Child(g, "History").transform;
-        game.gamePlayHis = new Text[20];
-        for (int i = 0; i < 20; i++)
-            game.gamePlayHis[i] = Child(history, "His" + i).AddComponent<Text>();
+        game.gamePlayHis = HistoryTexts(g, 20, game.GameHistoryItemClicked);
 
         game.infoPanel = NewInfoPanel(g);
     }
