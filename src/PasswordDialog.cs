@@ -11,7 +11,6 @@ public class PasswordDialog : MonoBehaviour
 {
     public InputField oldPassInput;
     public InputField newPassInput;
-    public InputField confirmPassInput;
 
     PassPanelState state;
 
@@ -20,23 +19,11 @@ public class PasswordDialog : MonoBehaviour
         this.state = state;
         oldPassInput.text = string.Empty;
         newPassInput.text = string.Empty;
-        confirmPassInput.text = string.Empty;
         gameObject.SetActive(enable);
     }
 
     public void OnSubmit()
     {
-        if (oldPassInput.text == string.Empty || newPassInput.text == string.Empty || confirmPassInput.text == string.Empty)
-        {
-            UIManager.Instance.ShowMsgPopUp("Please fill in all the fields.");
-            return;
-        }
-        if (newPassInput.text != confirmPassInput.text)
-        {
-            UIManager.Instance.ShowMsgPopUp("The new passwords do not match.");
-            return;
-        }
-
         switch (state)
         {
             case PassPanelState.NORMAL:

@@ -198,7 +198,7 @@ namespace Galnevio.Tests
 
         static void ChangePassword(Session s, string oldPassword, string newPassword)
         {
-            s.Run( "type Canvas/PasswordDialog/OldPassword " + oldPassword, "type Canvas/PasswordDialog/NewPassword " + newPassword, "type Canvas/PasswordDialog/ConfirmPassword " + newPassword, "click Canvas/PasswordDialog/SubmitButton");
+            s.Run( "type Canvas/PasswordDialog/OldPassword " + oldPassword, "type Canvas/PasswordDialog/NewPassword " + newPassword, "click Canvas/PasswordDialog/SubmitButton");
         }
 
         static T Get<T>(string path) where T : Component

@@ -141,7 +141,6 @@ public static class MainScene
         PasswordDialog passwordDialog = passObj.AddComponent<PasswordDialog>();
         passwordDialog.oldPassInput = Add<InputField>(passObj.transform, "OldPassword");
         passwordDialog.newPassInput = Add<InputField>(passObj.transform, "NewPassword");
-        passwordDialog.confirmPassInput = Add<InputField>(passObj.transform, "ConfirmPassword");
         NewButton(passObj.transform, "SubmitButton", "SUBMIT").onClick.AddListener(passwordDialog.OnSubmit);
         NewButton(passObj.transform, "CloseButton", "CLOSE").onClick.AddListener(passwordDialog.OnClose);
         ui.passwordDialog = passwordDialog;
