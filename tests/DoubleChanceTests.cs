@@ -14,7 +14,7 @@ namespace Galnevio.Tests
             {
                 s.LogIn();
                 s.Run("click Canvas/Lobby/DC1");
-                Assert.NotEqual("", Until(s, G + "txtTimer", t => t != "", 10));
+                Assert.False(string.IsNullOrEmpty(Until(s, G + "txtTimer", t => t != "", 10)));
                 Assert.Equal("1DC", Text(s, G + "txtRoomID"));
                 Assert.Equal("10000", Text(s, "Canvas/Header/Balance/Chips"));
                 Assert.True(int.Parse(Text(s, G + "txtTimer").Substring(3)) > 6);
@@ -79,7 +79,7 @@ namespace Galnevio.Tests
             {
                 s.LogIn();
                 s.Run("click Canvas/Lobby/" + room);
-                Assert.NotEqual("", Until(s, g + "txtTimer", t => t != "", 10));
+                Assert.False(string.IsNullOrEmpty(Until(s, g + "txtTimer", t => t != "", 10)));
                 s.Run("click " + g + "Chips/Chip50");
                 for (int i = 0; i < 10; i++)
                     s.Run("click " + g + "singleBetContainer/" + i);

@@ -35,7 +35,7 @@ namespace Galnevio.Tests
             {
                 s.LogIn();
                 s.Run("click Canvas/Lobby/TC1");
-                Assert.NotEqual("", Until(s, G + "txtTimer", t => t != "", 10));
+                Assert.False(string.IsNullOrEmpty(Until(s, G + "txtTimer", t => t != "", 10)));
                 Assert.Equal("1TC", Text(s, G + "txtRoomID"));
                 Assert.Equal("10000", Text(s, "Canvas/Header/Balance/Chips"));
                 Assert.True(int.Parse(Text(s, G + "txtTimer")) > 6);
