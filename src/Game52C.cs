@@ -523,6 +523,7 @@ public class Game52C : MonoBehaviour, GameCentre
     private IEnumerator winHighLight (int seat,string bet)
     {
         yield return new WaitForSeconds(4f);
+        ShowWinDialog();
     }
     public int singleBetWinChips { get; set; }
 	public int doubleBetWinChips { get; set; }
