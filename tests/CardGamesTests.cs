@@ -25,6 +25,8 @@ namespace Galnevio.Tests
                 string shown = s.Run("show Canvas/GameJJ_PS");
                 Assert.Contains("Canvas/GameJJ_PS/Win: " + win, shown);
                 Assert.Contains("Canvas/GameJJ_PS/winDialogJJ/winTxt: " + win, shown);
+                // The balance and the board are renewed by the reset, after the win dialog.
+                shown = s.Run("wait 4", "show Canvas/GameJJ_PS");
                 Assert.Contains("Canvas/GameJJ_PS/Balance: " + (10000 - 400 + win), shown);
                 Assert.Contains("Canvas/GameJJ_PS/InPlay: 0", shown);
                 Assert.Contains("Canvas/GameJJ_PS/Board/Seats/21/ChipValue(Clone)/Text: Play", shown);
@@ -43,6 +45,8 @@ namespace Galnevio.Tests
                 string shown = s.Run("show Canvas/Game16C");
                 Assert.Contains("Canvas/Game16C/Win: " + win, shown);
                 Assert.Contains("Canvas/Game16C/betSlotInfoLayer/WinDialog(Clone)/totalWinTxt: " + win, shown);
+                // The balance and the board are renewed by the reset, after the win dialog.
+                shown = s.Run("wait 4", "show Canvas/Game16C");
                 Assert.Contains("Canvas/Game16C/Balance: " + (10000 - 500 + win), shown);
                 Assert.Contains("Canvas/Game16C/InPlay: 0", shown);
             }
@@ -57,7 +61,8 @@ namespace Galnevio.Tests
                 int win = 369 + (lucky == "210" ? 4800 : 0);
                 string[] values = { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" };
                 Assert.Equal(new[] { "H", "D", "C", "S" }[lucky[0] - '0'], CardImage(s, "Game52C/Result/Suit"));
-                string shown = s.Run("show Canvas/Game52C");
+                // The balance and the board are renewed by the reset, after the win dialog.
+                string shown = s.Run("wait 4", "show Canvas/Game52C");
                 Assert.Contains("Canvas/Game52C/Result/Value: " + values[int.Parse(lucky.Substring(1))], shown);
                 Assert.Contains("Canvas/Game52C/History/H0/Card/Value: " + values[int.Parse(lucky.Substring(1))], shown);
                 Assert.Contains("Canvas/Game52C/Win: " + win, shown);
@@ -68,7 +73,7 @@ namespace Galnevio.Tests
 
         // Logs in, joins the room, waits for a round with time to bet, stakes the 100 chip on each
         // seat, waits past the reveal and returns the server's draw.
-        static string PlayRound(Session s, string room, string game, params string[] seats)
+        internal static string PlayRound(Session s, string room, string game, params string[] seats)
         {
             s.LogIn();
             string joined = s.Run("click Canvas/Lobby/" + room, "wait 4", "show Canvas/" + game);

@@ -18,13 +18,13 @@ namespace Galnevio.Tests
         public readonly GameServer.Server Server;
         public readonly int Port;
 
-        public Session(int round = 15, bool maintenance = false, bool server = true)
+        public Session(int round = 15, bool maintenance = false, bool server = true, int power = 0)
         {
             Port = FreePort();
             int httpPort = FreePort();
             if (server)
             {
-                Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance);
+                Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance, power);
                 Server.Start(Port);
                 new GameServer.ReportApi(Server).Start(httpPort);
             }

@@ -10,7 +10,8 @@ namespace GameServer
     /// A round: countdown of roundLength seconds, stop_betting at stopAt seconds left, the draw at 0,
     /// then reset after the client's reveal time. Flat bets {seat, bet} (TC/DC boards) win when the
     /// draw ends with the seat, prize by seat length; group bets {group_id, seats, bet} win
-    /// bet / seats x prize of section 1 when the draw is one of the seats.
+    /// bet / seats x prize of section 1 when the draw is one of the seats, or, given odds by numbers
+    /// covered, bet x (odds + 1). The round's power value (1: none) multiplies every win.
     /// </summary>
     public class GameRoom
     {
@@ -26,15 +27,20 @@ namespace GameServer
         private readonly int reveal;
         private readonly int roundLength;
         private readonly List<SettledRound> settled;
-        private readonly List<string> history = new List<string>();
+        private readonly Func<int> power;
+        private readonly Func<int, int> odds;
+        private readonly List<(string Lucky, int Bonus)> history = new List<(string Lucky, int Bonus)>();
+        // Joined after stop_betting with betting still open on their client (more than 5 s left).
+        private readonly HashSet<Session> lateJoined = new HashSet<Session>();
         private readonly Dictionary<Account, List<(List<string> Seats, int Stake, int Section, bool Flat)>> bets = new Dictionary<Account, List<(List<string> Seats, int Stake, int Section, bool Flat)>>();
         private int spinNo = 1;
         private DateTime roundEnd;
         private DateTime resetAt;
         private bool stopSent;
         private bool drawn;
+        private int roundPower;
 
-        public GameRoom(int id, string name, string gameName, Func<string> draw, int[] prizes, int[] limits, int stopAt, int reveal, int roundLength, List<SettledRound> settled)
+        public GameRoom(int id, string name, string gameName, Func<string> draw, int[] prizes, int[] limits, int stopAt, int reveal, int roundLength, List<SettledRound> settled, Func<int> power, Func<int, int> odds = null)
         {
             Id = id;
             Name = name;
@@ -46,7 +52,10 @@ namespace GameServer
             this.reveal = reveal;
             this.roundLength = roundLength;
             this.settled = settled;
+            this.power = power;
+            this.odds = odds;
             roundEnd = DateTime.UtcNow.AddSeconds(roundLength);
+            roundPower = power();
         }
 
         public void Tick(DateTime now)
@@ -58,6 +67,7 @@ namespace GameServer
                 spinNo++;
                 roundEnd = now.AddSeconds(roundLength);
                 drawn = stopSent = false;
+                roundPower = power();
                 bets.Clear();
                 foreach (Session p in Players)
                     p.Ext("reset", Round(now));
@@ -70,6 +80,14 @@ namespace GameServer
                 foreach (Session p in Players)
                     p.Ext("stop_betting", new SFSObject());
             }
+            // The client sends its bets on stop_betting: a late joiner gets its own when a client
+            // joining now would start locked.
+            if (lateJoined.Count > 0 && left <= 5)
+            {
+                foreach (Session p in lateJoined.Where(Players.Contains))
+                    p.Ext("stop_betting", new SFSObject());
+                lateJoined.Clear();
+            }
             if (left <= 0)
                 Draw(now);
         }
@@ -77,12 +95,15 @@ namespace GameServer
         public SFSObject Init(Session s, DateTime now)
         {
             SFSObject o = Round(now);
+            if (stopSent && !drawn && SecondsLeft(now) > 5)
+                lateJoined.Add(s);
             o.PutInt("id", s.Id);
-            o.PutBool("psa", false);
+            o.PutBool("psa", roundPower > 1);
             o.PutInt("balance", s.Account.Balance);
             o.PutInt("inPlay", InPlay(s.Account));
             o.PutSFSArray("result", History());
-            o.PutBool("power_spin_mode", false);
+            o.PutBool("power_spin_mode", roundPower > 1);
+            o.PutInt("power_spin_value", roundPower);
             o.PutBool("started", !drawn);
             return o;
         }
@@ -128,18 +149,27 @@ namespace GameServer
             s.Ext("bet", reply);
         }
 
+        // Takes back the account's bets of this round, its stakes returned.
+        public void GiveBack(Account a)
+        {
+            if (drawn)
+                return;
+            a.Balance += InPlay(a);
+            bets.Remove(a);
+        }
+
         private void Draw(DateTime now)
         {
             drawn = true;
             resetAt = now.AddSeconds(reveal);
             string lucky = draw();
-            history.Insert(0, lucky);
+            history.Insert(0, (lucky, roundPower));
             if (history.Count > 10)
                 history.RemoveAt(10);
             Dictionary<Account, int[]> wins = new Dictionary<Account, int[]>();
             foreach (var pair in bets)
             {
-                SettledRound round = new SettledRound { User = pair.Key.Name, GameName = gameName, GameId = spinNo, DeviceType = pair.Key.DeviceType, Lucky = lucky };
+                SettledRound round = new SettledRound { User = pair.Key.Name, GameName = gameName, GameId = spinNo, DeviceType = pair.Key.DeviceType, Lucky = lucky, Bonus = roundPower };
                 int[] won = new int[3];
                 foreach (var bet in pair.Value)
                 {
@@ -147,7 +177,9 @@ namespace GameServer
                     foreach (string seat in bet.Seats)
                     {
                         bool hit = bet.Flat ? lucky.EndsWith(seat) : seat == lucky;
-                        int prize = hit ? bet.Stake * prizes[bet.Section - 1] / bet.Seats.Count : 0;
+                        int prize = !hit ? 0
+                            : odds != null ? bet.Stake * (odds(bet.Seats.Count) + 1) * roundPower
+                            : bet.Stake * prizes[bet.Section - 1] / bet.Seats.Count * roundPower;
                         won[bet.Section - 1] += prize;
                         round.Bets.Add((seat, bet.Stake / bet.Seats.Count, prize));
                     }
@@ -160,8 +192,8 @@ namespace GameServer
             foreach (Session p in Players)
             {
                 SFSObject o = new SFSObject();
-                o.PutInt("psv", 1);
-                o.PutBool("psa", false);
+                o.PutInt("psv", roundPower);
+                o.PutBool("psa", roundPower > 1);
                 o.PutText("tc", lucky);
                 o.PutInt("gid", spinNo);
                 o.PutSFSArray("lucky_nos", History());
@@ -203,11 +235,11 @@ namespace GameServer
         private SFSArray History()
         {
             SFSArray list = new SFSArray();
-            foreach (string lucky in history)
+            foreach (var entry in history)
             {
                 SFSObject o = new SFSObject();
-                o.PutText("lucky_no", lucky);
-                o.PutInt("bonus", 1);
+                o.PutText("lucky_no", entry.Lucky);
+                o.PutInt("bonus", entry.Bonus);
                 list.AddSFSObject(o);
             }
             return list;

@@ -85,7 +85,7 @@ namespace GameServer
                 normal.Add(new JsonObject
                 {
                     ["deviceType"] = r.DeviceType, ["playedChips"] = r.Played, ["winChips"] = r.Won, ["gameId"] = r.GameId,
-                    ["bonusSpinVal"] = 1, ["luckyNo"] = r.Lucky, ["gameName"] = r.GameName, ["bets"] = bets
+                    ["bonusSpinVal"] = r.Bonus, ["luckyNo"] = r.Lucky, ["gameName"] = r.GameName, ["bets"] = bets
                 });
             }
             JsonObject data = new JsonObject { ["normal"] = normal, ["printer"] = new JsonArray() };

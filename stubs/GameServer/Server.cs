@@ -25,7 +25,11 @@ namespace GameServer
         private int lastUserId;
         private TcpListener listener;
 
-        public Server(Dictionary<string, Account> accounts, int roundLength, string version, bool maintenance)
+        /// <summary>
+        /// power: 0 makes about one round in ten of the rooms whose client shows power spins a power
+        /// spin of 2 or 3; N makes every round of those rooms a power spin of N.
+        /// </summary>
+        public Server(Dictionary<string, Account> accounts, int roundLength, string version, bool maintenance, int power = 0)
         {
             this.accounts = accounts;
             this.version = version;
@@ -35,18 +39,23 @@ namespace GameServer
             int[] dcPrizes = { 9, 90 };
             int[] boardLimits = { 5000, 2000, 1000 };
             int[] groupLimits = { 5000, 5000, 5000 };
+            Func<int> powered = power > 0 ? () => power : () => r.Next(10) == 0 ? r.Next(2, 4) : 1;
+            Func<int> none = () => 1;
+            // GameR.winPrizes: the odds to 1 by numbers covered.
+            Dictionary<int, int> rouletteOdds = new Dictionary<int, int> { [1] = 35, [2] = 17, [3] = 11, [4] = 8, [5] = 6, [6] = 5, [12] = 2, [18] = 1 };
             rooms = new List<GameRoom>
             {
-                new GameRoom(1, "TC1", "Triple Chance X", () => r.Next(1000).ToString("D3"), new[] { 9, 90, 900 }, boardLimits, 5, 12, roundLength, Settled),
-                new GameRoom(2, "DC1", "Double Chance", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
-                new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 8, roundLength, Settled),
-                new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 8, roundLength, Settled),
-                new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 8, roundLength, Settled),
-                // RT1 clears a losing board 9 s after its own countdown ends, which can trail the draw: reset after that.
-                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 11, roundLength, Settled),
-                new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
-                new GameRoom(8, "AB1", "Andar Bahar", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
-                new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled),
+                new GameRoom(1, "TC1", "Triple Chance X", () => r.Next(1000).ToString("D3"), new[] { 9, 90, 900 }, boardLimits, 5, 12, roundLength, Settled, powered),
+                new GameRoom(2, "DC1", "Double Chance", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled, powered),
+                // The card games show the drawn card 8 s into the reveal and open the win dialog 4 s later.
+                new GameRoom(3, "JJ1", "Jeeto Joker", () => r.Next(3) + "" + r.Next(4), new[] { 10 }, groupLimits, 5, 15, roundLength, Settled, powered),
+                new GameRoom(4, "SC1", "16 Card", () => r.Next(4) + "" + r.Next(4), new[] { 14 }, groupLimits, 5, 15, roundLength, Settled, powered),
+                new GameRoom(5, "FC1", "52 Card", () => r.Next(4) + "" + r.Next(13), new[] { 48 }, groupLimits, 5, 15, roundLength, Settled, powered),
+                // RT1 shows the result and the win marker 10-11 s into its reveal, then 3 s for its win dialog.
+                new GameRoom(6, "RT1", "Roulette", () => r.Next(38).ToString(), new[] { 36 }, groupLimits, 10, 14, roundLength, Settled, none, n => rouletteOdds.GetValueOrDefault(n)),
+                new GameRoom(7, "STW1", "Spin2win", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled, none),
+                new GameRoom(8, "AB1", "Double Chance Pro", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled, none),
+                new GameRoom(9, "ABC1", "Andar Bahar Classic", twoDigits, dcPrizes, boardLimits, 5, 14, roundLength, Settled, none),
             };
         }
 
@@ -216,6 +225,47 @@ namespace GameServer
                         s.Account.Password = data.GetText("new_password");
                     s.Ext(valid ? "password_change_success" : "password_change_invalid", new SFSObject());
                     break;
+            }
+        }
+
+        /// <summary>
+        /// An operator's line: "transfer USER N" adds N to the balance, "maxbet USER" gives back the
+        /// stakes the user has in play, "stop USER" ends the user's game and login; each tells the
+        /// user's client. Returns the answer for the operator.
+        /// </summary>
+        public string Operate(string line)
+        {
+            string[] f = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int points = 0;
+            bool valid = f.Length == 2 && (f[0] == "maxbet" || f[0] == "stop") || f.Length == 3 && f[0] == "transfer" && int.TryParse(f[2], out points);
+            if (!valid)
+                return "usage: transfer USER N | maxbet USER | stop USER";
+            lock (Sync)
+            {
+                Session s = sessions.Find(x => x.Account != null && x.Account.Name == f[1]);
+                if (s == null)
+                    return f[1] + " is not logged in";
+                SFSObject o = new SFSObject();
+                switch (f[0])
+                {
+                    case "transfer":
+                        s.Account.Balance += points;
+                        o.PutInt("transfer_points", points);
+                        s.Ext("transfer_points", o);
+                        break;
+                    case "maxbet":
+                        if (s.Room != null)
+                            s.Room.GiveBack(s.Account);
+                        o.PutLong("balance", s.Account.Balance);
+                        s.Ext("max_bet", o);
+                        break;
+                    case "stop":
+                        s.Ext("stop", o);
+                        LeaveGame(s);
+                        s.Account = null;
+                        return f[1] + " stopped";
+                }
+                return f[1] + " balance " + s.Account.Balance;
             }
         }
 

@@ -11,6 +11,8 @@ namespace GameServer
         public int GameId;
         public string DeviceType;
         public string Lucky;
+        // The round's power value, 1 when it was no power spin.
+        public int Bonus;
         public int Played;
         public int Won;
         public List<(string Seat, int Chips, int Prize)> Bets = new List<(string Seat, int Chips, int Prize)>();
