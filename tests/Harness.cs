@@ -11,7 +11,8 @@ namespace Galnevio.Tests
 {
     /// <summary>
     /// One run of the program as the Player starts it, against a fresh server stand-in on loopback:
-    /// the typed commands go through Player.Commands and what they print is returned.
+    /// the typed commands go through Player.Commands and what they print is returned. Its rounds are
+    /// no power spins unless power says so.
     /// </summary>
     public sealed class Session : IDisposable
     {
@@ -19,13 +20,15 @@ namespace Galnevio.Tests
         public readonly int Port;
         readonly int round;
         readonly bool maintenance;
+        readonly int power;
 
-        public Session(int round = 15, bool maintenance = false, bool server = true)
+        public Session(int round = 15, bool maintenance = false, bool server = true, int power = 1)
         {
             Port = FreePort();
             int httpPort = FreePort();
             this.round = round;
             this.maintenance = maintenance;
+            this.power = power;
             if (server)
             {
                 StartServer();
@@ -40,7 +43,7 @@ namespace Galnevio.Tests
         // Starts a server stand-in on the session's port: a new one once the last has stopped, as when it comes back after a lost connection.
         public void StartServer()
         {
-            Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance);
+            Server = new GameServer.Server(GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "accounts.txt")), round, Player.Program.Version, maintenance, power);
             Server.Start(Port);
         }
 
