@@ -61,12 +61,13 @@ namespace Galnevio.Tests
                 int win = 369 + (lucky == "210" ? 4800 : 0);
                 string[] values = { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" };
                 Assert.Equal(new[] { "H", "D", "C", "S" }[lucky[0] - '0'], CardImage(s, "Game52C/Result/Suit"));
-                // The balance and the board are renewed by the reset, after the win dialog.
-                string shown = s.Run("wait 4", "show Canvas/Game52C");
-                Assert.Contains("Canvas/Game52C/Result/Value: " + values[int.Parse(lucky.Substring(1))], shown);
-                Assert.Contains("Canvas/Game52C/History/H0/Card/Value: " + values[int.Parse(lucky.Substring(1))], shown);
+                string shown = s.Run("show Canvas/Game52C");
                 Assert.Contains("Canvas/Game52C/Win: " + win, shown);
                 Assert.Contains("Canvas/Game52C/betSlotInfoLayer/WinDialog(Clone)/totalWinTxt: " + win, shown);
+                // The balance and the board are renewed by the reset, after the win dialog.
+                shown = s.Run("wait 4", "show Canvas/Game52C");
+                Assert.Contains("Canvas/Game52C/Result/Value: " + values[int.Parse(lucky.Substring(1))], shown);
+                Assert.Contains("Canvas/Game52C/History/H0/Card/Value: " + values[int.Parse(lucky.Substring(1))], shown);
                 Assert.Contains("Canvas/Game52C/Balance: " + (10000 - 500 + win), shown);
                 Assert.Contains("Canvas/Game52C/InPlay: 0", shown);
             }
