@@ -37,7 +37,7 @@ public static class Game16CScene
         game.windialog2X = Add<Windialog2X>(g, "WinDialog2X").gameObject;
 
         Transform board = Child(g, "Board").transform;
-        game.betButtonContainer = Child(board, "Seats").transform;
+        game.betButtonContainer = Board(board, "Seats", suits.Length, 200, -200).transform;
         game.rowButtonPanel = Child(board, "Rows").transform;
         game.columnButtonPanel = Child(board, "Columns").transform;
         for (int v = 0; v < values.Length; v++)

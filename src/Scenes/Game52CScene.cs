@@ -32,12 +32,14 @@ public static class Game52CScene
         game.doubleUpBtn = NewButton(g, "DoubleButton", "DOUBLE");
         game.infoBtn = NewButton(g, "InfoButton", "INFO");
         game.infoPanel = NewInfoPanel(g);
+        // A card's Button is what a click selects and the arrow keys reach.
         game.buttonPrefab = CardButton<Button52C>(prefabs, "Card").gameObject;
+        game.buttonPrefab.AddComponent<Button>();
         game.winDialogPrefab = Add<WinDialog>(prefabs, "WinDialog").gameObject;
         game.windialog2X = Add<Windialog2X>(g, "WinDialog2X").gameObject;
 
         Transform board = Child(g, "Board").transform;
-        game.betButtonContainer = Child(board, "Cards").transform;
+        game.betButtonContainer = Board(board, "Cards", values.Length, 200, -200).transform;
         game.rowButtonPanel = Child(board, "Rows").transform;
         game.columnButtonPanel = Child(board, "Columns").transform;
         for (int s = 0; s < suits.Length; s++)

@@ -24,6 +24,8 @@ public static class Game90Scene
         game.tripleBetSlotPrefab = Seat<UISetup>(prefabs, "TripleSeat");
         game.betSlotInfoPrefab = BetSlotInfo(prefabs, "BetSlotInfo");
         game.betSlotInfoRPrefab = BetSlotInfo(prefabs, "BetSlotInfoR");
+        game.singleBetContainer = Board(g, "singleBetContainer", 10, 200, 0);
+        game.doubleBetContainer = Board(g, "doubleBetContainer", 10, 200, -200);
 
         // Seat containers "000Pan".."900Pan" of the ten triple tabs, each with its "InnerFrame".
         GameObject rightPanel = Child(g, "RightPanel");
@@ -34,7 +36,7 @@ public static class Game90Scene
         {
             int tab = i;
             tabs.tabs[i] = Child(rightPanel.transform, (i * 100).ToString("000") + "Pan");
-            Child(tabs.tabs[i].transform, "InnerFrame");
+            Board(tabs.tabs[i].transform, "InnerFrame", 10, 1400, -200);
             tabs.tabs[i].SetActive(i == 0);
             NewButton(tabButtons, "Tab" + i, null).onClick.AddListener(() => tabs.panSwitcher(tab));
         }

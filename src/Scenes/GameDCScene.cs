@@ -29,6 +29,8 @@ public static class GameDCScene
 
         game.singleBetSlotPrefab = Seat<ButtonDC>(prefabs, "SingleSeat");
         game.doubleBetSlotPrefab = Seat<ButtonDC>(prefabs, "DoubleSeat");
+        game.singleBetContainer = Board(g, "singleBetContainer", 10, 200, 0);
+        game.doubleBetContainer = Board(g, "doubleBetContainer", 10, 200, -200);
         game.betSlotInfoPrefab = Child(prefabs, "BetSlotInfo");
         foreach (string text in new[] { "NumberTxt", "PlayForTxt", "WinTxt" })
             Child(game.betSlotInfoPrefab.transform, text).AddComponent<Text>();

@@ -34,7 +34,7 @@ public static class GameJJ_PSScene
         game.chipVPrefab = ChipValue(Prefabs(g));
 
         Transform board = Child(g, "Board").transform;
-        game.betButtonContainer = Child(board, "Seats").transform;
+        game.betButtonContainer = Board(board, "Seats", suits.Length, 200, -200).transform;
         game.rowButtonPanel = Child(board, "Rows").transform;
         game.columnButtonPanel = Child(board, "Columns").transform;
         for (int v = 0; v < values.Length; v++)
@@ -87,10 +87,12 @@ public static class GameJJ_PSScene
     }
 
     /// <summary>
-    /// A card seat's child 1: the card image that flashes when its seat is drawn.
+    /// A card seat's Button, which a click selects and the arrow keys reach, and its child 1: the
+    /// card image that flashes when its seat is drawn.
     /// </summary>
     internal static void CardSeat(Transform seat)
     {
+        seat.gameObject.AddComponent<Button>();
         Add<Image>(seat, "Card").gameObject.AddComponent<SpriteChangeJJ>();
     }
 

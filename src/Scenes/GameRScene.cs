@@ -53,7 +53,10 @@ public static class GameRScene
         }
         game.chipHightLight = Child(g, "ChipHighlight").transform;
 
-        // BetButtons[n] is seat n; the win marker moves under the container's parent.
+        // BetButtons[n] is seat n; the win marker moves under the container's parent. The seats stand
+        // as on the table, away from the origin where the other buttons are: 00 above 0 at the left,
+        // each by one and a half rows, then 1 to 36 in columns of three from the bottom. An arrow key
+        // goes by these positions.
         Transform board = Child(g, "Board").transform;
         game.buttonContainer = Child(board, "Numbers").transform;
         game.BetButtons = new Button[38];
@@ -64,6 +67,10 @@ public static class GameRScene
             bet.inputField = Add<InputField>(seat.transform, "Input");
             bet.chipsTxt = Label(seat.transform, "Chips", string.Empty);
             game.BetButtons[n] = seat.AddComponent<Button>();
+            if (n == 0 || n == 37)
+                seat.transform.localPosition = new Vector3(100, n == 0 ? -250 : -150);
+            else
+                seat.transform.localPosition = new Vector3(200 + 100 * ((n - 1) / 3), -300 + 100 * ((n - 1) % 3));
         }
         game.winMarker = Child(board, "WinMarker");
 

@@ -24,6 +24,10 @@ public static class MainScene
         LoginController loginController = mainCamera.AddComponent<LoginController>();
         mainCamera.AddComponent<GameController>();
         UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
+        // The input the games are played by, as the scene's inspector value: INPUT_TYPE when set, else Mouse.
+        string inputType = System.Environment.GetEnvironmentVariable("INPUT_TYPE");
+        if (inputType != null)
+            ui.inputType = System.Enum.Parse<InputType>(inputType);
 
         Transform prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
@@ -240,6 +244,21 @@ public static class MainScene
         n.mode = Navigation.Mode.Explicit;
         n.selectOnDown = next;
         return n;
+    }
+
+    /// <summary>
+    /// A board the game fills with seats, laid out in rows of the given columns from its upper left
+    /// corner at (x, y), away from the origin where the other buttons are: an arrow key goes from a
+    /// seat to the one beside it by these positions.
+    /// </summary>
+    internal static GameObject Board(Transform parent, string name, int columns, float x, float y)
+    {
+        GameObject board = Child(parent, name);
+        board.transform.localPosition = new Vector3(x, y);
+        GridLayoutGroup grid = board.AddComponent<GridLayoutGroup>();
+        grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+        grid.constraintCount = columns;
+        return board;
     }
 
     static AlertDialog NewAlert(Transform parent, string name, string message)

@@ -29,7 +29,29 @@ namespace UnityEngine.UI
 
     public class Outline : MonoBehaviour { }
 
-    public class GridLayoutGroup : MonoBehaviour { }
+    // Places its active children in cells, row by row from the upper left, as the layout rebuild
+    // does each frame; automatic navigation then finds a child's neighbours by these positions.
+    public class GridLayoutGroup : MonoBehaviour
+    {
+        public enum Constraint { Flexible, FixedColumnCount }
+
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Constraint constraint;
+        public int constraintCount = 2;
+
+        void LateUpdate()
+        {
+            // There is no width to fill here, so a flexible grid is one row.
+            int columns = constraint == Constraint.FixedColumnCount ? constraintCount : int.MaxValue;
+            int cell = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                child.localPosition = new Vector3(cell % columns * cellSize.x, -(cell / columns) * cellSize.y);
+                cell++;
+            }
+        }
+    }
 
     public struct SpriteState
     {
