@@ -93,7 +93,7 @@ namespace Galnevio.Tests
                 Assert.Equal(inPlayAfterEscape, Text(s, game + inPlay));
                 s.Run("key Escape", "wait 2");
                 Assert.Null(Text(s, game + inPlay));
-                Assert.NotEqual("", Text(s, "Canvas/Lobby/" + room + "/Text"));
+                Assert.False(string.IsNullOrEmpty(Text(s, "Canvas/Lobby/" + room + "/Text")));
             }
         }
     }
