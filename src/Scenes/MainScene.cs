@@ -24,9 +24,9 @@ public static class MainScene
         LoginController loginController = mainCamera.AddComponent<LoginController>();
         mainCamera.AddComponent<GameController>();
         UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
-        // The input the games are played by, as the scene's inspector value: INPUT_TYPE when set, else Mouse.
+        // The input the games are played by, as the scene's inspector value: INPUT_TYPE when set and not empty, else Mouse.
         string inputType = System.Environment.GetEnvironmentVariable("INPUT_TYPE");
-        if (inputType != null)
+        if (!string.IsNullOrEmpty(inputType))
             ui.inputType = System.Enum.Parse<InputType>(inputType);
 
         Transform prefabs = new GameObject("Prefabs").transform;
