@@ -82,7 +82,7 @@ public static class Game90Scene
         game.highlight = highlight;
 
         // The last six draws: three digits at 0-5, their last two at 6-11, their last one at 12-17.
-        game.gamePlayHis = HistoryTexts(g, 18, game.GameHistoryItemClicked);
+        game.gamePlayHis = HistoryTexts(g, "His", 18, game.GameHistoryItemClicked);
 
         game.infoPanel = NewInfoPanel(g);
     }
@@ -103,15 +103,15 @@ public static class Game90Scene
     }
 
     /// <summary>
-    /// The history texts "His0" .. under "History"; a click shows the draw in the info panel.
+    /// The history texts prefix + "0" .. under "History"; a click shows the draw in the info panel.
     /// </summary>
-    internal static Text[] HistoryTexts(Transform game, int count, System.Action<string> clicked)
+    internal static Text[] HistoryTexts(Transform game, string prefix, int count, System.Action<string> clicked)
     {
         Transform history = Child(game, "History").transform;
         Text[] items = new Text[count];
         for (int i = 0; i < count; i++)
         {
-            Text item = Child(history, "His" + i).AddComponent<Text>();
+            Text item = Label(history, prefix + i, string.Empty);
             item.gameObject.AddComponent<Button>().onClick.AddListener(() => clicked(item.text));
             items[i] = item;
         }

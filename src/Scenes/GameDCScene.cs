@@ -77,7 +77,7 @@ public static class GameDCScene
         game.highlight = highlight;
 
         // The last ten draws: both digits at 0-9, the last digit at 10-19.
-        game.gamePlayHis = HistoryTexts(g, 20, game.GameHistoryItemClicked);
+        game.gamePlayHis = HistoryTexts(g, "His", 20, game.GameHistoryItemClicked);
 
         game.infoPanel = NewInfoPanel(g);
     }

@@ -98,14 +98,7 @@ public static class GameRScene
         Group(groups, 0, 37);
         Group(groups, 0, 37, 1, 2, 3);
 
-        game.gamePlayHis = new Text[10];
-        Transform history = Child(g, "History").transform;
-        for (int i = 0; i < game.gamePlayHis.Length; i++)
-        {
-            Text item = Label(history, "H" + i, string.Empty);
-            item.gameObject.AddComponent<Button>().onClick.AddListener(() => game.GameHistoryItemClicked(item.text));
-            game.gamePlayHis[i] = item;
-        }
+        game.gamePlayHis = Game90Scene.HistoryTexts(g, "H", 10, game.GameHistoryItemClicked);
 
         game.wheel = Child(g, "Wheel");
         game.wheel.AddComponent<WheelR1>().ball = Child(game.wheel.transform, "Ball").transform;
