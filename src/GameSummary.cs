@@ -329,6 +329,7 @@ public class GameSummary : MonoBehaviour {
         {
             yield return null;
         }
+        blocker.SetActive (false);
         data=jsonDataParse(url);
         Debug.Log (url.url);
         JsonData jdata = JsonMapper.ToObject (data);
@@ -352,10 +353,10 @@ public class GameSummary : MonoBehaviour {
         int totalEntrys = (int)jdata ["totalCount"];
         totalPages = 0;
         Debug.Log (totalEntrys+" total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntrys -= 100;
         }
         if (totalEntrys > 0)
         {
@@ -609,7 +610,6 @@ public class GameSummary : MonoBehaviour {
             pageNumberTxt.text = "0";
         }
         pageNumberTxt.text=currentpageNumber+"";
-        blocker.SetActive (false);
         PrepareGameHistory ();
       
     }
@@ -686,7 +686,7 @@ public class GameSummary : MonoBehaviour {
             newObj.transform.Find("WonTxt").GetComponent<Text>().text = g.winChips.ToString();
 
                             if (!g.cancelled) playTotal += g.playedChips;
-            if (g.claimed && !g.cancelled) wonTotal += g.winChips;
+            if ((g.claimed || g.deviceType != "P") && !g.cancelled) wonTotal += g.winChips;
 
             endP = g.playedChips - g.winChips;
             if (!g.cancelled) {

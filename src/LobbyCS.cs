@@ -151,7 +151,7 @@ public class LobbyCS : MonoBehaviour
 		}
 		catch(System.Exception e)
 		{
-			
+			Debug.LogException(e);
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class Login : MonoBehaviour
 	{
 		system = UnityEngine.EventSystems.EventSystem.current;
 		animator = loader.GetComponent<Animator>();
-		system.SetSelectedGameObject(loginButton.gameObject, new UnityEngine.EventSystems.BaseEventData(system));
+		system.SetSelectedGameObject(usernameField.gameObject, new UnityEngine.EventSystems.BaseEventData(system));
 	}
 
 	/// <summary>

@@ -305,6 +305,7 @@ public class UIManager : MonoBehaviour
                         r = game.GetComponent<Game>().infoPanel;
                         break;
                     case GameType.DOUBLE_CHANCE:
+                    case GameType.TEZ1:
                         r = game.GetComponent<GameDC>().infoPanel;
                         break;
                     case GameType.GameS2W:
@@ -489,7 +490,7 @@ public class UIManager : MonoBehaviour
     {
         LoginController lContr = GameObject.Find("Main Camera").GetComponent<LoginController>();
 
-        string toSave = lContr.nameInput.text + "," + lContr.passInput.text + "," + (rememberMe?"1":"0");
+        string toSave = lContr.nameInput.text + "," + (rememberMe ? lContr.passInput.text : string.Empty) + "," + (rememberMe?"1":"0");
         print("Saving Data : " + lContr.nameInput.text);
         PlayerPrefs.SetString(Application.identifier + string.Empty + Application.version, toSave);
     }
@@ -503,12 +504,12 @@ public class UIManager : MonoBehaviour
             string loadedData = PlayerPrefs.GetString(Application.identifier + string.Empty + Application.version);
             string[] splittedData = loadedData.Split(',');
 
-            bool remember = splittedData[2] == "1"; 
+            bool remember = splittedData[splittedData.Length - 1] == "1"; 
                 
             if (remember)
             {
                 lContr.nameInput.text = splittedData[0];
-                lContr.passInput.text = splittedData[1];
+                lContr.passInput.text = string.Join(",", splittedData, 1, splittedData.Length - 2);
                 rememberMeT.isOn = true;
             }else
             {
@@ -764,13 +765,13 @@ public class UIManager : MonoBehaviour
                     SwapTCTabSprite(false);
                     header.GetComponent<Header>().ToggleLoobyFontOpacity(false);
                     header.GetComponent<Header>().logo.SetActive(false);
-                    lobbyText.color = new Color(73, 29, 1, 255);
+                    lobbyText.color = new Color32(73, 29, 1, 255);
                     EnablePasswordButton(true);
                 }
                 else
                 {
                     bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
-                    lobbyText.color = new Color(68, 48, 11, 255);
+                    lobbyText.color = new Color32(68, 48, 11, 255);
                     SwapLobbyTabSprite(false);
                     SwapTCTabSprite(true);
                     GameNameTxt.text = GameName();

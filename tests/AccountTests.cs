@@ -92,6 +92,10 @@ namespace Galnevio.Tests
                 Assert.Equal("secret2", Get<InputField>("Canvas/Login/Password").text);
                 Assert.True(Get<Toggle>("Canvas/Login/RememberMe").isOn);
                 Assert.Contains("Canvas/Header/UserName: player2", s.Run("click Canvas/Login/LoginButton", "wait 2", "show Canvas/Header"));
+
+                // Remember me turned off: the password is not kept.
+                Assert.Contains("Canvas/Header/UserName: player2", s.Run("click Canvas/Header/ExitButton", "wait 1", "click Canvas/Login/RememberMe", "click Canvas/Login/LoginButton", "wait 2", "show Canvas/Header"));
+                Assert.DoesNotContain("secret2", PlayerPrefs.GetString(Application.identifier + Application.version));
             }
         }
 
@@ -133,8 +137,8 @@ namespace Galnevio.Tests
                 string report = s.Run("click Canvas/Header/ReportButton", "wait 1", "show Canvas/Report");
                 Assert.Contains("Canvas/Report/PageNumber: 1", report);
                 Assert.Contains("Canvas/Report/PlayTotal: 150", report);
-                Assert.Contains("Canvas/Report/WonTotal: 0", report);
-                Assert.Contains("Canvas/Report/EndPointsTotal: 150", report);
+                Assert.Contains("Canvas/Report/WonTotal: 450", report);
+                Assert.Contains("Canvas/Report/EndPointsTotal: -300", report);
                 Assert.Contains("Canvas/Report/Entries/Viewport/Content/0H/WonTxt: 450", report);
                 Assert.Contains("Canvas/Report/Entries/Viewport/Content/1H/BetTxt: 100", report);
                 Assert.DoesNotContain("Content/2H", report);
@@ -144,6 +148,28 @@ namespace Galnevio.Tests
                 Assert.Contains("Canvas/Login/LoginButton", loggedOut);
                 Assert.DoesNotContain("Canvas/Header", loggedOut);
                 Assert.DoesNotContain("Canvas/Lobby", loggedOut);
+            }
+        }
+
+        // The report API answers 100 entries a page.
+        [Fact]
+        public void ReportPagesByHundred_FailedPageLeavesNoBlocker()
+        {
+            using (var s = new Session())
+            {
+                s.LogIn();
+                lock (s.Server.Sync)
+                    for (int i = 0; i < 150; i++)
+                        s.Server.Settled.Add(new GameServer.SettledRound { User = "player1", GameName = "Double Chance", GameId = 100 + i, DeviceType = "D", Lucky = "42", Played = 10, Won = 0 });
+                s.Run("click Canvas/Header/ReportButton", "wait 1");
+                string second = s.Run("click Canvas/Report/NextButton", "wait 1", "show Canvas/Report");
+                Assert.Contains("Canvas/Report/PageNumber: 2", second);
+                Assert.Contains("Content/149H/", second);
+                Assert.DoesNotContain("Content/99H/", second);
+
+                Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:1");
+                s.Run("click Canvas/Report/PrevButton", "wait 1");
+                Assert.False(GameObject.Find("/Canvas/Report").transform.Find("Blocker").gameObject.activeSelf);
             }
         }
 

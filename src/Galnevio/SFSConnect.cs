@@ -131,8 +131,6 @@ namespace Galnevio
             sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, OnUserVarUpdate);
             sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
             sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserLeaveRoom);
-            // CONNECTION_LOST is registered twice on the same handler.
-            sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
             GenerateSystemUniqueID();
         }
 
@@ -329,10 +327,9 @@ namespace Galnevio
                 noOfRetryAttempts = 0;
                 canAttempt = false;
 
-                // Flags a slow link when connecting took 8 seconds or more. Because times are
-                // modulo 60, an attempt that crosses a minute boundary gives a negative difference
-                // (start 58, end 3 gives -55) and is not flagged. The flag is never reset.
-                if ((conAttemptEndTime - conAttemptStartTime) >= 8)
+                // Flags a slow link when connecting took 8 seconds or more. Times are modulo 60, so
+                // the difference is taken modulo 60 too (start 58, end 3 gives 5). The flag is never reset.
+                if ((conAttemptEndTime - conAttemptStartTime + 60) % 60 >= 8)
                 {
                     slowInternetConnectivity = true;
                 }
