@@ -675,11 +675,6 @@ public class Game : MonoBehaviour, GameCentre
 
 	public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
 	{
-		int v = 1;
-		if(powerSpinMode)
-		{
-			this.powerSpinValue = v;
-		}
 		singleBetWinChips = 0;
 		doubleBetWinChips = 0;
 		tripleBetWinChips = 0;
@@ -914,6 +909,7 @@ public class Game : MonoBehaviour, GameCentre
 	public void UpdateStatusMsg(string msg)
 	{
 		txtMsg.text = msg;
+		CancelInvoke("hideMsg");
 		Invoke("hideMsg",3);
 		this.Blink();
 	}
@@ -1024,7 +1020,8 @@ public class Game : MonoBehaviour, GameCentre
 	public void UpdateAdjustPointResponse(int data)
 	{
 		// If balance alone covers the deduction it is taken directly; if only balance plus inPlay
-		// covers it, bets are cleared first so the refunded stake can absorb it.
+		// covers it, bets are cleared first, whatever the state, so the refunded stake can absorb
+		// it. Otherwise nothing is deducted and no message appears.
 		if(GameController.Instance.balance >= data)
 		{
 			GameController.Instance.balance -= data;
@@ -1032,8 +1029,12 @@ public class Game : MonoBehaviour, GameCentre
 		else if(GameController.Instance.balance < data && GameController.Instance.balance + inPlay >= data)
 		{
 			UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
-			SendClearRequest();
+			SendClearRequest(true);
 			GameController.Instance.balance -=data;
+		}
+		else
+		{
+			return;
 		}
 		UpdateBalance(GameController.Instance.balance);
 		Debug.Log(data);
@@ -1384,7 +1385,7 @@ public class Game : MonoBehaviour, GameCentre
 		else
 		{
 			UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-			SendClearRequest();
+			SendClearRequest(true);
 		}
 	}
 
@@ -1397,7 +1398,7 @@ public class Game : MonoBehaviour, GameCentre
 	public void UpdateBetNotSavedResponse(int bal)
 	{
 		UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-		SendClearRequest();
+		SendClearRequest(true);
 		UpdateBalance(bal);
 	}
 
@@ -1503,7 +1504,7 @@ public class Game : MonoBehaviour, GameCentre
 		UpdateBalance(GameController.Instance.balance);
 		UpdateInPlayChips(inPlay);
 		GroupBtnScript.RefreshInfoUI();
-		if(seatBetDict.Count <= 0)
+		if(inPlay <= 0)
 		{
 			EnablePlayButton(ButtonType.CLEAR, false);
 			EnablePlayButton(ButtonType.DOUBLE, false);
@@ -1640,7 +1641,7 @@ public class Game : MonoBehaviour, GameCentre
 		{
 			try
 			{
-				ValidateSingleBet(currentBet, seat);
+				ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 				if(seatBetDict.ContainsKey(seat))
 				{
 					inPlay -= seatBetDict[seat];
@@ -1854,9 +1855,9 @@ public class Game : MonoBehaviour, GameCentre
 		}
     }
 
-	public void SendClearRequest()
+	public void SendClearRequest(bool rejected = false)
     {
-		if(gameState == GameState.COUNTDOWN)
+		if(gameState == GameState.COUNTDOWN || rejected)
 		{
 
 			ISFSObject dt = new SFSObject();
@@ -1896,8 +1897,8 @@ public class Game : MonoBehaviour, GameCentre
 				}
 
 				// The current bets are refunded in full before the previous round's bets are
-				// charged, so ValidateRebet compares only the previous-round total against
-				// balance.
+				// charged, so ValidateRebet compares the previous-round total against balance
+				// plus the current bets.
 				GameController.Instance.balance += totalChips;
 				inPlay -= totalChips;
 				seatBetDict.Clear();
@@ -2166,7 +2167,7 @@ public class Game : MonoBehaviour, GameCentre
 			totalChipsPrevRound += o.Value;
 		}
 
-		if(totalChipsPrevRound > GameController.Instance.balance)
+		if(totalChipsPrevRound > GameController.Instance.balance + totalChips)
 		{
 			throw new NotEnoughCoinsException();
 		}
@@ -2389,9 +2390,9 @@ public class Game : MonoBehaviour, GameCentre
 		}
 		
 
-		// This check also runs after an error was reported, when totalChips is still 0, so a
-		// failed validation returns FULL whenever balance plus prior bets is non-negative.
-		if(totalChips <= GameController.Instance.balance + prevTotBets)
+		// This check also runs after an error was reported, when betArray is still empty, so a
+		// failed validation returns NONE.
+		if(betArray.Count > 0 && totalChips <= GameController.Instance.balance + prevTotBets)
 		{
 			return RandomBet.FULL;
 		}
@@ -2638,8 +2639,7 @@ public class Game : MonoBehaviour, GameCentre
 
 	public void ClearHistory()
 	{
-		// Fifteen labels are cleared here, while ShowSpinHistory writes indices up to 17.
-		for(int index=0 ; index<15 ; index++)
+		for(int index=0 ; index<gamePlayHis.Length ; index++)
 		{
 			UpdateGamePlayHistory(index, string.Empty);
 		}

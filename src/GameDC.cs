@@ -826,6 +826,7 @@ public class GameDC : MonoBehaviour, GameCentre
     public void UpdateStatusMsg(string msg)
     {
         this.txtMsg.text = msg;
+        CancelInvoke("HideMsg");
         Invoke("HideMsg", 3);
         Blink();
     }
@@ -982,8 +983,9 @@ public class GameDC : MonoBehaviour, GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // If the balance covers the deduction, it is taken directly. If not, but balance plus
-        // in-play would cover it, the bets are cleared first (returning inPlay) and then the
-        // deduction is made. Otherwise nothing is deducted, yet the message still appears.
+        // in-play would cover it, the bets are cleared first (returning inPlay), whatever the
+        // state, and then the deduction is made. Otherwise nothing is deducted and no message
+        // appears.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance = GameController.Instance.balance - data;
@@ -992,8 +994,12 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
             
-            SendClearRequest();
+            SendClearRequest(true);
             GameController.Instance.balance = GameController.Instance.balance - data;
+        }
+        else
+        {
+            return;
         }
         
         UpdateBalance(GameController.Instance.balance);
@@ -1391,7 +1397,7 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             //clear bet
             UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-            SendClearRequest();
+            SendClearRequest(true);
         }
     }
 
@@ -1408,7 +1414,7 @@ public class GameDC : MonoBehaviour, GameCentre
     public void UpdateBetNotSavedResponse(int bal)
     {
         UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        SendClearRequest();
+        SendClearRequest(true);
         UpdateBalance(bal);
     }
 
@@ -1523,9 +1529,9 @@ public class GameDC : MonoBehaviour, GameCentre
 
         GroupBtnScript.RefreshInfoUI();
 
-        // Entries that drop to zero stay in the dictionary, so this only disables Clear and Double
-        // when nothing was ever bet.
-        if (seatBetDict.Count <= 0)
+        // Entries that drop to zero stay in the dictionary, so the in-play total tells when
+        // nothing is staked.
+        if (inPlay <= 0)
         {
             EnablePlayButton(ButtonType.CLEAR, false);
             EnablePlayButton(ButtonType.DOUBLE, false);
@@ -1682,11 +1688,11 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 // Replaces the seat's bet instead of adding to it. The old amount goes back to the
-                // balance first, then the new one is charged. The validation above, though, counts
-                // old plus new against the limit.
+                // balance first, then the new one is charged. The validation above is given the
+                // difference, so the limit sees the new amount.
                 if (seatBetDict.ContainsKey(seat))
                 {
                     this.inPlay -= seatBetDict[seat];
@@ -1920,14 +1926,14 @@ public class GameDC : MonoBehaviour, GameCentre
         }
     }
 
-    public void SendClearRequest()
+    public void SendClearRequest(bool rejected = false)
     {
-        if (gameState == GameState.COUNTDOWN)
+        if (gameState == GameState.COUNTDOWN || rejected)
         {
             ISFSObject obj = new SFSObject();
             obj.PutUtfString("cmd", "clear");
             // All in-play chips go back to the balance and every seat is cleared. This only
-            // happens while betting is open.
+            // happens while betting is open, or when the server has not kept the bets.
             GameController.Instance.balance += this.inPlay;
             this.inPlay = 0;
             UpdateInPlayChips(this.inPlay);
@@ -2258,9 +2264,9 @@ public class GameDC : MonoBehaviour, GameCentre
             prevBetSum += entry.Value;
         }
 
-        // Only the previous total is checked against the balance. Chips refunded from the current
-        // bets are not counted, so a repeat that would fit after the refund can still be refused.
-        if (prevBetSum > (GameController.Instance.balance))
+        // The previous total is checked against the balance plus the current bets, which
+        // SendRebetRequest refunds before charging the repeat.
+        if (prevBetSum > (GameController.Instance.balance + currentBetSum))
         {
             throw new NotEnoughCoinsException();
         }
@@ -2497,9 +2503,8 @@ public class GameDC : MonoBehaviour, GameCentre
         }
 
         // FULL means every pick was affordable. PARTIAL means some were sent. NONE means none
-        // were, which includes validation failures, where total stays 0 only if... total is 0
-        // then, so this returns FULL unless the balance is negative.
-        if (total <= (GameController.Instance.balance + prevTotalBet))
+        // were, which includes validation failures.
+        if (betArray.Count > 0 && total <= (GameController.Instance.balance + prevTotalBet))
         {
             return RandomBet.FULL;
         }

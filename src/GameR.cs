@@ -358,6 +358,11 @@ public class GameR : MonoBehaviour, GameCentre
         // The server reports double zero as "37"; the history shows it as "00".
         if (data == "37") data = "00";
 
+        if (index >= gamePlayHis.Length)
+        {
+            return;
+        }
+
         //for black
         for (int i = 0; i < blackButtonID.Length; i++)
         {
@@ -382,10 +387,7 @@ public class GameR : MonoBehaviour, GameCentre
             gamePlayHis[index].color = Color.green;
         }
 
-        if (index < gamePlayHis.Length)
-        {
-            gamePlayHis[index].text = data;
-        }
+        gamePlayHis[index].text = data;
 
         #endregion
     }
@@ -415,7 +417,9 @@ public class GameR : MonoBehaviour, GameCentre
             }
         }
 
-        if (Input.GetKey(KeyCode.Escape))
+        // Escape leaves the game once, and only with the info panel closed; an open panel is closed
+        // by the key mapping when the key comes up.
+        if (Input.GetKeyDown(KeyCode.Escape) && !infoPanel.activeSelf)
         {
             Quit();
         }
@@ -553,6 +557,7 @@ public class GameR : MonoBehaviour, GameCentre
     private void ShowInstructionPanel()
     {
         instructionPanel.SetActive(true);
+        CancelInvoke("hideIns");
         Invoke("hideIns", 3f);
     }
 
@@ -657,8 +662,8 @@ public class GameR : MonoBehaviour, GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // When the balance alone is short but balance plus in-play covers the amount, all bets are
-        // cleared first, which returns the in-play chips, and then the amount is deducted. If even
-        // that is short, the balance stays as it was.
+        // cleared first, whatever the state, which returns the in-play chips, and then the amount
+        // is deducted. If even that is short, the balance stays as it was and no message shows.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance -= data;
@@ -666,8 +671,12 @@ public class GameR : MonoBehaviour, GameCentre
         else if (GameController.Instance.balance < data && GameController.Instance.balance + inPlay >= data)
         {
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
-            SendClearRequest();
+            SendClearRequest(true);
             GameController.Instance.balance -= data;
+        }
+        else
+        {
+            return;
         }
 
         UpdateBalance(GameController.Instance.balance);
@@ -1232,7 +1241,7 @@ public class GameR : MonoBehaviour, GameCentre
         else
         {
             UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-            SendClearRequest();
+            SendClearRequest(true);
         }
     }
 
@@ -1251,7 +1260,7 @@ public class GameR : MonoBehaviour, GameCentre
     public void UpdateBetNotSavedResponse(int bal)
     {
         UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        SendClearRequest();
+        SendClearRequest(true);
         UpdateBalance(bal);
     }
 
@@ -1510,7 +1519,7 @@ public class GameR : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat, false);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat, false);
 
                 if (seatBetDict.ContainsKey(seat))
                 {
@@ -1796,12 +1805,12 @@ public class GameR : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Clearing is allowed only during the countdown. It gives the whole in-play amount back to the
-    /// balance and empties both stake dictionaries.
+    /// Clearing is allowed only during the countdown, or when the server has not kept the bets. It
+    /// gives the whole in-play amount back to the balance and empties both stake dictionaries.
     /// </summary>
-    public void SendClearRequest()
+    public void SendClearRequest(bool rejected = false)
     {
-        if (gameState == GameState.COUNTDOWN)
+        if (gameState == GameState.COUNTDOWN || rejected)
         {
             SFSObject obj = new SFSObject();
 
@@ -1875,8 +1884,9 @@ public class GameR : MonoBehaviour, GameCentre
 
     /// <summary>
     /// The balance is checked against the new chip alone. The limit is checked against the new chip
-    /// plus the stake already on this seat in seatBetDict. With a limit of 500, 450 already staked
-    /// and a chip of 100, the total is 550 and MaxLimitReachedException is thrown.
+    /// plus the stake already on this seat in seatBetDict, or in groupBetDict for a group. With a
+    /// limit of 500, 450 already staked and a chip of 100, the total is 550 and
+    /// MaxLimitReachedException is thrown.
     /// </summary>
     public void ValidateSingleBet(int bet, string seat, bool groupB = false)
     {
@@ -1887,10 +1897,15 @@ public class GameR : MonoBehaviour, GameCentre
             throw new NotEnoughCoinsException();
         }
 
-        // Group stakes are kept in groupBetDict, so a group seat key adds nothing here.
+        // Group stakes are kept in groupBetDict, so a group's stake is added from there.
         if (seatBetDict.ContainsKey(seat))
         {
             c += seatBetDict[seat];
+        }
+
+        if (groupB && groupBetDict.ContainsKey(seat))
+        {
+            c += groupBetDict[seat];
         }
 
         if (c > GameController.Instance.singleBetLimit)
@@ -2074,8 +2089,8 @@ public class GameR : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Only the previous round's total, single and group stakes together, is compared with the
-    /// balance. The current stake sums are worked out but do not affect the result.
+    /// The previous round's total, single and group stakes together, is compared with the balance
+    /// plus the current stakes, which SendRebetRequest clears back into the balance first.
     /// </summary>
     public void ValidateRebet()
     {
@@ -2104,7 +2119,7 @@ public class GameR : MonoBehaviour, GameCentre
             chipsRequired += pair.Value;
         }
 
-        if (chipsRequired > GameController.Instance.balance)
+        if (chipsRequired > GameController.Instance.balance + seatChips)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2419,7 +2434,7 @@ public class GameR : MonoBehaviour, GameCentre
 
         // FULL means every drawn seat fit. PARTIAL means some seats were sent. NONE means no seat
         // was sent.
-        if (totalBetChips <= GameController.Instance.balance + prevBet)
+        if (betArray.Count > 0 && totalBetChips <= GameController.Instance.balance + prevBet)
         {
             return RandomBet.FULL;
         }

@@ -61,8 +61,7 @@ namespace Galnevio.Tests
         public void JeetoVip36()
         {
             const string G = "Canvas/GameR/Board/Numbers/";
-            // The game's own Escape check closes it at the first press, info panel or not.
-            Play("INPUT_KEYBOARD", "RT1", "Canvas/GameR/", "Timer/Text", "InPlay", null, "click " + G + "17", "key RightArrow", "type " + G + "20/Input 50",
+            Play("INPUT_KEYBOARD", "RT1", "Canvas/GameR/", "Timer/Text", "InPlay", "0", "click " + G + "17", "key RightArrow", "type " + G + "20/Input 50",
                 "key DownArrow", "type " + G + "19/Input 20", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow",
                 "key LeftArrow", "key LeftArrow", "type " + G + "0/Input 30");
         }

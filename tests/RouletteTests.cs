@@ -25,6 +25,10 @@ namespace Galnevio.Tests
                 Assert.Null(Shown(s, "Canvas/GameR/Board/Numbers/5/Chips"));
                 Assert.Equal(balance - 200, Number(s, "Canvas/GameR/Balance"));
                 Assert.Equal("100", Shown(s, "Canvas/GameR/Board/Numbers/17/Chips"));
+                // Escape with the info panel open leaves the game open.
+                s.Run("click Canvas/GameR/InfoButton", "key Escape", "wait 1");
+                Assert.Equal(balance - 200, Number(s, "Canvas/GameR/Balance"));
+                s.Run("click Canvas/GameR/InfoPanel/CloseButton");
 
                 // The win dialog shows for 3 s as the wheel stops, before the result.
                 GameServer.SettledRound round = null;
@@ -46,6 +50,38 @@ namespace Galnevio.Tests
                 Assert.Equal((balance - 200 + win).ToString(), Shown(s, "Canvas/Header/Balance/Chips"));
                 Assert.Equal(win > 0 ? win.ToString() : null, Shown(s, "Canvas/GameR/Win"));
                 Assert.Equal(win > 0 ? win.ToString() : null, dialog);
+            }
+        }
+
+        // A group's chips count toward its limit (5000); a typed amount replaces a seat's stake, so
+        // 4500 over 4000 is within the limit.
+        [Fact]
+        public void RT1_GroupAndReplacedStakesAreCheckedAgainstTheLimit()
+        {
+            const string G = "Canvas/GameR/Board/";
+            Environment.SetEnvironmentVariable("INPUT_TYPE", "INPUT_KEYBOARD");
+            try
+            {
+                using (var s = new Session(round: 15))
+                {
+                    s.LogIn();
+                    s.Run("click Canvas/Lobby/RT1", "wait 3");
+                    for (int i = 0; i < 30 && Number(s, "Canvas/GameR/Timer/Text") < 12; i++)
+                        s.Run("wait 1");
+                    s.Run("click Canvas/GameR/Chips/Chip1000");
+                    for (int i = 0; i < 6; i++)
+                        s.Run("click " + G + "Groups/EVEN");
+                    Assert.Equal("5000", Shown(s, G + "Groups/EVEN/Chips"));
+                    Assert.Equal("5000", Shown(s, "Canvas/GameR/InPlay"));
+                    s.Run("click Canvas/GameR/ClearButton", "click " + G + "Numbers/17", "key RightArrow",
+                        "type " + G + "Numbers/20/Input 4000", "type " + G + "Numbers/20/Input 4500");
+                    Assert.Equal("4500", Shown(s, G + "Numbers/20/Chips"));
+                    Assert.Equal("5500", Shown(s, "Canvas/GameR/InPlay"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("INPUT_TYPE", null);
             }
         }
 

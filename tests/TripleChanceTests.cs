@@ -102,6 +102,23 @@ namespace Galnevio.Tests
             }
         }
 
+        // A power spin of 2 doubles the win, and the win dialog shows the server's multiplier.
+        [Fact]
+        public void APowerSpinWinShowsItsMultiplier()
+        {
+            using (var s = new Session(round: 12, power: 2))
+            {
+                s.LogIn();
+                s.Run("click Canvas/Lobby/TC1");
+                Until(s, G + "txtTimer", t => t != "" && int.Parse(t) > 6, 30);
+                s.Run("click " + G + "Chips/Chip10");
+                for (int i = 0; i < 10; i++)
+                    s.Run("click " + G + "singleBetContainer/" + i);
+                Assert.Equal("180", Until(s, G + "winDialogTC/winTxt", t => t != "", 30));
+                Assert.Equal("2X", Text(s, G + "winDialogTC/multiplierTxt"));
+            }
+        }
+
         [Fact]
         public void AfterALostConnectionInTheGameItOpensAgainAndPlaysARound()
         {
