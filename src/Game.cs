@@ -675,6 +675,11 @@ public class Game : MonoBehaviour, GameCentre
 
 	public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
 	{
+		int v = 1;
+		if(!powerSpinMode)
+		{
+			this.powerSpinValue = v;
+		}
 		singleBetWinChips = 0;
 		doubleBetWinChips = 0;
 		tripleBetWinChips = 0;
