@@ -602,7 +602,7 @@ public class Game52C : MonoBehaviour, GameCentre
     }
 
 	/// <summary>
-	/// Empty data leaves the slot untouched. A bonus of 0 or 1 hides the badge. A higher bonus
+	/// Empty data blanks the slot. A bonus of 0 or 1 hides the badge. A higher bonus
 	/// shows powerValSprite[bonus - 1], so bonus 2 uses index 1.
 	/// </summary>
 	public void UpdateGamePlayHistory (int index, string data, int bonus)
@@ -628,6 +628,10 @@ public class Game52C : MonoBehaviour, GameCentre
                     gamePlayHis[index].transform.GetChild(1).gameObject.SetActive(false);
                 }
             }
+        } else if (gamePlayHis.Length > 0) {
+            gamePlayHis[index].GetChild(0).GetChild(0).GetComponent<Text>().text = string.Empty;
+            gamePlayHis[index].GetChild(0).GetChild(1).GetComponent<Image>().sprite = null;
+            gamePlayHis[index].transform.GetChild(1).gameObject.SetActive(false);
         }
     }
 
@@ -689,13 +693,14 @@ public class Game52C : MonoBehaviour, GameCentre
         ShowInstructionpanel();
     }
     /// <summary>
-    /// Each message schedules its own hide after 3 seconds. Earlier Invokes are not cancelled, so a
-    /// later message can disappear sooner.
+    /// Each message hides after 3 seconds; a new message cancels the earlier hide, so it shows its
+    /// full time.
     /// </summary>
     public void ShowInstructionpanel()
     {
         instructionPanel.gameObject.SetActive(true);
 
+        CancelInvoke("hideInstruction");
         Invoke("hideInstruction", 3f);
     }
     void hideInstruction()
@@ -1126,7 +1131,7 @@ public class Game52C : MonoBehaviour, GameCentre
 		else
         {
 			UpdateStatusMsg (Constants.BET_NOT_ACCEPTED);
-			SendClearRequest ();
+			SendClearRequest (true);
 		}
     }
 
@@ -1143,7 +1148,7 @@ public class Game52C : MonoBehaviour, GameCentre
 	public void UpdateBetNotSavedResponse (int bal)
     {
 		UpdateStatusMsg (Constants.BET_NOT_ACCEPTED);
-		SendClearRequest ();
+		SendClearRequest (true);
 		UpdateBalance(bal);
     }
 
@@ -1289,6 +1294,10 @@ public class Game52C : MonoBehaviour, GameCentre
                     Debug.Log("chipsRequired after: " + chipsRequired);
                 int chipsRequired1 = 0;
 				bool limit = false;
+				// Every seat is checked before any is doubled, so a seat over the limit leaves all unchanged.
+				if (seats.Exists (s => (seatBetDict.ContainsKey (s) ? seatBetDict [s] : groupBetDict [s]) * 2 > GameController.Instance.singleBetLimit)) {
+					throw new MaxLimitReachedException ();
+				}
 				foreach (string seat in seats) {
 					bool limitTmp = false;
 					int val = 0;
@@ -1383,7 +1392,7 @@ public class Game52C : MonoBehaviour, GameCentre
     {
 		if (gameState == GameState.COUNTDOWN) {
 			try {
-				ValidateSingleBet (currentBet, seat);
+				ValidateSingleBet (currentBet - (seatBetDict.ContainsKey (seat) ? seatBetDict [seat] : 0), seat);
 				if (seatBetDict.ContainsKey (seat)) {
 					inPlay -= seatBetDict [seat];
 					GameController.Instance.balance += seatBetDict [seat];
@@ -1571,16 +1580,17 @@ public class Game52C : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Acts only during COUNTDOWN. It returns all of inPlay to the balance and empties both bet
-    /// dictionaries and the button display.
+    /// Acts only during COUNTDOWN, or whatever the state when the server rejected the bets. It
+    /// returns all of inPlay to the balance (a rejection's balance, from the server, already holds
+    /// it) and empties both bet dictionaries and the button display.
     /// </summary>
-    public void SendClearRequest ()
+    public void SendClearRequest (bool rejected = false)
     {
-		if (gameState == GameState.COUNTDOWN) {
+		if (gameState == GameState.COUNTDOWN || rejected) {
 
 			var outData = new SFSObject ();
 			outData.PutUtfString ("cmd", "clear");
-			GameController.Instance.balance += inPlay;
+			GameController.Instance.balance += rejected ? 0 : inPlay;
 			inPlay = 0;
 			UpdateInPlayChips (inPlay);
 			UpdateBalance (GameController.Instance.balance);
@@ -1661,8 +1671,8 @@ public class Game52C : MonoBehaviour, GameCentre
         if (chips > GameController.Instance.balance) {
 			throw new NotEnoughCoinsException ();
 		}
-		if (seatBetDict.ContainsKey(seat)) {
-			chips += seatBetDict [seat];
+		if ((groupB ? groupBetDict : seatBetDict).ContainsKey(seat)) {
+			chips += (groupB ? groupBetDict : seatBetDict) [seat];
 		}
 		if (chips > GameController.Instance.singleBetLimit) {
 			throw new MaxLimitReachedException ();
@@ -1825,8 +1835,8 @@ public class Game52C : MonoBehaviour, GameCentre
 		}
     }
     /// <summary>
-    /// Compares the previous round's total with the balance as it stands before current bets are
-    /// refunded.
+    /// Compares the previous round's total with the balance plus the current bets, which
+    /// SendRebetRequest refunds first.
     /// </summary>
     public void ValidateRebet ()
     {
@@ -1846,7 +1856,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			chipsRequired1 += pair.Value;
 		}
 
-        if (chipsRequired1 > GameController.Instance.balance)
+        if (chipsRequired1 > GameController.Instance.balance + chipsRequired)
         {
                 throw new NotEnoughCoinsException();
 		}
@@ -2097,9 +2107,9 @@ public class Game52C : MonoBehaviour, GameCentre
 		} catch (Exception e) {
 			onError(e);
 		}
-        // This runs after SendRandomBetRequest, so the balance here already includes the refund
-        // and the new charge.
-        if (lastBet <= GameController.Instance.balance + prevChips)
+        // This runs after SendRandomBetRequest, whose charge is already in the balance, so FULL is
+        // read from the seats sent: all chip of them.
+        if (betArray.Count > 0 && betArray.Count == chip)
         {
 			return RandomBet.FULL;
 		}else if (betArray.Count > 0)

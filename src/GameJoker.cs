@@ -834,9 +834,9 @@ public class GameJoker : MonoBehaviour, GameCentre
     public void ShowInstructionpanel()
     {
         instructionPanel.gameObject.SetActive(true);
-        // Invoke uses the method name, so renaming hideInstruction leaves the panel open. Each
-        // call schedules its own hide: messages at 0 s and 2 s both disappear at 3 s, one second
-        // after the second message appeared.
+        // Invoke uses the method name, so renaming hideInstruction leaves the panel open. A new
+        // message cancels the earlier hide, so each message shows its full 3 s.
+        CancelInvoke("hideInstruction");
         Invoke("hideInstruction", 3);
     }
     /// <summary>
@@ -1539,8 +1539,8 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
             // A zero in-play figure from the server means no stake was accepted, so the local bets
-            // are cleared. The clear only takes effect while still in COUNTDOWN.
-            SendClearRequest();
+            // are cleared, whatever the state.
+            SendClearRequest(true);
         }
     }
 
@@ -1563,9 +1563,8 @@ public class GameJoker : MonoBehaviour, GameCentre
     public void UpdateBetNotSavedResponse(int bal)
     {
         UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        // SendClearRequest acts only in COUNTDOWN. When this arrives after betting stopped, the
-        // board and inPlay stay as they were, and only the message and balance change.
-        SendClearRequest();
+        // The rejected bets are cleared whatever the state, also after betting stopped.
+        SendClearRequest(true);
         UpdateBalance(bal);
     }
 
@@ -1746,6 +1745,11 @@ public class GameJoker : MonoBehaviour, GameCentre
                 Debug.Log("chipsRequired after: " + amountRequired);
                 int totalChips = 0;
                 bool triplerMaxReachedFlag = false;
+                // Every seat is checked before any is doubled, so a seat over the limit leaves all unchanged.
+                if (ResbetSlots.Exists(s => (seatBetDict.ContainsKey(s) ? seatBetDict[s] : groupBetDict[s]) * 2 > GameController.Instance.singleBetLimit))
+                {
+                    throw new MaxLimitReachedException();
+                }
                 foreach (string seat in ResbetSlots)
                 {
                     bool maxReachedFlag = false;
@@ -1764,9 +1768,9 @@ public class GameJoker : MonoBehaviour, GameCentre
                     // totalChips grows by 20.
                     int doubledChips = chipsRequired * 2;
                     Debug.Log("doubledChips: " + doubledChips + ",tripleBetLimit: " + GameController.Instance.tripleBetLimit);
-                    // If one seat's doubled stake is over singleBetLimit, this throws and control
-                    // leaves the try before the balance and inPlay update at its end; onError then
-                    // shows the limit message. Group keys are tested against singleBetLimit too.
+                    // A doubled stake over singleBetLimit was thrown above, before any seat changed;
+                    // onError then shows the limit message. Group keys are tested against
+                    // singleBetLimit too.
                     if (doubledChips > GameController.Instance.singleBetLimit)
                     {
                         throw new MaxLimitReachedException();
@@ -1862,7 +1866,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
                 // This overload replaces the stake instead of adding to it. The old stake is
                 // refunded and the new one charged, so moving a seat from 20 to 50 costs 30 net.
                 if (seatBetDict.ContainsKey(seat))
@@ -2142,15 +2146,16 @@ public class GameJoker : MonoBehaviour, GameCentre
     /// <summary>
     /// Sends the clear request to server.
     /// </summary>
-    public void SendClearRequest()
+    public void SendClearRequest(bool rejected = false)
     {
-        if (gameState == GameState.COUNTDOWN)
+        if (gameState == GameState.COUNTDOWN || rejected)
         {         
             ISFSObject dt = new SFSObject();
             dt.PutUtfString("cmd", "clear");
-            // Everything in play goes back to the balance in one step, and inPlay is zeroed. Clear
-            // then empties both dictionaries and resets the buttons.
-            GameController.Instance.balance = GameController.Instance.balance + inPlay;
+            // Everything in play goes back to the balance in one step (a rejection's balance, from
+            // the server, already holds it), and inPlay is zeroed. Clear then empties both
+            // dictionaries and resets the buttons.
+            GameController.Instance.balance = GameController.Instance.balance + (rejected ? 0 : inPlay);
             inPlay = 0;
             UpdateInPlayChips(inPlay);
             UpdateBalance(GameController.Instance.balance);
@@ -2246,17 +2251,17 @@ public class GameJoker : MonoBehaviour, GameCentre
     /// <param name="groupB">If set to <c>true</c> group b.</param>
     public void ValidateSingleBet(int bet, string seat, bool groupB = false)
     {
-        // The balance test uses only the new chips, while the limit test adds what the seat
-        // already holds. With singleBetLimit 100, a seat at 90 and a chip of 20, the total 110
-        // throws MaxLimitReachedException.
+        // The balance test uses only the new chips, while the limit test adds what the seat (or
+        // the group, for a group bet) already holds. With singleBetLimit 100, a seat at 90 and a
+        // chip of 20, the total 110 throws MaxLimitReachedException.
         int amountRequired = bet;
         if (amountRequired > GameController.Instance.balance)
         {
             throw new NotEnoughCoinsException();
         }
-        if (seatBetDict.ContainsKey(seat))
+        if ((groupB ? groupBetDict : seatBetDict).ContainsKey(seat))
         {
-            amountRequired = amountRequired + seatBetDict[seat];
+            amountRequired = amountRequired + (groupB ? groupBetDict : seatBetDict)[seat];
         }
 		
         if (amountRequired > GameController.Instance.singleBetLimit)
@@ -2529,9 +2534,9 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             prevRebetVal = prevRebetVal + p.Value;
         }
-        // Only the previous round's total is compared with the balance. Current stakes, which
-        // SendRebetRequest refunds first, are not added to it here.
-        if (prevRebetVal > GameController.Instance.balance)
+        // The previous round's total is compared with the balance plus the current stakes, which
+        // SendRebetRequest refunds first.
+        if (prevRebetVal > GameController.Instance.balance + amountRequired)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2859,11 +2864,10 @@ public class GameJoker : MonoBehaviour, GameCentre
         {                
             onError(e);
         }
-        // amountRequired counts every drawn seat, not only those put into betArray, so one seat
-        // that did not fit makes the result PARTIAL, or NONE if none fit. If an exception was
-        // caught before the draw, amountRequired is still 0 and FULL is returned, so RandBet adds
-        // no second alert after the one onError shows.
-        if (amountRequired <= (GameController.Instance.balance + prevBet))
+        // The balance here already holds SendRandomBetRequest's charge, so FULL is read from the
+        // seats sent: all chip of them. One seat that did not fit makes the result PARTIAL, and
+        // NONE is returned if none fit or an exception was caught before any was sent.
+        if (betArray.Count > 0 && betArray.Count == chip)
         {
             return Galnevio.RandomBet.FULL;
         }

@@ -572,8 +572,8 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Only two-character entries are drawn. bonus 0 or 1 hides the multiplier badge; any other
-    /// value picks powerValSprite[bonus - 1], so bonus 2 uses index 1.
+    /// Only two-character entries are drawn; an empty one blanks the slot. bonus 0 or 1 hides the
+    /// multiplier badge; any other value picks powerValSprite[bonus - 1], so bonus 2 uses index 1.
     /// </summary>
     public void UpdateGamePlayHistory(int index, string data, int bonus)
     {
@@ -595,6 +595,12 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                     gamePlayHis[index].transform.GetChild(2).gameObject.SetActive(false);
                 }
             }
+        }
+        else if (data.Length == 0 && gamePlayHis.Length > 0)
+        {
+            gamePlayHis[index].GetChild(0).GetComponent<Image>().sprite = null;
+            gamePlayHis[index].GetChild(1).GetComponent<Image>().sprite = null;
+            gamePlayHis[index].transform.GetChild(2).gameObject.SetActive(false);
         }
     }
 
@@ -664,6 +670,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     {
         instructionPanel.gameObject.SetActive(true);
         // The method is called by name here, so renaming hideInstruction leaves the panel open.
+        CancelInvoke("hideInstruction");
         Invoke("hideInstruction", 3f);
     }
 
@@ -1114,8 +1121,8 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// The server's inplay of 0 means nothing was accepted, so the local bets are cleared.
-    /// SendClearRequest changes nothing outside COUNTDOWN.
+    /// The server's inplay of 0 means nothing was accepted, so the local bets are cleared, whatever
+    /// the state.
     /// </summary>
     public void UpdateBetResponse(int bal, int betInplay)
     {
@@ -1130,7 +1137,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         else
         {
             UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-            SendClearRequest();
+            SendClearRequest(true);
         }
     }
 
@@ -1145,12 +1152,13 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// The server balance is shown after the clear, replacing the locally adjusted value.
+    /// The rejected bets are cleared whatever the state, and the server balance is shown after the
+    /// clear.
     /// </summary>
     public void UpdateBetNotSavedResponse(int bal)
     {
         UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        SendClearRequest();
+        SendClearRequest(true);
         UpdateBalance(bal);
     }
 
@@ -1317,6 +1325,11 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                 Debug.Log("chipsRequired after: " + chipsRequired);
                 int tempR = 0;
                 bool maxLimitReached = false;
+                // Every seat is checked before any is doubled, so a seat over the limit leaves all unchanged.
+                if (doubleBetSeatLst.Exists(s => (seatBetDict.ContainsKey(s) ? seatBetDict[s] : groupBetDict[s]) * 2 > Galnevio.GameController.Instance.singleBetLimit))
+                {
+                    throw new MaxLimitReachedException();
+                }
                 foreach (string key in doubleBetSeatLst)
                 {
                     bool maxLimitReachedForThisBet = false;
@@ -1422,7 +1435,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
                 if (seatBetDict.ContainsKey(seat))
                 {
                     inPlay = inPlay - seatBetDict[seat];
@@ -1454,7 +1467,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             try
             {
                 int bet = curChip;
-                // Validation checks seat against seatBetDict, not groupBetDict.
+                // Validation checks seat against groupBetDict.
                 ValidateSingleBet(curChip, seat, true);
                 inPlay = inPlay + bet;
                 Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - bet;
@@ -1669,17 +1682,18 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Acts only during COUNTDOWN. It returns all of inPlay to the balance and empties both bet
-    /// maps.
+    /// Acts only during COUNTDOWN, or whatever the state when the server rejected the bets. It
+    /// returns all of inPlay to the balance and empties both bet maps.
     /// </summary>
-    public void SendClearRequest()
+    public void SendClearRequest(bool rejected = false)
     {
-        if (gameState == GameState.COUNTDOWN)
+        if (gameState == GameState.COUNTDOWN || rejected)
         {
             SFSObject obj = new SFSObject();
             obj.PutUtfString("cmd", "clear");
-            // Everything in play goes back, including group stakes.
-            Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance + inPlay;
+            // Everything in play goes back, including group stakes (a rejection's balance, from the
+            // server, already holds them).
+            Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance + (rejected ? 0 : inPlay);
             inPlay = 0;
             UpdateInPlayChips(inPlay);
             UpdateBalance(Galnevio.GameController.Instance.balance);
@@ -1771,9 +1785,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             throw new NotEnoughCoinsException();
         }
-        if (seatBetDict.ContainsKey(seat))
+        if ((groupB ? groupBetDict : seatBetDict).ContainsKey(seat))
         {
-            temp = temp + seatBetDict[seat];
+            temp = temp + (groupB ? groupBetDict : seatBetDict)[seat];
         }
         if (temp > Galnevio.GameController.Instance.singleBetLimit)
         {
@@ -2015,7 +2029,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             chipsRequired += entry.Value;
         }
-        if (chipsRequired > Galnevio.GameController.Instance.balance)
+        if (chipsRequired > Galnevio.GameController.Instance.balance + chipsReclaimed)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2268,9 +2282,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             onError(e);
         }
-        // FULL means every pick fit the balance plus the chips already on the section. PARTIAL
-        // means some picks fit. NONE means none did.
-        if (total <= (Galnevio.GameController.Instance.balance + tempP))
+        // FULL means every pick fit the balance plus the chips already on the section: all chip of
+        // them were sent (the balance here already holds the charge). PARTIAL means some picks
+        // fit. NONE means none did.
+        if (finaBetArr.Count > 0 && finaBetArr.Count == chip)
         {
             //FULL
             return Galnevio.RandomBet.FULL;
