@@ -1025,8 +1025,8 @@ public class Game : MonoBehaviour, GameCentre
 	public void UpdateAdjustPointResponse(int data)
 	{
 		// If balance alone covers the deduction it is taken directly; if only balance plus inPlay
-		// covers it, bets are cleared first, whatever the state, so the refunded stake can absorb
-		// it. Otherwise nothing is deducted and no message appears.
+		// covers it, bets are cleared first so the refunded stake can absorb it. Otherwise nothing
+		// is deducted and no message appears.
 		if(GameController.Instance.balance >= data)
 		{
 			GameController.Instance.balance -= data;
@@ -1034,7 +1034,7 @@ public class Game : MonoBehaviour, GameCentre
 		else if(GameController.Instance.balance < data && GameController.Instance.balance + inPlay >= data)
 		{
 			UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
-			SendClearRequest(true);
+			SendClearRequest();
 			GameController.Instance.balance -=data;
 		}
 		else
@@ -1867,7 +1867,7 @@ public class Game : MonoBehaviour, GameCentre
 
 			ISFSObject dt = new SFSObject();
 			dt.PutUtfString("cmd", "clear");
-			GameController.Instance.balance += inPlay;
+			GameController.Instance.balance += rejected ? 0 : inPlay;
 			inPlay = 0;
 			UpdateInPlayChips(inPlay);
 			UpdateBalance(GameController.Instance.balance);

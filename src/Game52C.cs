@@ -790,6 +790,10 @@ public class Game52C : MonoBehaviour, GameCentre
 				SendClearRequest();
 				GameController.Instance.balance -= data;
 			}
+			else
+			{
+				return;
+			}
 		}
 
 		UpdateBalance (GameController.Instance.balance);

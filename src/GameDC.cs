@@ -983,9 +983,8 @@ public class GameDC : MonoBehaviour, GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // If the balance covers the deduction, it is taken directly. If not, but balance plus
-        // in-play would cover it, the bets are cleared first (returning inPlay), whatever the
-        // state, and then the deduction is made. Otherwise nothing is deducted and no message
-        // appears.
+        // in-play would cover it, the bets are cleared first (returning inPlay) and then the
+        // deduction is made. Otherwise nothing is deducted and no message appears.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance = GameController.Instance.balance - data;
@@ -994,7 +993,7 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
             
-            SendClearRequest(true);
+            SendClearRequest();
             GameController.Instance.balance = GameController.Instance.balance - data;
         }
         else
@@ -1933,8 +1932,9 @@ public class GameDC : MonoBehaviour, GameCentre
             ISFSObject obj = new SFSObject();
             obj.PutUtfString("cmd", "clear");
             // All in-play chips go back to the balance and every seat is cleared. This only
-            // happens while betting is open, or when the server has not kept the bets.
-            GameController.Instance.balance += this.inPlay;
+            // happens while betting is open, or when the server has not kept the bets (its balance
+            // then already holds them).
+            GameController.Instance.balance += rejected ? 0 : this.inPlay;
             this.inPlay = 0;
             UpdateInPlayChips(this.inPlay);
             UpdateBalance(GameController.Instance.balance);

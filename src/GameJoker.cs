@@ -963,8 +963,7 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         // There are three cases. If the balance covers the deduction, it is subtracted. If only
         // balance plus inPlay covers it, the bets are cleared first and then it is subtracted.
-        // Otherwise the balance is left as it is, while the message below still reports the
-        // amount.
+        // Otherwise the balance is left as it is and no message appears.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance = GameController.Instance.balance - data;
@@ -978,6 +977,10 @@ public class GameJoker : MonoBehaviour, GameCentre
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
             SendClearRequest();
             GameController.Instance.balance = GameController.Instance.balance - data;
+        }
+        else
+        {
+            return;
         }
 		
         UpdateBalance(GameController.Instance.balance);

@@ -763,7 +763,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                 UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
                 SendClearRequest();
                 Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - data;
-            }                
+            } else {
+                return;
+            }
         }
         
         UpdateBalance(Galnevio.GameController.Instance.balance);

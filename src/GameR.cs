@@ -662,8 +662,8 @@ public class GameR : MonoBehaviour, GameCentre
     public void UpdateAdjustPointResponse(int data)
     {
         // When the balance alone is short but balance plus in-play covers the amount, all bets are
-        // cleared first, whatever the state, which returns the in-play chips, and then the amount
-        // is deducted. If even that is short, the balance stays as it was and no message shows.
+        // cleared first, which returns the in-play chips, and then the amount is deducted. If even
+        // that is short, the balance stays as it was and no message shows.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance -= data;
@@ -671,7 +671,7 @@ public class GameR : MonoBehaviour, GameCentre
         else if (GameController.Instance.balance < data && GameController.Instance.balance + inPlay >= data)
         {
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
-            SendClearRequest(true);
+            SendClearRequest();
             GameController.Instance.balance -= data;
         }
         else
@@ -1806,7 +1806,8 @@ public class GameR : MonoBehaviour, GameCentre
 
     /// <summary>
     /// Clearing is allowed only during the countdown, or when the server has not kept the bets. It
-    /// gives the whole in-play amount back to the balance and empties both stake dictionaries.
+    /// gives the whole in-play amount back to the balance (a refusal's balance, from the server,
+    /// already holds it) and empties both stake dictionaries.
     /// </summary>
     public void SendClearRequest(bool rejected = false)
     {
@@ -1816,7 +1817,7 @@ public class GameR : MonoBehaviour, GameCentre
 
             obj.PutUtfString("cmd", "clear");
 
-            GameController.Instance.balance += inPlay;
+            GameController.Instance.balance += rejected ? 0 : inPlay;
             inPlay = 0;
             UpdateInPlayChips(inPlay);
             UpdateBalance(GameController.Instance.balance);
