@@ -1263,7 +1263,7 @@ public class Game52C : MonoBehaviour, GameCentre
 		UpdateBalance (GameController.Instance.balance);
 		UpdateInPlayChips (inPlay);
 		UpdateTotalBalanceGroup ();
-		if (seatBetDict.Count <= 0) {
+		if (inPlay <= 0) {
 			EnablePlayButton (ButtonType.CLEAR, false);
 			EnablePlayButton (ButtonType.DOUBLE, false);
 		}

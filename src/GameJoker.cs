@@ -1703,7 +1703,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         UpdateInPlayChips(inPlay);
         UpdateTotalBalanceGroup();
 		
-        if (seatBetDict.Count <= 0)
+        if (inPlay <= 0)
         {
             EnablePlayButton(ButtonType.CLEAR, false);
             EnablePlayButton(ButtonType.DOUBLE, false);

@@ -1282,7 +1282,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         UpdateBalance(Galnevio.GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
         UpdateTotalBalanceGroup();
-        if (seatBetDict.Count <= 0)
+        if (inPlay <= 0)
         {
             EnablePlayButton(ButtonType.CLEAR, false);
             EnablePlayButton(ButtonType.DOUBLE, false);
