@@ -2395,9 +2395,10 @@ public class Game : MonoBehaviour, GameCentre
 		}
 		
 
-		// This check also runs after an error was reported, when betArray is still empty, so a
-		// failed validation returns NONE.
-		if(betArray.Count > 0 && totalChips <= GameController.Instance.balance + prevTotBets)
+		// SendRandomBetRequest's charge is already in the balance, so FULL is read from the seats
+		// sent: all chip of them. After an error betArray is still empty, so a failed validation
+		// returns NONE.
+		if(betArray.Count > 0 && betArray.Count == chip)
 		{
 			return RandomBet.FULL;
 		}

@@ -2502,9 +2502,10 @@ public class GameDC : MonoBehaviour, GameCentre
             onError(e);
         }
 
-        // FULL means every pick was affordable. PARTIAL means some were sent. NONE means none
-        // were, which includes validation failures.
-        if (betArray.Count > 0 && total <= (GameController.Instance.balance + prevTotalBet))
+        // FULL means every pick was affordable: all chip of them were sent (the balance here already
+        // holds the charge). PARTIAL means some were sent. NONE means none were, which includes
+        // validation failures.
+        if (betArray.Count > 0 && betArray.Count == chip)
         {
             return RandomBet.FULL;
         }

@@ -2433,9 +2433,9 @@ public class GameR : MonoBehaviour, GameCentre
             onError(e);
         }
 
-        // FULL means every drawn seat fit. PARTIAL means some seats were sent. NONE means no seat
-        // was sent.
-        if (betArray.Count > 0 && totalBetChips <= GameController.Instance.balance + prevBet)
+        // FULL means every drawn seat fit: all chip of them were sent (the balance here already
+        // holds the charge). PARTIAL means some seats were sent. NONE means no seat was sent.
+        if (betArray.Count > 0 && betArray.Count == chip)
         {
             return RandomBet.FULL;
         }
