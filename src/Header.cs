@@ -1,5 +1,4 @@
 using Galnevio;
-using JalreFen.Tools;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.UI;
