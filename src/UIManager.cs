@@ -488,10 +488,10 @@ public class UIManager : MonoBehaviour
 
     public void SaveUser()
     {
-        LoginController lContr = GameObject.Find("Main Camera").GetComponent<LoginController>();
+        LoginController loginController = GameObject.Find("Main Camera").GetComponent<LoginController>();
 
-        string toSave = lContr.nameInput.text + "," + (rememberMe ? lContr.passInput.text : string.Empty) + "," + (rememberMe?"1":"0");
-        print("Saving Data : " + lContr.nameInput.text);
+        string toSave = loginController.nameInput.text + "," + (rememberMe ? loginController.passInput.text : string.Empty) + "," + (rememberMe?"1":"0");
+        print("Saving Data : " + loginController.nameInput.text);
         PlayerPrefs.SetString(Application.identifier + string.Empty + Application.version, toSave);
     }
 
@@ -500,7 +500,7 @@ public class UIManager : MonoBehaviour
         Debug.Log(Application.identifier + string.Empty + Application.version);
         if(PlayerPrefs.HasKey(Application.identifier + string.Empty + Application.version))
         {
-            LoginController lContr = GameObject.Find("Main Camera").GetComponent<LoginController>();
+            LoginController loginController = GameObject.Find("Main Camera").GetComponent<LoginController>();
             string loadedData = PlayerPrefs.GetString(Application.identifier + string.Empty + Application.version);
             string[] splittedData = loadedData.Split(',');
 
@@ -508,13 +508,13 @@ public class UIManager : MonoBehaviour
                 
             if (remember)
             {
-                lContr.nameInput.text = splittedData[0];
-                lContr.passInput.text = string.Join(",", splittedData, 1, splittedData.Length - 2);
+                loginController.nameInput.text = splittedData[0];
+                loginController.passInput.text = string.Join(",", splittedData, 1, splittedData.Length - 2);
                 rememberMeT.isOn = true;
             }else
             {
-                lContr.nameInput.text = string.Empty;
-                lContr.passInput.text = string.Empty;
+                loginController.nameInput.text = string.Empty;
+                loginController.passInput.text = string.Empty;
                 rememberMeT.isOn = false;
             }
         }else
