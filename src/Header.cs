@@ -147,7 +147,7 @@ public class Header : MonoBehaviour
 
         // DOUBLE_CHANCE writes into these default structs directly, so any sprite slot it leaves
         // unset stays empty on the button.
-        SpriteState ss = default(SpriteState), ss2 = default(SpriteState);
+        SpriteState exitState = default(SpriteState), minState = default(SpriteState);
 
         switch (gameType)
         {
@@ -163,17 +163,17 @@ public class Header : MonoBehaviour
                 balTxt.color = new Color32(255, 255, 255, 255);
                 usernameTxt.alignment = TextAnchor.MiddleLeft;
 
-                ss = new SpriteState();
-                ss.highlightedSprite = game1ExitPressedSprite;
-                ss.pressedSprite = game1ExitPressedSprite;
+                exitState = new SpriteState();
+                exitState.highlightedSprite = game1ExitPressedSprite;
+                exitState.pressedSprite = game1ExitPressedSprite;
                 exitBtn.GetComponent<Image>().sprite = game1ExitNormalSprite;
-                exitBtn.spriteState = ss;
+                exitBtn.spriteState = exitState;
 
-                ss2 = new SpriteState();
-                ss2.highlightedSprite = game1MinPressedSprite;
-                ss2.pressedSprite = game1MinPressedSprite;
+                minState = new SpriteState();
+                minState.highlightedSprite = game1MinPressedSprite;
+                minState.pressedSprite = game1MinPressedSprite;
                 minBtn.GetComponent<Image>().sprite = game1MinNormalSprite;
-                minBtn.spriteState = ss2;
+                minBtn.spriteState = minState;
 
                 amuseTxt.color = new Color32(255, 255, 255, 255);
 
@@ -197,15 +197,15 @@ public class Header : MonoBehaviour
                 keyBtn.GetComponent<Image>().sprite = game1DisableKeySprite;
                 keyBtn.GetComponent<Button>().interactable = false;
 
-                ss.highlightedSprite = game2ExitPressedSprite;
-                ss.pressedSprite = game2ExitPressedSprite;
+                exitState.highlightedSprite = game2ExitPressedSprite;
+                exitState.pressedSprite = game2ExitPressedSprite;
                 exitBtn.GetComponent<Image>().sprite = game2ExitNormalSprite;
-                exitBtn.spriteState = ss;
+                exitBtn.spriteState = exitState;
 
-                ss2.highlightedSprite = game2MinPressedSprite;
-                ss2.pressedSprite = game2MinPressedSprite;
+                minState.highlightedSprite = game2MinPressedSprite;
+                minState.pressedSprite = game2MinPressedSprite;
                 minBtn.GetComponent<Image>().sprite = game2MinNormalSprite;
-                minBtn.spriteState = ss2;
+                minBtn.spriteState = minState;
                 break;
         }
     }
@@ -229,17 +229,17 @@ public class Header : MonoBehaviour
         usernameTxt.alignment = TextAnchor.MiddleLeft;
         logo.SetActive(false);
 
-        SpriteState ss = new SpriteState();
-        ss.highlightedSprite = game1ExitPressedSprite;
-        ss.pressedSprite = game1ExitPressedSprite;
+        SpriteState exitState = new SpriteState();
+        exitState.highlightedSprite = game1ExitPressedSprite;
+        exitState.pressedSprite = game1ExitPressedSprite;
         exitBtn.GetComponent<Image>().sprite = game1ExitNormalSprite;
-        exitBtn.spriteState = ss;
+        exitBtn.spriteState = exitState;
 
-        SpriteState ss2 = new SpriteState();
-        ss2.highlightedSprite = game1MinPressedSprite;
-        ss2.pressedSprite = game1MinPressedSprite;
+        SpriteState minState = new SpriteState();
+        minState.highlightedSprite = game1MinPressedSprite;
+        minState.pressedSprite = game1MinPressedSprite;
         minBtn.GetComponent<Image>().sprite = game1MinNormalSprite;
-        minBtn.spriteState = ss2;
+        minBtn.spriteState = minState;
 
         amuseTxt.color = new Color32(255, 255, 255, 255);
     }
