@@ -392,49 +392,49 @@ public class GameSummary : MonoBehaviour {
                     case "Triple Chance X":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"TC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"TC"+second;
                             break;
                         }
                     case "Double Chance":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"DC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"DC"+second;
                             break;
                         }
                     case "Spin2win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SW"+second;
                             break;
                         }
                     case "Lucky Win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"LW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"LW"+second;
                             break;
                         }
                     case "16 Card":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SC"+second;
                             break;
                         }
                     case "52 Card TImer":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"FC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"FC"+second;
                             break;
                         }
                     default:
@@ -512,49 +512,49 @@ public class GameSummary : MonoBehaviour {
                     case "Triple Chance X":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"TC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"TC"+second;
                             break;
                         }
                     case "Double Chance":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"DC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"DC"+second;
                             break;
                         }
                     case "Spin2win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SW"+second;
                             break;
                         }
                     case "Lucky Win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"LW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"LW"+second;
                             break;
                         }
                     case "16 Card":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SC"+second;
                             break;
                         }
                     case "52 Card TImer":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"FC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"FC"+second;
                             break;
                         }
                     default:
