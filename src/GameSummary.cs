@@ -265,9 +265,9 @@ public class GameSummary : MonoBehaviour {
 
     int ParseStrin (string data)
     {
-        int myInt;
-        int.TryParse(data,out myInt);
-        return myInt;
+        int value;
+        int.TryParse(data,out value);
+        return value;
     }
 
     public void onGameSummaryClosed()
@@ -460,29 +460,29 @@ public class GameSummary : MonoBehaviour {
                 {
                     string seatNo;
                     int chips;
-                    int price;
+                    int prize;
                     seatNo=bets[k]["seatNo"].ToString();
                     chips=int.Parse(bets[k]["chips"].ToString());
-                    price=int.Parse(bets[k]["prize"].ToString());
-                    Bets bt =new Bets(seatNo,chips,price);
+                    prize=int.Parse(bets[k]["prize"].ToString());
+                    Bets bet =new Bets(seatNo,chips,prize);
                     if(seatNo.Length==1)
                     {
-                        betSingle.Add (bt);
+                        betSingle.Add (bet);
                     }
                     else if (seatNo.Length==2)
                     {
-                        betPair.Add (bt);
+                        betPair.Add (bet);
                     }
                     else if (seatNo.Length==3)
                     {
-                        betTriple.Add (bt);
+                        betTriple.Add (bet);
                     }
                 }
                 betSingle = Sort (betSingle);
                 betPair = Sort (betPair);
                 betTriple = Sort (betTriple);
-                List<GroupBets> gb = new List<GroupBets> ();
-                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,gb);
+                List<GroupBets> groupBets = new List<GroupBets> ();
+                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,groupBets);
             
                 gameSummary.Add (game);
             }
@@ -573,8 +573,8 @@ public class GameSummary : MonoBehaviour {
                 List<Bets> betSingle = new List<Bets>();
                 List<Bets> betPair = new List<Bets>();
                 List<Bets> betTriple = new List<Bets>();
-                List<GroupBets> gb = new List<GroupBets> ();
-                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,gb);
+                List<GroupBets> groupBets = new List<GroupBets> ();
+                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,groupBets);
 
                 gameSummary.Add (game);
             }
