@@ -276,10 +276,10 @@ public class GameSummary : MonoBehaviour {
     }
 
 
-    string jsonDataParse(WWW url)
+    string jsonDataParse(WWW www)
     {
-        if (url.isDone){
-            return url.text;
+        if (www.isDone){
+            return www.text;
         }
         return "not loaded";
     }
@@ -322,16 +322,16 @@ public class GameSummary : MonoBehaviour {
         blocker.SetActive (true);
     }
 
-    IEnumerator loadData(WWW url)
+    IEnumerator loadData(WWW www)
     {
        
-        while(!url.isDone )
+        while(!www.isDone )
         {
             yield return null;
         }
         blocker.SetActive (false);
-        data=jsonDataParse(url);
-        Debug.Log (url.url);
+        data=jsonDataParse(www);
+        Debug.Log (www.url);
         JsonData jdata = JsonMapper.ToObject (data);
         string type;
         int playChip;
