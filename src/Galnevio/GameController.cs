@@ -287,13 +287,13 @@ namespace Galnevio
 						{
 							Debug.Log(dt.GetKeys().GetValue(i));
 						}
-						int pt = dt.GetInt("transfer_points");
+						int points = dt.GetInt("transfer_points");
 						// Adds to the local balance instead of replacing it, so a duplicated
 						// message counts twice.
-						balance = balance + pt;
+						balance = balance + points;
 						UIManager.Instance.UpdateBalance(balance);
-						Debug.Log(pt);
-						UIManager.Instance.UpdateStatusMsg("Rs." + pt + " has be added to your balance.");
+						Debug.Log(points);
+						UIManager.Instance.UpdateStatusMsg("Rs." + points + " has be added to your balance.");
 						break;
 					case "init":
 						Debug.Log("OnExtensionResponse : init");
@@ -332,10 +332,10 @@ namespace Galnevio
 						ISFSArray prizeArr = dt.GetSFSArray("prize_chips");
 						if (prizeArr != null && prizeArr.Count > 0)
 						{
-							foreach (SFSObject priz in prizeArr)
+							foreach (SFSObject prize in prizeArr)
 							{
-								int priceVal = priz.GetInt("prize");
-								int section = priz.GetInt("section");
+								int priceVal = prize.GetInt("prize");
+								int section = prize.GetInt("section");
 
 								// The first prize per section wins; later duplicates, including
 								// those from re-entering init, never overwrite it.
@@ -463,10 +463,10 @@ namespace Galnevio
 						prizeArr = dt.GetSFSArray("prize_chips");
 						if (prizeArr != null && prizeArr.Count > 0)
 						{
-							foreach (SFSObject priz in prizeArr)
+							foreach (SFSObject prize in prizeArr)
 							{
-								int priceVal = priz.GetInt("prize");
-								int section = priz.GetInt("section");
+								int priceVal = prize.GetInt("prize");
+								int section = prize.GetInt("section");
 							}
 						}
 						rules = dt.GetText("rules");
