@@ -302,8 +302,7 @@ namespace Galnevio
 						playerBonus = dt.GetBool("psa");
 						balance = dt.GetInt("balance");
 						int inPlay = dt.GetInt("inPlay");
-						int num = dt.GetInt("spin_no");
-						string num1 = num.ToString();
+						string spinNo = dt.GetInt("spin_no").ToString();
 						int timer = dt.GetInt("sec");
 						Debug.Log(timer + " game Timer init");
 						List<SpinHistory> sh = new List<SpinHistory>();
@@ -347,7 +346,7 @@ namespace Galnevio
 						}
 
 						bool started = dt.GetBool("started");
-						UIManager.Instance.UpdateInitResponse(userName, balance, inPlay, num1, timer, rules,singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, sh, started);
+						UIManager.Instance.UpdateInitResponse(userName, balance, inPlay, spinNo, timer, rules,singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, sh, started);
 						break;
 					case "timer":
 						break;
@@ -474,9 +473,9 @@ namespace Galnevio
 						doubleBetLimit = dt.GetInt("double_bet_limit");
 						tripleBetLimit = dt.GetInt("triple_bet_limit");
 						// The spin number travels as int and is shown as text, as in init.
-						num1 = dt.GetInt("spin_no").ToString();
+						spinNo = dt.GetInt("spin_no").ToString();
 						timer = dt.GetInt("sec");
-						UIManager.Instance.UpdateResetResponse(num1, timer);
+						UIManager.Instance.UpdateResetResponse(spinNo, timer);
 						break;
 					case "history":
 						break;
