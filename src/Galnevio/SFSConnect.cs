@@ -200,7 +200,7 @@ namespace Galnevio
         void OnRoomJoin(BaseEvent evt)
         {
             CancelInvoke("SendNeverExpireSessionRequest");
-            InvokeRepeating("SendNeverExpireSessionRequest", (float)120, (float)120);
+            InvokeRepeating("SendNeverExpireSessionRequest", 120, 120);
             Debug.Log("OnRoomJoin Success");
             Room room = (Room)evt.Params["room"];
 
