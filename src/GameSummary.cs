@@ -265,9 +265,9 @@ public class GameSummary : MonoBehaviour {
 
     int ParseStrin (string data)
     {
-        int myInt;
-        int.TryParse(data,out myInt);
-        return myInt;
+        int value;
+        int.TryParse(data,out value);
+        return value;
     }
 
     public void onGameSummaryClosed()
@@ -276,10 +276,10 @@ public class GameSummary : MonoBehaviour {
     }
 
 
-    string jsonDataParse(WWW url)
+    string jsonDataParse(WWW www)
     {
-        if (url.isDone){
-            return url.text;
+        if (www.isDone){
+            return www.text;
         }
         return "not loaded";
     }
@@ -322,16 +322,16 @@ public class GameSummary : MonoBehaviour {
         blocker.SetActive (true);
     }
 
-    IEnumerator loadData(WWW url)
+    IEnumerator loadData(WWW www)
     {
        
-        while(!url.isDone )
+        while(!www.isDone )
         {
             yield return null;
         }
         blocker.SetActive (false);
-        data=jsonDataParse(url);
-        Debug.Log (url.url);
+        data=jsonDataParse(www);
+        Debug.Log (www.url);
         JsonData jdata = JsonMapper.ToObject (data);
         string type;
         int playChip;
@@ -392,49 +392,49 @@ public class GameSummary : MonoBehaviour {
                     case "Triple Chance X":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"TC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"TC"+second;
                             break;
                         }
                     case "Double Chance":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"DC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"DC"+second;
                             break;
                         }
                     case "Spin2win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SW"+second;
                             break;
                         }
                     case "Lucky Win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"LW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"LW"+second;
                             break;
                         }
                     case "16 Card":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SC"+second;
                             break;
                         }
                     case "52 Card TImer":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"FC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"FC"+second;
                             break;
                         }
                     default:
@@ -460,29 +460,29 @@ public class GameSummary : MonoBehaviour {
                 {
                     string seatNo;
                     int chips;
-                    int price;
+                    int prize;
                     seatNo=bets[k]["seatNo"].ToString();
                     chips=int.Parse(bets[k]["chips"].ToString());
-                    price=int.Parse(bets[k]["prize"].ToString());
-                    Bets bt =new Bets(seatNo,chips,price);
+                    prize=int.Parse(bets[k]["prize"].ToString());
+                    Bets bet =new Bets(seatNo,chips,prize);
                     if(seatNo.Length==1)
                     {
-                        betSingle.Add (bt);
+                        betSingle.Add (bet);
                     }
                     else if (seatNo.Length==2)
                     {
-                        betPair.Add (bt);
+                        betPair.Add (bet);
                     }
                     else if (seatNo.Length==3)
                     {
-                        betTriple.Add (bt);
+                        betTriple.Add (bet);
                     }
                 }
                 betSingle = Sort (betSingle);
                 betPair = Sort (betPair);
                 betTriple = Sort (betTriple);
-                List<GroupBets> gb = new List<GroupBets> ();
-                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,gb);
+                List<GroupBets> groupBets = new List<GroupBets> ();
+                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,groupBets);
             
                 gameSummary.Add (game);
             }
@@ -512,49 +512,49 @@ public class GameSummary : MonoBehaviour {
                     case "Triple Chance X":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"TC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"TC"+second;
                             break;
                         }
                     case "Double Chance":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"DC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"DC"+second;
                             break;
                         }
                     case "Spin2win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SW"+second;
                             break;
                         }
                     case "Lucky Win":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"LW"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"LW"+second;
                             break;
                         }
                     case "16 Card":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"SC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"SC"+second;
                             break;
                         }
                     case "52 Card TImer":
                         {
                             int half= gameID.Length /2;
-                            string frst=gameID.Substring(0,half);
-                            string sec=gameID.Substring(half,gameID.Length-half);
-                            gameID=frst+"FC"+sec;
+                            string first=gameID.Substring(0,half);
+                            string second=gameID.Substring(half,gameID.Length-half);
+                            gameID=first+"FC"+second;
                             break;
                         }
                     default:
@@ -573,8 +573,8 @@ public class GameSummary : MonoBehaviour {
                 List<Bets> betSingle = new List<Bets>();
                 List<Bets> betPair = new List<Bets>();
                 List<Bets> betTriple = new List<Bets>();
-                List<GroupBets> gb = new List<GroupBets> ();
-                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,gb);
+                List<GroupBets> groupBets = new List<GroupBets> ();
+                GameSummaryC game = new GameSummaryC(gameName,type,gameID,playChip,winchip,claimed,ticketId,betSingle,betPair,betTriple,luckyNO,bonusSpinVal,spinTime,ticketTime,cancelled,comm,groupBets);
 
                 gameSummary.Add (game);
             }

@@ -287,13 +287,13 @@ namespace Galnevio
 						{
 							Debug.Log(dt.GetKeys().GetValue(i));
 						}
-						int pt = dt.GetInt("transfer_points");
+						int points = dt.GetInt("transfer_points");
 						// Adds to the local balance instead of replacing it, so a duplicated
 						// message counts twice.
-						balance = balance + pt;
+						balance = balance + points;
 						UIManager.Instance.UpdateBalance(balance);
-						Debug.Log(pt);
-						UIManager.Instance.UpdateStatusMsg("Rs." + pt + " has be added to your balance.");
+						Debug.Log(points);
+						UIManager.Instance.UpdateStatusMsg("Rs." + points + " has be added to your balance.");
 						break;
 					case "init":
 						Debug.Log("OnExtensionResponse : init");
@@ -302,8 +302,7 @@ namespace Galnevio
 						playerBonus = dt.GetBool("psa");
 						balance = dt.GetInt("balance");
 						int inPlay = dt.GetInt("inPlay");
-						int num = dt.GetInt("spin_no");
-						string num1 = num.ToString();
+						string spinNo = dt.GetInt("spin_no").ToString();
 						int timer = dt.GetInt("sec");
 						Debug.Log(timer + " game Timer init");
 						List<SpinHistory> sh = new List<SpinHistory>();
@@ -332,10 +331,10 @@ namespace Galnevio
 						ISFSArray prizeArr = dt.GetSFSArray("prize_chips");
 						if (prizeArr != null && prizeArr.Count > 0)
 						{
-							foreach (SFSObject priz in prizeArr)
+							foreach (SFSObject prize in prizeArr)
 							{
-								int priceVal = priz.GetInt("prize");
-								int section = priz.GetInt("section");
+								int priceVal = prize.GetInt("prize");
+								int section = prize.GetInt("section");
 
 								// The first prize per section wins; later duplicates, including
 								// those from re-entering init, never overwrite it.
@@ -347,7 +346,7 @@ namespace Galnevio
 						}
 
 						bool started = dt.GetBool("started");
-						UIManager.Instance.UpdateInitResponse(userName, balance, inPlay, num1, timer, rules,singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, sh, started);
+						UIManager.Instance.UpdateInitResponse(userName, balance, inPlay, spinNo, timer, rules,singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, sh, started);
 						break;
 					case "timer":
 						break;
@@ -463,10 +462,10 @@ namespace Galnevio
 						prizeArr = dt.GetSFSArray("prize_chips");
 						if (prizeArr != null && prizeArr.Count > 0)
 						{
-							foreach (SFSObject priz in prizeArr)
+							foreach (SFSObject prize in prizeArr)
 							{
-								int priceVal = priz.GetInt("prize");
-								int section = priz.GetInt("section");
+								int priceVal = prize.GetInt("prize");
+								int section = prize.GetInt("section");
 							}
 						}
 						rules = dt.GetText("rules");
@@ -474,9 +473,9 @@ namespace Galnevio
 						doubleBetLimit = dt.GetInt("double_bet_limit");
 						tripleBetLimit = dt.GetInt("triple_bet_limit");
 						// The spin number travels as int and is shown as text, as in init.
-						num1 = dt.GetInt("spin_no").ToString();
+						spinNo = dt.GetInt("spin_no").ToString();
 						timer = dt.GetInt("sec");
-						UIManager.Instance.UpdateResetResponse(num1, timer);
+						UIManager.Instance.UpdateResetResponse(spinNo, timer);
 						break;
 					case "history":
 						break;
