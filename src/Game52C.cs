@@ -108,12 +108,12 @@ public class Game52C : MonoBehaviour, GameCentre
     /// </summary>
     public Transform GetResult()
     {
-        Transform tr = null;
+        Transform resultTransform = null;
         if (Result)
         {
-            tr = Result.transform;
+            resultTransform = Result.transform;
         }
-        return tr;
+        return resultTransform;
     }
 
     void Start ()

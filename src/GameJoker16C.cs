@@ -29,7 +29,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     /// <summary>
     /// Returns null when Result is not assigned.
     /// </summary>
-    public Transform GetResult() { Transform a = null; if (Result) { a = this.Result.transform; } return a; }
+    public Transform GetResult() { Transform resultTransform = null; if (Result) { resultTransform = this.Result.transform; } return resultTransform; }
 
     public GameObject betSlotInfoLayer;
     public Button clearBtn, rebetBtn, infoBtn, doubleUpBtn;
