@@ -304,39 +304,39 @@ public class Game52C : MonoBehaviour, GameCentre
 	{
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "0" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [0];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [0];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "1" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [1];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [1];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "2" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [2];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [2];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "3" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [3];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [3];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 	}
 
