@@ -427,23 +427,23 @@ public class Game52C : MonoBehaviour, GameCentre
 	{
 		AudioManager.Instance.PlayMusic(Music.BUTTON);
 		GameController gc = GameController.Instance;
-		RandomBet rb = GenRandomBet (section, randomChip, OnError);
-		bool full = false, partial = false;
-		switch (rb) {
+		RandomBet result = GenRandomBet (section, randomChip, OnError);
+		bool placed = false, partial = false;
+		switch (result) {
 		case RandomBet.FULL:
-			full = true;
+			placed = true;
 			break;
 		
 		case RandomBet.PARTIAL:
-			full = true;
+			placed = true;
 			partial = true;
 			break;
 		
 		case RandomBet.NONE:
-			full = false;
+			placed = false;
 			break;
 		}
-		if (!full || partial) {
+		if (!placed || partial) {
 			Debug.Log("show warning");
 			UpdateStatusMsg (Constants.NOT_ENOUGH_POINTS);
 			UIManager.Instance.alertDialog.SetActive(true);

@@ -371,23 +371,23 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     public void RandBet(int section, int randomChip)
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
-        Galnevio.RandomBet ttt = GenRandomBet(section, randomChip, OnError);
-        bool balException = false, balException2 = false;
-        switch (ttt)
+        Galnevio.RandomBet result = GenRandomBet(section, randomChip, OnError);
+        bool placed = false, partial = false;
+        switch (result)
         {
             case Galnevio.RandomBet.FULL:
-                balException = true;
+                placed = true;
                 break;
             case Galnevio.RandomBet.PARTIAL:
-                balException2 = true;
-                balException = true;
+                partial = true;
+                placed = true;
                 break;
             case Galnevio.RandomBet.NONE:
-                balException = false;
+                placed = false;
                 break;
         }
 
-        if ((!balException) || (balException2))
+        if ((!placed) || (partial))
         {
             Debug.Log("show warning");
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
