@@ -580,9 +580,9 @@ public class GameJoker : MonoBehaviour, GameCentre
 		
         // The winning seat is the object named by the two digits, such as "37". Its child at index
         // 1 must carry SpriteChangeJJ.
-        GameObject seatGuo = GameObject.Find(firstChar + secondChar);
+        GameObject winningGameObject = GameObject.Find(firstChar + secondChar);
 		
-        seatGuo.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
+        winningGameObject.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
         if (totalBetWinChips > 0)
         {

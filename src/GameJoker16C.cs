@@ -440,10 +440,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         singleBetWinChips = 0;
         totalBetWinChips = 0;
 
-        string o = number.Substring(0, 1);
-        string i = number.Substring(1, 1);
+        string firstChar = number.Substring(0, 1);
+        string secondChar = number.Substring(1, 1);
 
-        GameObject block = GameObject.Find(o+i);
+        GameObject block = GameObject.Find(firstChar+secondChar);
         block.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
         if (totalBetWinChips > 0)
