@@ -520,7 +520,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			playWinWI.sprite = normalPlayWinBG;
 		}
     }
-    private IEnumerator winHighLight (int seat,string bet)
+    private IEnumerator winHighLight (int totalWin,string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();

@@ -617,7 +617,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
     }
 
-    private IEnumerator winHighLight(int seat, string bet)
+    private IEnumerator winHighLight(int totalWin, string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();

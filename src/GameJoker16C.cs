@@ -481,7 +481,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         }
     }
 
-    IEnumerator winHighLight(int seat, string bet)
+    IEnumerator winHighLight(int totalWin, string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();
