@@ -1127,8 +1127,7 @@ public class Game52C : MonoBehaviour, GameCentre
     {
 		Debug.Log("balkance: "+bal);
 		Debug.Log("inplay: "+betInplay);
-		int ack = betInplay;
-		if (ack > 0)
+		if (betInplay > 0)
         {
 			UpdateStatusMsg (Constants.BET_ACCEPTED);
 		}

@@ -1532,9 +1532,8 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         Debug.Log("balkance: " + bal);
         Debug.Log("inplay: " + betInplay);
-        int gInPlay = betInplay;
 
-        if (gInPlay > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }

@@ -1130,9 +1130,8 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     {
         Debug.Log("balkance: " + bal);
         Debug.Log("inplay: " + betInplay);
-        int inPlayTemp = betInplay;
         
-        if (inPlayTemp > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }
