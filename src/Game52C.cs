@@ -1448,12 +1448,12 @@ public class Game52C : MonoBehaviour, GameCentre
     {
 		if (gameState == GameState.COUNTDOWN) {
 			try {
-                int oec = 0;
+                int amountRequired = 0;
 				ISFSArray betArray = new SFSArray ();
 				int betChips = curChip;
 				ValidateMultiBet(section, row, tab, name);
-				GameController.Instance.balance -= oec;
-				inPlay += oec;
+				GameController.Instance.balance -= amountRequired;
+				inPlay += amountRequired;
 				UpdateBalance (GameController.Instance.balance);
 				UpdateInPlayChips (inPlay);
             } catch (Exception e) {
@@ -1684,8 +1684,8 @@ public class Game52C : MonoBehaviour, GameCentre
 
 	private void ValidateOEBet (int section, bool row, int tab, string name)
     {
-        int oec = curChip * 5;
-		if (oec > GameController.Instance.balance) {
+        int amountRequired = curChip * 5;
+		if (amountRequired > GameController.Instance.balance) {
 			throw new NotEnoughCoinsException ();
 		}
 		List<string> seats = new List<string> ();
@@ -1713,12 +1713,12 @@ public class Game52C : MonoBehaviour, GameCentre
 
 	public void ValidateMultiBet (int section, bool row, int tab, string name)
     {
-        int oec = curChip * 10;
+        int amountRequired = curChip * 10;
 		string seat = null;
 		if (row) {
 			for (int i = 0; i < 3; i++) {
-				oec = curChip * 3;
-				if (oec > GameController.Instance.balance) {
+				amountRequired = curChip * 3;
+				if (amountRequired > GameController.Instance.balance) {
 					throw new NotEnoughCoinsException ();
 				}
 				seat = i + string.Empty + tab;
@@ -1731,8 +1731,8 @@ public class Game52C : MonoBehaviour, GameCentre
 			}
 		} else {
 			for (int i = 0; i < 4; i++) {
-				oec = curChip * 4;
-				if (oec > GameController.Instance.balance) {
+				amountRequired = curChip * 4;
+				if (amountRequired > GameController.Instance.balance) {
 					throw new NotEnoughCoinsException ();
 				}
 				seat = tab + string.Empty + i;
