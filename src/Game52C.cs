@@ -1793,22 +1793,22 @@ public class Game52C : MonoBehaviour, GameCentre
 		}
 		for (int i = 0; i < randBetChip; i++)
         {
-			int cou = UnityEngine.Random.Range(0 , slots.Count);
-			string seat = slots[cou];
+			int randomSeat = UnityEngine.Random.Range(0 , slots.Count);
+			string seat = slots[randomSeat];
 			randBets.Add (seat);
 			slots.Remove (seat);
 		}
 		int reqChips = 0;
-		int testNum = 0;
+		int count = 0;
         ISFSArray betArray = new SFSArray();
 		foreach (string seat in randBets)
         {
 			reqChips += curChip;
 			if (reqChips <= GameController.Instance.balance + prevChips) {
-				testNum++;
+				count++;
 			}
 		}
-		if (testNum <= 0) {
+		if (count <= 0) {
 			throw new NotEnoughCoinsException ();
 		}
     }
@@ -2087,8 +2087,8 @@ public class Game52C : MonoBehaviour, GameCentre
 			// least chip slots. With fewer, Random.Range(0, 0) returns 0, indexing the empty list
 			// throws, and the catch reports it through onError.
 			for (int i = 0; i < chip; i++) {
-				int cou = UnityEngine.Random.Range(0 , slots.Count);
-				string seat = slots [cou];
+				int randomSeat = UnityEngine.Random.Range(0 , slots.Count);
+				string seat = slots [randomSeat];
 				randBets.Add (seat);
 				slots.Remove (seat);
 			}

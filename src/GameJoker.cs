@@ -2457,7 +2457,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
 
         int actualBetChips = 0;
-        int maxBetFlag = 0;
+        int count = 0;
         ISFSArray betArray = new SFSArray();
         foreach (string seat in rndBetList)
         {
@@ -2466,13 +2466,13 @@ public class GameJoker : MonoBehaviour, GameCentre
 			
             if (actualBetChips <= (GameController.Instance.balance + prevBet))
             {
-                maxBetFlag++;
+                count++;
             }           
 			
         }
         // This throws only when not even one curChip fits. With balance 5, no earlier stakes in
         // the section and curChip 10, it throws.
-        if (maxBetFlag <= 0)
+        if (count <= 0)
         {
             throw new NotEnoughCoinsException();
         }
