@@ -1476,11 +1476,11 @@ public class Game52C : MonoBehaviour, GameCentre
         {
             var bet = new SFSObject();
             var betData = new SFSObject();
-            var seat = new SFSArray();
+            var holderArray = new SFSArray();
             betData.PutText("group_id", "FC_GRP1");
             bet.PutText("seat", pair.Key);
-            seat.AddSFSObject(bet);
-            betData.PutSFSArray("seats", seat);
+            holderArray.AddSFSObject(bet);
+            betData.PutSFSArray("seats", holderArray);
             betData.PutInt("bet", pair.Value);
             betArray.AddSFSObject(betData);
         }
@@ -1490,19 +1490,19 @@ public class Game52C : MonoBehaviour, GameCentre
             {
                 // Group keys must name a scene object carrying GroupBtn52C. Otherwise Find
                 // returns null and this line throws.
-                GroupBtn52C s = GameObject.Find(pair.Key).GetComponent<GroupBtn52C>();
+                GroupBtn52C gBtn = GameObject.Find(pair.Key).GetComponent<GroupBtn52C>();
                 var bet = new SFSObject();
-                var seat = new SFSArray();
+                var holderArray = new SFSArray();
                 
-                bet.PutText("group_id", "FC_GRP"+s.ConnectButtons.Length);
-                foreach (string seatNo in s.ConnectButtons)
+                bet.PutText("group_id", "FC_GRP"+gBtn.ConnectButtons.Length);
+                foreach (string seatNo in gBtn.ConnectButtons)
                 {
                     var tempSeat = new SFSObject();
                     
                     tempSeat.PutText("seat", seatNo);
-                    seat.AddSFSObject(tempSeat);
+                    holderArray.AddSFSObject(tempSeat);
                 }
-                bet.PutSFSArray("seats", seat);
+                bet.PutSFSArray("seats", holderArray);
                 bet.PutInt("bet", pair.Value);
                 betArray.AddSFSObject(bet);
             }

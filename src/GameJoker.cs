@@ -1948,13 +1948,13 @@ public class GameJoker : MonoBehaviour, GameCentre
                 ISFSArray betsArray = new SFSArray();
                 int currentBet = curChip;
                 ValidateMultiBet(section, row, tab, name);
-                GroupButtonJJ List = GameObject.Find(name).GetComponent<GroupButtonJJ>();
-                List.GroupbetCount = List.GroupbetCount + 1;
-                List.chipValueHistory.Add(curChip);
+                GroupButtonJJ gBtn = GameObject.Find(name).GetComponent<GroupButtonJJ>();
+                gBtn.GroupbetCount = gBtn.GroupbetCount + 1;
+                gBtn.chipValueHistory.Add(curChip);
 				
                 // Each linked cell gets one curChip, so the total charge is curChip times the
                 // number of ConnectButtons. Three cells with a 10 chip cost 30.
-                foreach (string connectedGroup in List.ConnectButtons)
+                foreach (string connectedGroup in gBtn.ConnectButtons)
                 {
                     ButtonJJ other = GameObject.Find(connectedGroup).GetComponent<ButtonJJ>();
                     other.groupBetCount = other.groupBetCount + 1;
@@ -2028,14 +2028,14 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             foreach (KeyValuePair<string, int> p in groupBetDict)
             {
-                GroupButtonJJ List = GameObject.Find(p.Key).GetComponent<GroupButtonJJ>();
+                GroupButtonJJ gBtn = GameObject.Find(p.Key).GetComponent<GroupButtonJJ>();
                 ISFSObject groupDt = new SFSObject();
                 ISFSArray holderArray = new SFSArray();
                 // The group id is "GRP" followed by the number of linked seats. A button linking
                 // three seats sends "GRP3", those three seats and its groupBetDict stake. p.Key
                 // must be the name of an object in the scene, or Find returns null.
-                groupDt.PutText("group_id", "GRP" + List.ConnectButtons.Length);
-                foreach (string ConnectButton in List.ConnectButtons)
+                groupDt.PutText("group_id", "GRP" + gBtn.ConnectButtons.Length);
+                foreach (string ConnectButton in gBtn.ConnectButtons)
                 {
                     ISFSObject dt = new SFSObject();
                     dt.PutText("seat", ConnectButton);
