@@ -2939,13 +2939,13 @@ public class GameJoker : MonoBehaviour, GameCentre
         // without error.
         if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
         {
-            ButtonJJ ubjj = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-            ubjj.OnUndo(chip);
+            ButtonJJ button = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+            button.OnUndo(chip);
         }
         else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
         {
-            GroupButtonJJ gbjj = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-            gbjj.OnUndo(chip);			
+            GroupButtonJJ groupButton = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+            groupButton.OnUndo(chip);			
         }
     }
 
@@ -2963,13 +2963,13 @@ public class GameJoker : MonoBehaviour, GameCentre
         // the last round.
         if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
         {
-            ButtonJJ ubjj = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-            ubjj.valueUpdates(chip, false);   
+            ButtonJJ button = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+            button.valueUpdates(chip, false);   
         }      
         else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
         {
-            GroupButtonJJ gbjj = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-            gbjj.valueUpdates(chip, false);
+            GroupButtonJJ groupButton = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+            groupButton.valueUpdates(chip, false);
         }
 
         UpdateTotalBalanceGroup();
