@@ -2175,9 +2175,8 @@ public class Game52C : MonoBehaviour, GameCentre
             {
                 val = 9;
             }
-            GameObject tempButtonG = GameController.Instance.notResBtns[val];
-            UISetup tempUS = tempButtonG.GetComponent<UISetup>();
-            tempUS.clear();
+            UISetup uiSetup = GameController.Instance.notResBtns[val].GetComponent<UISetup>();
+            uiSetup.clear();
         }
     }
 
@@ -2197,21 +2196,21 @@ public class Game52C : MonoBehaviour, GameCentre
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
-				UISetup tempUS = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
+				UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
 
-				tempUS.OnUndo(chip);
+				uiSetup.OnUndo(chip);
 				return;
 			}
 			if (GameObject.Find (seatNo).GetComponent <UISetup> ()) {
-				UISetup tempUS = GameObject.Find (seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo(chip);
+				UISetup uiSetup = GameObject.Find (seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo(chip);
 			} 
 			break;
 		case UIManager.GameType.GameS2W :
 			if(GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ())
 			{
-				UISetup tempUS = GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo ( chip);
+				UISetup uiSetup = GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo ( chip);
 			}
 			break;
 		case UIManager.GameType.DOUBLE_CHANCE:
@@ -2222,52 +2221,52 @@ public class Game52C : MonoBehaviour, GameCentre
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
-				UISetup tempUS = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
+				UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
 
-				tempUS.OnUndo(chip);
+				uiSetup.OnUndo(chip);
 				return;
 			}
 			if (GameObject.Find (seatNo).GetComponent <UISetup> ()) {
-				UISetup tempUS = GameObject.Find (seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo(chip);
+				UISetup uiSetup = GameObject.Find (seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo(chip);
 			} 
 			break;
 		case UIManager.GameType.GameJJ1:
 			if (GameObject.Find (seatNo).GetComponent<ButtonJJ>())
 			{
-				ButtonJJ tmpUS = GameObject.Find (seatNo).GetComponent <ButtonJJ> ();
-				tmpUS.OnUndo (chip);
+				ButtonJJ buttonJJ = GameObject.Find (seatNo).GetComponent <ButtonJJ> ();
+				buttonJJ.OnUndo (chip);
             }
 			else if (GameObject.Find (seatNo).GetComponent<GroupButtonJJ>()) {
-				GroupButtonJJ tmpUS = GameObject.Find (seatNo).GetComponent <GroupButtonJJ> ();
-				tmpUS.OnUndo (chip);
+				GroupButtonJJ groupButtonJJ = GameObject.Find (seatNo).GetComponent <GroupButtonJJ> ();
+				groupButtonJJ.OnUndo (chip);
             }
 			break;
         case UIManager.GameType.Game16C:
             if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
             {
-                ButtonJJ tmpUS = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-                tmpUS.OnUndo(chip);
+                ButtonJJ buttonJJ = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+                buttonJJ.OnUndo(chip);
             }
             else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
             {
-                GroupButtonJJ tmpUS = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-                tmpUS.OnUndo(chip);
+                GroupButtonJJ groupButtonJJ = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+                groupButtonJJ.OnUndo(chip);
             }
             break;
         case UIManager.GameType.Game52C:
-            Button52C Iusedit = GameObject.Find(seatNo).GetComponent<Button52C>();
-            Iusedit.OnUndo(chip);
+            Button52C button = GameObject.Find(seatNo).GetComponent<Button52C>();
+            button.OnUndo(chip);
             break;
 		case UIManager.GameType.RT1:
 			if (GameObject.Find (seatNo).GetComponent<BetButton>()) {
-				BetButton tmpUS = GameObject.Find (seatNo).GetComponent <BetButton> ();
-                Debug.Log(tmpUS.name + " undoButton");
-				tmpUS.OnUndo (chip);
+				BetButton betButton = GameObject.Find (seatNo).GetComponent <BetButton> ();
+                Debug.Log(betButton.name + " undoButton");
+				betButton.OnUndo (chip);
             } else if (GameObject.Find (seatNo).GetComponent<ButtonConnecter>()) {
-				ButtonConnecter tmpUS = GameObject.Find (seatNo).GetComponent <ButtonConnecter> ();
-				Debug.Log (tmpUS.seat + " undoButton group " + chip);
-				tmpUS.OnUndo (chip);
+				ButtonConnecter buttonConnecter = GameObject.Find (seatNo).GetComponent <ButtonConnecter> ();
+				Debug.Log (buttonConnecter.seat + " undoButton group " + chip);
+				buttonConnecter.OnUndo (chip);
 			}
 			break;
 		}
@@ -2282,8 +2281,8 @@ public class Game52C : MonoBehaviour, GameCentre
 		EnableWinLabel (false);
         SwitchSpritePlayWin (false);
         EnableWinLabel (false);
-        Button52C Iusedit = GameObject.Find(seatNo).GetComponent<Button52C>();
-        Iusedit.valueUpdates(chip, false);
+        Button52C button = GameObject.Find(seatNo).GetComponent<Button52C>();
+        button.valueUpdates(chip, false);
     }
 	private void HandleHistory (ISFSObject dt)
     {
@@ -2307,14 +2306,14 @@ public class Game52C : MonoBehaviour, GameCentre
 			int tabNo = Convert.ToInt32 (seat.Substring (0, 1));
 			tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 			GameObject tab = v.GetTabById (tabNo);
-			UISetup tempUS = tab.transform.Find ("InnerFrame/"+seat).GetComponent <UISetup> ();
-			tempUS.valueUpdates (chips, false);
+			UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seat).GetComponent <UISetup> ();
+			uiSetup.valueUpdates (chips, false);
 			return;
 		}
 		if (GameObject.Find (seat).GetComponent <UISetup> ())
         {
-			UISetup tempUS = GameObject.Find (seat).GetComponent <UISetup> ();
-			tempUS.valueUpdates (chips, false);
+			UISetup uiSetup = GameObject.Find (seat).GetComponent <UISetup> ();
+			uiSetup.valueUpdates (chips, false);
 		}
     }
 
