@@ -2192,7 +2192,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			int len = seatNo.Length;
 			if (len == 3)
 			{
-				string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
+				string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
@@ -2217,7 +2217,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			int len2 = seatNo.Length;
 			if (len2 == 3)
 			{
-				string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
+				string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
@@ -2302,7 +2302,7 @@ public class Game52C : MonoBehaviour, GameCentre
 		// first digit.
 		if (len == 3)
         {
-			string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seat) / 100.0) * 100);
+			string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seat) / 100.0) * 100);
 			int tabNo = Convert.ToInt32 (seat.Substring (0, 1));
 			tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 			GameObject tab = v.GetTabById (tabNo);
