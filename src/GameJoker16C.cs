@@ -2398,10 +2398,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         if (digitCount == 3)
         {
             String prefixC = Convert.ToString(Math.Floor(Convert.ToInt32(seatNo) / ((float)100)) * 100);
-            int tabIndexTemp = Convert.ToInt32(seatNo.Substring(0, 1));
+            int tabIndex = Convert.ToInt32(seatNo.Substring(0, 1));
             tripleNumberPanelSwitch tn = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tb = tn.GetTabById(tabIndexTemp);
-            ButtonSC btn = tb.transform.Find("InnerFrame/" + seatNo).GetComponent<ButtonSC>();
+            GameObject tabGO = tn.GetTabById(tabIndex);
+            ButtonSC btn = tabGO.transform.Find("InnerFrame/" + seatNo).GetComponent<ButtonSC>();
             btn.valueUpdates(chips, false);
         }
         else
