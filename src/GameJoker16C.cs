@@ -2425,53 +2425,52 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         Debug.Log(luckyNo + " : lucky number");
         String outer = (luckyNo.Substring(0, 1));
         Debug.Log("c1:"+outer);
-        int cord1 = int.Parse(outer.ToString());
+        int outerIndex = int.Parse(outer.ToString());
         outer = (luckyNo.Substring(1, 1));
-        int cord2 = int.Parse(outer.ToString());
-        int cord3 =  int.Parse(outer.ToString());
+        int middleIndex = int.Parse(outer.ToString());
         AudioManager.Instance.wheelSpinSound.Play();
         UpdateResult(string.Empty);
-        switch (cord1)
+        switch (outerIndex)
         {
             case 0:
-                cord1 = 0;
+                outerIndex = 0;
                 break;
             case 1:
-                cord1 = 1;
+                outerIndex = 1;
                 break;
             case 2:
-                cord1 = 2;
+                outerIndex = 2;
                 break;
             case 3:
-                cord1 = 3;
+                outerIndex = 3;
                 break;
         }
-        switch (cord2)
+        switch (middleIndex)
         {
             case 0:
             case 4:
             case 8:
-                cord2 = 0;
+                middleIndex = 0;
                 break;
             case 1:
             case 5:
             case 9:
-                cord2 = 1;
+                middleIndex = 1;
                 break;
             case 2:
             case 6:
-                cord2 = 2;
+                middleIndex = 2;
                 break;
             case 3:
             case 7:
-                cord2 = 3;
+                middleIndex = 3;
                 break;
         }
 		spinScriptCS0.temp = int.Parse(luckyNo.Substring(0, 1));
         spinScriptCS1.temp = int.Parse(luckyNo.Substring(1, 1));
 
-		spinScriptCS0.startRotation(cord1.ToString(), 1);
-        spinScriptCS1.startRotation(cord2.ToString(), 2);
+		spinScriptCS0.startRotation(outerIndex.ToString(), 1);
+        spinScriptCS1.startRotation(middleIndex.ToString(), 2);
         if (Galnevio.GameController.Instance.playerBonus)
         {
             wheel.GetComponent<WheelSC>().StartCenterWheelRotation("2xAnim");
