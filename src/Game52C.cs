@@ -2326,14 +2326,14 @@ public class Game52C : MonoBehaviour, GameCentre
 		// The value index drives the outer wheel and the suit index drives the middle wheel.
 		// UpdateInitResponse uses the same split when restoring the wheel.
 		string lucky = luckyNo.Substring(1, 1);
-		int outer = int.Parse (lucky.ToString ());
+		int outer = int.Parse (lucky);
 		if (luckyNo.Length == 3) {
 			lucky = luckyNo.Substring (1, 2);
-			outer = int.Parse (lucky.ToString ());
+			outer = int.Parse (lucky);
 		}
 
 		lucky = luckyNo.Substring(0, 1);
-		int mid = int.Parse (lucky.ToString ());
+		int mid = int.Parse (lucky);
 		spinScriptCS0.temp = outer;
 		spinScriptCS1.temp = mid;
 		spinScriptCS0.startRotation (outer.ToString (),1);

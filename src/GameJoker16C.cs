@@ -2425,9 +2425,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         Debug.Log(luckyNo + " : lucky number");
         String outer = (luckyNo.Substring(0, 1));
         Debug.Log("c1:"+outer);
-        int outerIndex = int.Parse(outer.ToString());
+        int outerIndex = int.Parse(outer);
         outer = (luckyNo.Substring(1, 1));
-        int middleIndex = int.Parse(outer.ToString());
+        int middleIndex = int.Parse(outer);
         AudioManager.Instance.wheelSpinSound.Play();
         UpdateResult(string.Empty);
         switch (outerIndex)
