@@ -241,10 +241,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         EnablePlayButton(ButtonType.REPEAT, false);
         highlight.SetActive(false);
         infoAnimator = infoBtn.GetComponent<Animator>();
-        selectedChip[(int)(0)].GetComponent<HoverButton>().selected = true;
-        chipHighlight.transform.localPosition = selectedChip[(int)(0)].transform.localPosition;
-        curChip = selectedChip[(int)(0)].GetComponent<HoverButton>().chips;
-        selectedChip[(int)(0)].GetComponent<HoverButton>().SelectChip(curChip);
+        selectedChip[0].GetComponent<HoverButton>().selected = true;
+        chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
+        curChip = selectedChip[0].GetComponent<HoverButton>().chips;
+        selectedChip[0].GetComponent<HoverButton>().SelectChip(curChip);
         initRandomBetUI(secLeftRandom, sec2RandBetChips, 5);
         // The wheels are found by child name. Renaming "outerWheel" or "midWheel" makes Find
         // return null and this line throw.
@@ -2565,6 +2565,6 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     public void Reset()
     {
         if(selectedChip!=null)
-        curChip = selectedChip[(int)(0)].GetComponent<HoverButton>().chips;
+        curChip = selectedChip[0].GetComponent<HoverButton>().chips;
     }
 }
