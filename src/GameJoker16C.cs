@@ -1324,7 +1324,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                     }
                 }
                 Debug.Log("chipsRequired after: " + chipsRequired);
-                int tempR = 0;
+                int totalChips = 0;
                 bool maxLimitReached = false;
                 // Every seat is checked before any is doubled, so a seat over the limit leaves all unchanged.
                 if (doubleBetSeatLst.Exists(s => (seatBetDict.ContainsKey(s) ? seatBetDict[s] : groupBetDict[s]) * 2 > Galnevio.GameController.Instance.singleBetLimit))
@@ -1363,7 +1363,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                         {
                             seatBetDict[key] = doubledChips;
                         }
-                        tempR = tempR + currentBet;
+                        totalChips = totalChips + currentBet;
                     }
                     else
                     {
@@ -1379,9 +1379,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                 {
                     UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
                 }
-                // tempR is the sum of the stakes before doubling, which is exactly the extra cost.
-                Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - tempR;
-                inPlay = inPlay + tempR;
+                // totalChips is the sum of the stakes before doubling, which is exactly the extra cost.
+                Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - totalChips;
+                inPlay = inPlay + totalChips;
                 UpdateBalance(Galnevio.GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 UpdateTotalBalanceGroup();
@@ -2133,13 +2133,13 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     /// </summary>
     public void ClrAction()
     {
-        int valuePara = 0;
+        int amount = 0;
         foreach (ButtonSC e in betButtons)
         {
             e.clear();
             if (seatBetDict.ContainsKey(e.seat))
             {
-                valuePara = valuePara + seatBetDict[e.seat];
+                amount = amount + seatBetDict[e.seat];
             }
         }
         foreach (GroupButtonSC e in grpBetButtons)
@@ -2147,7 +2147,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             e.clear();
             if (seatBetDict.ContainsKey(e.seat))
             {
-                valuePara = valuePara + seatBetDict[e.seat];
+                amount = amount + seatBetDict[e.seat];
             }
         }
         if (previousBet.Count > 0 || previousGroupBet.Count > 0)
@@ -2158,7 +2158,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             EnablePlayButton(ButtonType.REPEAT, false);
         }
-        if (valuePara <= 0)
+        if (amount <= 0)
         {
             EnablePlayButton(ButtonType.CLEAR, false); ;
             EnablePlayButton(ButtonType.DOUBLE, false);
