@@ -2202,7 +2202,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     {
         int total = 0;
         ISFSArray finaBetArr = new SFSArray();
-        int tempP = 0;
+        int prevBet = 0;
         try
         {
             ValidateRandBet(section, chip);
@@ -2255,7 +2255,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             {
                 if (seatBetDict.ContainsKey(slot))
                 {
-                    tempP = tempP + seatBetDict[slot];
+                    prevBet = prevBet + seatBetDict[slot];
                     prevBetSeatList.Add(slot);
                 }
             }
@@ -2269,15 +2269,15 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             foreach (string slot in parsedSlots)
             {
                 total = total + curChip;
-                if (total <= (Galnevio.GameController.Instance.balance + tempP))
+                if (total <= (Galnevio.GameController.Instance.balance + prevBet))
                 {
-                    SFSObject objActual = new SFSObject();
-                    objActual.PutText("seat", slot);
-                    objActual.PutInt("bet", curChip);
-                    finaBetArr.AddSFSObject(objActual);
+                    SFSObject obj = new SFSObject();
+                    obj.PutText("seat", slot);
+                    obj.PutInt("bet", curChip);
+                    finaBetArr.AddSFSObject(obj);
                 }
             }
-            SendRandomBetRequest(section, finaBetArr, Galnevio.GameController.Instance.tripleBetTabIndex, tempP, prevBetSeatList, total, tempP);
+            SendRandomBetRequest(section, finaBetArr, Galnevio.GameController.Instance.tripleBetTabIndex, prevBet, prevBetSeatList, total, prevBet);
         }
         catch (Exception e)
         {
