@@ -2899,31 +2899,31 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
         else
         {
-            int section = 0;
+            int index = 0;
             // Names "50" through "900" map to notResBtns slots 0 to 9. Any other name falls back
             // to slot 0. GameObject.Find(seatNo) above must find the object, or the call throws.
             if (seatNo == "50")
-                section = 0;
+                index = 0;
             else if (seatNo == "100")
-                section = 1;
+                index = 1;
             else if (seatNo == "200")
-                section = 2;
+                index = 2;
             else if (seatNo == "300")
-                section = 3;
+                index = 3;
             else if (seatNo == "400")
-                section = 4;
+                index = 4;
             else if (seatNo == "500")
-                section = 5;
+                index = 5;
             else if (seatNo == "600")
-                section = 6;
+                index = 6;
             else if (seatNo == "700")
-                section = 7;
+                index = 7;
             else if (seatNo == "800")
-                section = 8;
+                index = 8;
             else if (seatNo == "900")
-                section = 9;
+                index = 9;
 			
-            UISetup uisetup = GameController.Instance.notResBtns[section].GetComponent<UISetup>();
+            UISetup uisetup = GameController.Instance.notResBtns[index].GetComponent<UISetup>();
             uisetup.clear();
         }
     }
