@@ -2003,7 +2003,7 @@ public class Game52C : MonoBehaviour, GameCentre
 		while (this.gameTime > 0) {
 			yield return null;
 		}
-		if(hasWin == true)
+		if(hasWin)
         {
 			UpdateWonChips(winAmount.ToString());
 		}

@@ -1645,7 +1645,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         UpdateInPlayChips(inPlay);
         if (lastBet > 0)
         {
-            if (Group == true)
+            if (Group)
             {
                 // With Group set, seat must already be a key of groupBetDict, or the indexer
                 // throws KeyNotFoundException. Without it, the same applies to seatBetDict. A seat
@@ -1963,7 +1963,7 @@ public class GameJoker : MonoBehaviour, GameCentre
                     // The childBetValue slot comes from the cell name: its first digit for a row
                     // bet and its second digit for a column bet. Cell "21" counts in slot 2 for a
                     // row and in slot 1 for a column.
-                    if (other.lastbetGroup == true)
+                    if (other.lastbetGroup)
                     {
                         GameObject.Find(other.parentName[other.parentName.Count - 1]).GetComponent<GroupButtonJJ>().childBetValue[System.Convert.ToInt32(other.name.Substring(0, 1))] = GameObject.Find(other.parentName[other.parentName.Count - 1]).GetComponent<GroupButtonJJ>().childBetValue[System.Convert.ToInt32(other.name.Substring(0, 1))] + 1;
 						
