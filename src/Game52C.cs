@@ -2407,9 +2407,9 @@ public class Game52C : MonoBehaviour, GameCentre
 		gameState = GameState.STOP_COUNTDOWN;
     }
 
-	public void GameHistoryItemClicked(string a)
+	public void GameHistoryItemClicked(string historyItem)
     {
-		infoPanel.GetComponent<InfoPanel> ().GHClicked (a);
+		infoPanel.GetComponent<InfoPanel> ().GHClicked (historyItem);
 	}
 
     public void Reset ()

@@ -2554,9 +2554,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         gameState = GameState.STOP_COUNTDOWN;
     }
 
-    public void GameHistoryItemClicked(string a)
+    public void GameHistoryItemClicked(string historyItem)
     {
-        infoPanel.GetComponent<InfoPanel>().GHClicked(a);
+        infoPanel.GetComponent<InfoPanel>().GHClicked(historyItem);
     }
 
     #endregion
