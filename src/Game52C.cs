@@ -2395,8 +2395,8 @@ public class Game52C : MonoBehaviour, GameCentre
 
     public void ClearHistory ()
     {
-		for (int o = 0; o < 10; o++) {
-			UpdateGamePlayHistory (o, String.Empty, 1);
+		for (int i = 0; i < 10; i++) {
+			UpdateGamePlayHistory (i, String.Empty, 1);
 		}
 		spinHistoryDict.Clear();
 	}
