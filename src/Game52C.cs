@@ -108,12 +108,12 @@ public class Game52C : MonoBehaviour, GameCentre
     /// </summary>
     public Transform GetResult()
     {
-        Transform tr = null;
+        Transform resultTransform = null;
         if (Result)
         {
-            tr = Result.transform;
+            resultTransform = Result.transform;
         }
-        return tr;
+        return resultTransform;
     }
 
     void Start ()
@@ -304,39 +304,39 @@ public class Game52C : MonoBehaviour, GameCentre
 	{
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "0" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [0];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [0];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "1" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [1];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [1];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "2" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [2];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [2];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 		for (int i = 0; i < 13; i++) {
 			String buttonName = "3" + i;
-			GameObject gameObjA = GameObject.Instantiate (buttonPrefab, betButtonContainer) as GameObject;
-			gameObjA.name = buttonName;
-            gameObjA.GetComponent<Button52C>().DisableInputField();
-            gameObjA.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [3];
-			gameObjA.GetComponent<Button52C>().valueTxt.text = cardName(i);
-			gameObjA.GetComponent<Button52C>().valueChipG.SetActive(false);
+			GameObject buttonGO = GameObject.Instantiate (buttonPrefab, betButtonContainer);
+			buttonGO.name = buttonName;
+            buttonGO.GetComponent<Button52C>().DisableInputField();
+            buttonGO.GetComponent<Button52C>().suiteImg.sprite = CardSuiteI [3];
+			buttonGO.GetComponent<Button52C>().valueTxt.text = cardName(i);
+			buttonGO.GetComponent<Button52C>().valueChipG.SetActive(false);
 		}
 	}
 
@@ -427,23 +427,23 @@ public class Game52C : MonoBehaviour, GameCentre
 	{
 		AudioManager.Instance.PlayMusic(Music.BUTTON);
 		GameController gc = GameController.Instance;
-		RandomBet rb = GenRandomBet (section, randomChip, OnError);
-		bool full = false, partial = false;
-		switch (rb) {
+		RandomBet result = GenRandomBet (section, randomChip, OnError);
+		bool placed = false, partial = false;
+		switch (result) {
 		case RandomBet.FULL:
-			full = true;
+			placed = true;
 			break;
 		
 		case RandomBet.PARTIAL:
-			full = true;
+			placed = true;
 			partial = true;
 			break;
 		
 		case RandomBet.NONE:
-			full = false;
+			placed = false;
 			break;
 		}
-		if (!full || partial) {
+		if (!placed || partial) {
 			Debug.Log("show warning");
 			UpdateStatusMsg (Constants.NOT_ENOUGH_POINTS);
 			UIManager.Instance.alertDialog.SetActive(true);
@@ -520,7 +520,7 @@ public class Game52C : MonoBehaviour, GameCentre
 			playWinWI.sprite = normalPlayWinBG;
 		}
     }
-    private IEnumerator winHighLight (int seat,string bet)
+    private IEnumerator winHighLight (int totalWin,string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();
@@ -1127,8 +1127,7 @@ public class Game52C : MonoBehaviour, GameCentre
     {
 		Debug.Log("balkance: "+bal);
 		Debug.Log("inplay: "+betInplay);
-		int ack = betInplay;
-		if (ack > 0)
+		if (betInplay > 0)
         {
 			UpdateStatusMsg (Constants.BET_ACCEPTED);
 		}
@@ -1449,12 +1448,12 @@ public class Game52C : MonoBehaviour, GameCentre
     {
 		if (gameState == GameState.COUNTDOWN) {
 			try {
-                int oec = 0;
+                int amountRequired = 0;
 				ISFSArray betArray = new SFSArray ();
 				int betChips = curChip;
 				ValidateMultiBet(section, row, tab, name);
-				GameController.Instance.balance -= oec;
-				inPlay += oec;
+				GameController.Instance.balance -= amountRequired;
+				inPlay += amountRequired;
 				UpdateBalance (GameController.Instance.balance);
 				UpdateInPlayChips (inPlay);
             } catch (Exception e) {
@@ -1477,11 +1476,11 @@ public class Game52C : MonoBehaviour, GameCentre
         {
             var bet = new SFSObject();
             var betData = new SFSObject();
-            var seat = new SFSArray();
+            var holderArray = new SFSArray();
             betData.PutText("group_id", "FC_GRP1");
             bet.PutText("seat", pair.Key);
-            seat.AddSFSObject(bet);
-            betData.PutSFSArray("seats", seat);
+            holderArray.AddSFSObject(bet);
+            betData.PutSFSArray("seats", holderArray);
             betData.PutInt("bet", pair.Value);
             betArray.AddSFSObject(betData);
         }
@@ -1491,19 +1490,19 @@ public class Game52C : MonoBehaviour, GameCentre
             {
                 // Group keys must name a scene object carrying GroupBtn52C. Otherwise Find
                 // returns null and this line throws.
-                GroupBtn52C s = GameObject.Find(pair.Key).GetComponent<GroupBtn52C>();
+                GroupBtn52C gBtn = GameObject.Find(pair.Key).GetComponent<GroupBtn52C>();
                 var bet = new SFSObject();
-                var seat = new SFSArray();
+                var holderArray = new SFSArray();
                 
-                bet.PutText("group_id", "FC_GRP"+s.ConnectButtons.Length);
-                foreach (string seatNo in s.ConnectButtons)
+                bet.PutText("group_id", "FC_GRP"+gBtn.ConnectButtons.Length);
+                foreach (string seatNo in gBtn.ConnectButtons)
                 {
                     var tempSeat = new SFSObject();
                     
                     tempSeat.PutText("seat", seatNo);
-                    seat.AddSFSObject(tempSeat);
+                    holderArray.AddSFSObject(tempSeat);
                 }
-                bet.PutSFSArray("seats", seat);
+                bet.PutSFSArray("seats", holderArray);
                 bet.PutInt("bet", pair.Value);
                 betArray.AddSFSObject(bet);
             }
@@ -1685,8 +1684,8 @@ public class Game52C : MonoBehaviour, GameCentre
 
 	private void ValidateOEBet (int section, bool row, int tab, string name)
     {
-        int oec = curChip * 5;
-		if (oec > GameController.Instance.balance) {
+        int amountRequired = curChip * 5;
+		if (amountRequired > GameController.Instance.balance) {
 			throw new NotEnoughCoinsException ();
 		}
 		List<string> seats = new List<string> ();
@@ -1714,12 +1713,12 @@ public class Game52C : MonoBehaviour, GameCentre
 
 	public void ValidateMultiBet (int section, bool row, int tab, string name)
     {
-        int oec = curChip * 10;
+        int amountRequired = curChip * 10;
 		string seat = null;
 		if (row) {
 			for (int i = 0; i < 3; i++) {
-				oec = curChip * 3;
-				if (oec > GameController.Instance.balance) {
+				amountRequired = curChip * 3;
+				if (amountRequired > GameController.Instance.balance) {
 					throw new NotEnoughCoinsException ();
 				}
 				seat = i + string.Empty + tab;
@@ -1732,8 +1731,8 @@ public class Game52C : MonoBehaviour, GameCentre
 			}
 		} else {
 			for (int i = 0; i < 4; i++) {
-				oec = curChip * 4;
-				if (oec > GameController.Instance.balance) {
+				amountRequired = curChip * 4;
+				if (amountRequired > GameController.Instance.balance) {
 					throw new NotEnoughCoinsException ();
 				}
 				seat = tab + string.Empty + i;
@@ -1794,22 +1793,22 @@ public class Game52C : MonoBehaviour, GameCentre
 		}
 		for (int i = 0; i < randBetChip; i++)
         {
-			int cou = UnityEngine.Random.Range(0 , slots.Count);
-			string seat = slots[cou];
+			int randomSeat = UnityEngine.Random.Range(0 , slots.Count);
+			string seat = slots[randomSeat];
 			randBets.Add (seat);
 			slots.Remove (seat);
 		}
 		int reqChips = 0;
-		int testNum = 0;
+		int count = 0;
         ISFSArray betArray = new SFSArray();
 		foreach (string seat in randBets)
         {
 			reqChips += curChip;
 			if (reqChips <= GameController.Instance.balance + prevChips) {
-				testNum++;
+				count++;
 			}
 		}
-		if (testNum <= 0) {
+		if (count <= 0) {
 			throw new NotEnoughCoinsException ();
 		}
     }
@@ -2004,7 +2003,7 @@ public class Game52C : MonoBehaviour, GameCentre
 		while (this.gameTime > 0) {
 			yield return null;
 		}
-		if(hasWin == true)
+		if(hasWin)
         {
 			UpdateWonChips(winAmount.ToString());
 		}
@@ -2088,8 +2087,8 @@ public class Game52C : MonoBehaviour, GameCentre
 			// least chip slots. With fewer, Random.Range(0, 0) returns 0, indexing the empty list
 			// throws, and the catch reports it through onError.
 			for (int i = 0; i < chip; i++) {
-				int cou = UnityEngine.Random.Range(0 , slots.Count);
-				string seat = slots [cou];
+				int randomSeat = UnityEngine.Random.Range(0 , slots.Count);
+				string seat = slots [randomSeat];
 				randBets.Add (seat);
 				slots.Remove (seat);
 			}
@@ -2176,9 +2175,8 @@ public class Game52C : MonoBehaviour, GameCentre
             {
                 val = 9;
             }
-            GameObject tempButtonG = GameController.Instance.notResBtns[val];
-            UISetup tempUS = tempButtonG.GetComponent<UISetup>();
-            tempUS.clear();
+            UISetup uiSetup = GameController.Instance.notResBtns[val].GetComponent<UISetup>();
+            uiSetup.clear();
         }
     }
 
@@ -2194,81 +2192,81 @@ public class Game52C : MonoBehaviour, GameCentre
 			int len = seatNo.Length;
 			if (len == 3)
 			{
-				string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
+				string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
-				UISetup tempUS = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
+				UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
 
-				tempUS.OnUndo(chip);
+				uiSetup.OnUndo(chip);
 				return;
 			}
 			if (GameObject.Find (seatNo).GetComponent <UISetup> ()) {
-				UISetup tempUS = GameObject.Find (seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo(chip);
+				UISetup uiSetup = GameObject.Find (seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo(chip);
 			} 
 			break;
 		case UIManager.GameType.GameS2W :
 			if(GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ())
 			{
-				UISetup tempUS = GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo ( chip);
+				UISetup uiSetup = GameObject.Find ("BetContainer/"+seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo ( chip);
 			}
 			break;
 		case UIManager.GameType.DOUBLE_CHANCE:
 			int len2 = seatNo.Length;
 			if (len2 == 3)
 			{
-				string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
+				string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seatNo) / 100.0) * 100);
 				int tabNo = Convert.ToInt32 (seatNo.Substring (0, 1));
 				tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 				GameObject tab = v.GetTabById (tabNo);
-				UISetup tempUS = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
+				UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seatNo).GetComponent<UISetup> ();
 
-				tempUS.OnUndo(chip);
+				uiSetup.OnUndo(chip);
 				return;
 			}
 			if (GameObject.Find (seatNo).GetComponent <UISetup> ()) {
-				UISetup tempUS = GameObject.Find (seatNo).GetComponent <UISetup> ();
-				tempUS.OnUndo(chip);
+				UISetup uiSetup = GameObject.Find (seatNo).GetComponent <UISetup> ();
+				uiSetup.OnUndo(chip);
 			} 
 			break;
 		case UIManager.GameType.GameJJ1:
 			if (GameObject.Find (seatNo).GetComponent<ButtonJJ>())
 			{
-				ButtonJJ tmpUS = GameObject.Find (seatNo).GetComponent <ButtonJJ> ();
-				tmpUS.OnUndo (chip);
+				ButtonJJ buttonJJ = GameObject.Find (seatNo).GetComponent <ButtonJJ> ();
+				buttonJJ.OnUndo (chip);
             }
 			else if (GameObject.Find (seatNo).GetComponent<GroupButtonJJ>()) {
-				GroupButtonJJ tmpUS = GameObject.Find (seatNo).GetComponent <GroupButtonJJ> ();
-				tmpUS.OnUndo (chip);
+				GroupButtonJJ groupButtonJJ = GameObject.Find (seatNo).GetComponent <GroupButtonJJ> ();
+				groupButtonJJ.OnUndo (chip);
             }
 			break;
         case UIManager.GameType.Game16C:
             if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
             {
-                ButtonJJ tmpUS = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-                tmpUS.OnUndo(chip);
+                ButtonJJ buttonJJ = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+                buttonJJ.OnUndo(chip);
             }
             else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
             {
-                GroupButtonJJ tmpUS = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-                tmpUS.OnUndo(chip);
+                GroupButtonJJ groupButtonJJ = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+                groupButtonJJ.OnUndo(chip);
             }
             break;
         case UIManager.GameType.Game52C:
-            Button52C Iusedit = GameObject.Find(seatNo).GetComponent<Button52C>();
-            Iusedit.OnUndo(chip);
+            Button52C button = GameObject.Find(seatNo).GetComponent<Button52C>();
+            button.OnUndo(chip);
             break;
 		case UIManager.GameType.RT1:
 			if (GameObject.Find (seatNo).GetComponent<BetButton>()) {
-				BetButton tmpUS = GameObject.Find (seatNo).GetComponent <BetButton> ();
-                Debug.Log(tmpUS.name + " undoButton");
-				tmpUS.OnUndo (chip);
+				BetButton betButton = GameObject.Find (seatNo).GetComponent <BetButton> ();
+                Debug.Log(betButton.name + " undoButton");
+				betButton.OnUndo (chip);
             } else if (GameObject.Find (seatNo).GetComponent<ButtonConnecter>()) {
-				ButtonConnecter tmpUS = GameObject.Find (seatNo).GetComponent <ButtonConnecter> ();
-				Debug.Log (tmpUS.seat + " undoButton group " + chip);
-				tmpUS.OnUndo (chip);
+				ButtonConnecter buttonConnecter = GameObject.Find (seatNo).GetComponent <ButtonConnecter> ();
+				Debug.Log (buttonConnecter.seat + " undoButton group " + chip);
+				buttonConnecter.OnUndo (chip);
 			}
 			break;
 		}
@@ -2283,8 +2281,8 @@ public class Game52C : MonoBehaviour, GameCentre
 		EnableWinLabel (false);
         SwitchSpritePlayWin (false);
         EnableWinLabel (false);
-        Button52C Iusedit = GameObject.Find(seatNo).GetComponent<Button52C>();
-        Iusedit.valueUpdates(chip, false);
+        Button52C button = GameObject.Find(seatNo).GetComponent<Button52C>();
+        button.valueUpdates(chip, false);
     }
 	private void HandleHistory (ISFSObject dt)
     {
@@ -2304,18 +2302,18 @@ public class Game52C : MonoBehaviour, GameCentre
 		// first digit.
 		if (len == 3)
         {
-			string firstChar = Convert.ToString (Math.Floor(Convert.ToInt32(seat) / 100.0) * 100);
+			string floorSeat = Convert.ToString (Math.Floor(Convert.ToInt32(seat) / 100.0) * 100);
 			int tabNo = Convert.ToInt32 (seat.Substring (0, 1));
 			tripleNumberPanelSwitch v = GameObject.Find ("RightPanel").GetComponent <tripleNumberPanelSwitch> ();
 			GameObject tab = v.GetTabById (tabNo);
-			UISetup tempUS = tab.transform.Find ("InnerFrame/"+seat).GetComponent <UISetup> ();
-			tempUS.valueUpdates (chips, false);
+			UISetup uiSetup = tab.transform.Find ("InnerFrame/"+seat).GetComponent <UISetup> ();
+			uiSetup.valueUpdates (chips, false);
 			return;
 		}
 		if (GameObject.Find (seat).GetComponent <UISetup> ())
         {
-			UISetup tempUS = GameObject.Find (seat).GetComponent <UISetup> ();
-			tempUS.valueUpdates (chips, false);
+			UISetup uiSetup = GameObject.Find (seat).GetComponent <UISetup> ();
+			uiSetup.valueUpdates (chips, false);
 		}
     }
 
@@ -2328,14 +2326,14 @@ public class Game52C : MonoBehaviour, GameCentre
 		// The value index drives the outer wheel and the suit index drives the middle wheel.
 		// UpdateInitResponse uses the same split when restoring the wheel.
 		string lucky = luckyNo.Substring(1, 1);
-		int outer = int.Parse (lucky.ToString ());
+		int outer = int.Parse (lucky);
 		if (luckyNo.Length == 3) {
 			lucky = luckyNo.Substring (1, 2);
-			outer = int.Parse (lucky.ToString ());
+			outer = int.Parse (lucky);
 		}
 
 		lucky = luckyNo.Substring(0, 1);
-		int mid = int.Parse (lucky.ToString ());
+		int mid = int.Parse (lucky);
 		spinScriptCS0.temp = outer;
 		spinScriptCS1.temp = mid;
 		spinScriptCS0.startRotation (outer.ToString (),1);
@@ -2397,8 +2395,8 @@ public class Game52C : MonoBehaviour, GameCentre
 
     public void ClearHistory ()
     {
-		for (int o = 0; o < 10; o++) {
-			UpdateGamePlayHistory (o, String.Empty, 1);
+		for (int i = 0; i < 10; i++) {
+			UpdateGamePlayHistory (i, String.Empty, 1);
 		}
 		spinHistoryDict.Clear();
 	}
@@ -2409,9 +2407,9 @@ public class Game52C : MonoBehaviour, GameCentre
 		gameState = GameState.STOP_COUNTDOWN;
     }
 
-	public void GameHistoryItemClicked(string a)
+	public void GameHistoryItemClicked(string historyItem)
     {
-		infoPanel.GetComponent<InfoPanel> ().GHClicked (a);
+		infoPanel.GetComponent<InfoPanel> ().GHClicked (historyItem);
 	}
 
     public void Reset ()

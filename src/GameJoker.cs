@@ -580,9 +580,9 @@ public class GameJoker : MonoBehaviour, GameCentre
 		
         // The winning seat is the object named by the two digits, such as "37". Its child at index
         // 1 must carry SpriteChangeJJ.
-        GameObject seatGuo = GameObject.Find(firstChar + secondChar);
+        GameObject winningGameObject = GameObject.Find(firstChar + secondChar);
 		
-        seatGuo.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
+        winningGameObject.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
         if (totalBetWinChips > 0)
         {
@@ -617,7 +617,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
     }
 
-    private IEnumerator winHighLight(int seat, string bet)
+    private IEnumerator winHighLight(int totalWin, string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();
@@ -1532,9 +1532,8 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         Debug.Log("balkance: " + bal);
         Debug.Log("inplay: " + betInplay);
-        int gInPlay = betInplay;
 
-        if (gInPlay > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }
@@ -1646,7 +1645,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         UpdateInPlayChips(inPlay);
         if (lastBet > 0)
         {
-            if (Group == true)
+            if (Group)
             {
                 // With Group set, seat must already be a key of groupBetDict, or the indexer
                 // throws KeyNotFoundException. Without it, the same applies to seatBetDict. A seat
@@ -1949,13 +1948,13 @@ public class GameJoker : MonoBehaviour, GameCentre
                 ISFSArray betsArray = new SFSArray();
                 int currentBet = curChip;
                 ValidateMultiBet(section, row, tab, name);
-                GroupButtonJJ List = GameObject.Find(name).GetComponent<GroupButtonJJ>();
-                List.GroupbetCount = List.GroupbetCount + 1;
-                List.chipValueHistory.Add(curChip);
+                GroupButtonJJ gBtn = GameObject.Find(name).GetComponent<GroupButtonJJ>();
+                gBtn.GroupbetCount = gBtn.GroupbetCount + 1;
+                gBtn.chipValueHistory.Add(curChip);
 				
                 // Each linked cell gets one curChip, so the total charge is curChip times the
                 // number of ConnectButtons. Three cells with a 10 chip cost 30.
-                foreach (string connectedGroup in List.ConnectButtons)
+                foreach (string connectedGroup in gBtn.ConnectButtons)
                 {
                     ButtonJJ other = GameObject.Find(connectedGroup).GetComponent<ButtonJJ>();
                     other.groupBetCount = other.groupBetCount + 1;
@@ -1964,7 +1963,7 @@ public class GameJoker : MonoBehaviour, GameCentre
                     // The childBetValue slot comes from the cell name: its first digit for a row
                     // bet and its second digit for a column bet. Cell "21" counts in slot 2 for a
                     // row and in slot 1 for a column.
-                    if (other.lastbetGroup == true)
+                    if (other.lastbetGroup)
                     {
                         GameObject.Find(other.parentName[other.parentName.Count - 1]).GetComponent<GroupButtonJJ>().childBetValue[System.Convert.ToInt32(other.name.Substring(0, 1))] = GameObject.Find(other.parentName[other.parentName.Count - 1]).GetComponent<GroupButtonJJ>().childBetValue[System.Convert.ToInt32(other.name.Substring(0, 1))] + 1;
 						
@@ -2029,14 +2028,14 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             foreach (KeyValuePair<string, int> p in groupBetDict)
             {
-                GroupButtonJJ List = GameObject.Find(p.Key).GetComponent<GroupButtonJJ>();
+                GroupButtonJJ gBtn = GameObject.Find(p.Key).GetComponent<GroupButtonJJ>();
                 ISFSObject groupDt = new SFSObject();
                 ISFSArray holderArray = new SFSArray();
                 // The group id is "GRP" followed by the number of linked seats. A button linking
                 // three seats sends "GRP3", those three seats and its groupBetDict stake. p.Key
                 // must be the name of an object in the scene, or Find returns null.
-                groupDt.PutText("group_id", "GRP" + List.ConnectButtons.Length);
-                foreach (string ConnectButton in List.ConnectButtons)
+                groupDt.PutText("group_id", "GRP" + gBtn.ConnectButtons.Length);
+                foreach (string ConnectButton in gBtn.ConnectButtons)
                 {
                     ISFSObject dt = new SFSObject();
                     dt.PutText("seat", ConnectButton);
@@ -2458,7 +2457,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
 
         int actualBetChips = 0;
-        int maxBetFlag = 0;
+        int count = 0;
         ISFSArray betArray = new SFSArray();
         foreach (string seat in rndBetList)
         {
@@ -2467,13 +2466,13 @@ public class GameJoker : MonoBehaviour, GameCentre
 			
             if (actualBetChips <= (GameController.Instance.balance + prevBet))
             {
-                maxBetFlag++;
+                count++;
             }           
 			
         }
         // This throws only when not even one curChip fits. With balance 5, no earlier stakes in
         // the section and curChip 10, it throws.
-        if (maxBetFlag <= 0)
+        if (count <= 0)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2900,31 +2899,31 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
         else
         {
-            int section = 0;
+            int index = 0;
             // Names "50" through "900" map to notResBtns slots 0 to 9. Any other name falls back
             // to slot 0. GameObject.Find(seatNo) above must find the object, or the call throws.
             if (seatNo == "50")
-                section = 0;
+                index = 0;
             else if (seatNo == "100")
-                section = 1;
+                index = 1;
             else if (seatNo == "200")
-                section = 2;
+                index = 2;
             else if (seatNo == "300")
-                section = 3;
+                index = 3;
             else if (seatNo == "400")
-                section = 4;
+                index = 4;
             else if (seatNo == "500")
-                section = 5;
+                index = 5;
             else if (seatNo == "600")
-                section = 6;
+                index = 6;
             else if (seatNo == "700")
-                section = 7;
+                index = 7;
             else if (seatNo == "800")
-                section = 8;
+                index = 8;
             else if (seatNo == "900")
-                section = 9;
+                index = 9;
 			
-            UISetup uisetup = GameController.Instance.notResBtns[section].GetComponent<UISetup>();
+            UISetup uisetup = GameController.Instance.notResBtns[index].GetComponent<UISetup>();
             uisetup.clear();
         }
     }
@@ -2940,13 +2939,13 @@ public class GameJoker : MonoBehaviour, GameCentre
         // without error.
         if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
         {
-            ButtonJJ ubjj = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-            ubjj.OnUndo(chip);
+            ButtonJJ button = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+            button.OnUndo(chip);
         }
         else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
         {
-            GroupButtonJJ gbjj = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-            gbjj.OnUndo(chip);			
+            GroupButtonJJ groupButton = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+            groupButton.OnUndo(chip);			
         }
     }
 
@@ -2964,13 +2963,13 @@ public class GameJoker : MonoBehaviour, GameCentre
         // the last round.
         if (GameObject.Find(seatNo).GetComponent<ButtonJJ>())
         {
-            ButtonJJ ubjj = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
-            ubjj.valueUpdates(chip, false);   
+            ButtonJJ button = GameObject.Find(seatNo).GetComponent<ButtonJJ>();
+            button.valueUpdates(chip, false);   
         }      
         else if (GameObject.Find(seatNo).GetComponent<GroupButtonJJ>())
         {
-            GroupButtonJJ gbjj = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
-            gbjj.valueUpdates(chip, false);
+            GroupButtonJJ groupButton = GameObject.Find(seatNo).GetComponent<GroupButtonJJ>();
+            groupButton.valueUpdates(chip, false);
         }
 
         UpdateTotalBalanceGroup();

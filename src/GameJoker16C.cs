@@ -29,7 +29,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     /// <summary>
     /// Returns null when Result is not assigned.
     /// </summary>
-    public Transform GetResult() { Transform a = null; if (Result) { a = this.Result.transform; } return a; }
+    public Transform GetResult() { Transform resultTransform = null; if (Result) { resultTransform = this.Result.transform; } return resultTransform; }
 
     public GameObject betSlotInfoLayer;
     public Button clearBtn, rebetBtn, infoBtn, doubleUpBtn;
@@ -241,10 +241,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         EnablePlayButton(ButtonType.REPEAT, false);
         highlight.SetActive(false);
         infoAnimator = infoBtn.GetComponent<Animator>();
-        selectedChip[(int)(0)].GetComponent<HoverButton>().selected = true;
-        chipHighlight.transform.localPosition = selectedChip[(int)(0)].transform.localPosition;
-        curChip = selectedChip[(int)(0)].GetComponent<HoverButton>().chips;
-        selectedChip[(int)(0)].GetComponent<HoverButton>().SelectChip(curChip);
+        selectedChip[0].GetComponent<HoverButton>().selected = true;
+        chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
+        curChip = selectedChip[0].GetComponent<HoverButton>().chips;
+        selectedChip[0].GetComponent<HoverButton>().SelectChip(curChip);
         initRandomBetUI(secLeftRandom, sec2RandBetChips, 5);
         // The wheels are found by child name. Renaming "outerWheel" or "midWheel" makes Find
         // return null and this line throw.
@@ -371,23 +371,23 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     public void RandBet(int section, int randomChip)
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
-        Galnevio.RandomBet ttt = GenRandomBet(section, randomChip, OnError);
-        bool balException = false, balException2 = false;
-        switch (ttt)
+        Galnevio.RandomBet result = GenRandomBet(section, randomChip, OnError);
+        bool placed = false, partial = false;
+        switch (result)
         {
             case Galnevio.RandomBet.FULL:
-                balException = true;
+                placed = true;
                 break;
             case Galnevio.RandomBet.PARTIAL:
-                balException2 = true;
-                balException = true;
+                partial = true;
+                placed = true;
                 break;
             case Galnevio.RandomBet.NONE:
-                balException = false;
+                placed = false;
                 break;
         }
 
-        if ((!balException) || (balException2))
+        if ((!placed) || (partial))
         {
             Debug.Log("show warning");
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
@@ -440,10 +440,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         singleBetWinChips = 0;
         totalBetWinChips = 0;
 
-        string o = number.Substring(0, 1);
-        string i = number.Substring(1, 1);
+        string firstChar = number.Substring(0, 1);
+        string secondChar = number.Substring(1, 1);
 
-        GameObject block = GameObject.Find(o+i);
+        GameObject block = GameObject.Find(firstChar+secondChar);
         block.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
         if (totalBetWinChips > 0)
@@ -481,7 +481,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         }
     }
 
-    IEnumerator winHighLight(int seat, string bet)
+    IEnumerator winHighLight(int totalWin, string number)
     {
         yield return new WaitForSeconds(4f);
         ShowWinDialog();
@@ -1130,9 +1130,8 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     {
         Debug.Log("balkance: " + bal);
         Debug.Log("inplay: " + betInplay);
-        int inPlayTemp = betInplay;
         
-        if (inPlayTemp > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }
@@ -1325,7 +1324,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                     }
                 }
                 Debug.Log("chipsRequired after: " + chipsRequired);
-                int tempR = 0;
+                int totalChips = 0;
                 bool maxLimitReached = false;
                 // Every seat is checked before any is doubled, so a seat over the limit leaves all unchanged.
                 if (doubleBetSeatLst.Exists(s => (seatBetDict.ContainsKey(s) ? seatBetDict[s] : groupBetDict[s]) * 2 > Galnevio.GameController.Instance.singleBetLimit))
@@ -1364,7 +1363,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                         {
                             seatBetDict[key] = doubledChips;
                         }
-                        tempR = tempR + currentBet;
+                        totalChips = totalChips + currentBet;
                     }
                     else
                     {
@@ -1380,9 +1379,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
                 {
                     UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
                 }
-                // tempR is the sum of the stakes before doubling, which is exactly the extra cost.
-                Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - tempR;
-                inPlay = inPlay + tempR;
+                // totalChips is the sum of the stakes before doubling, which is exactly the extra cost.
+                Galnevio.GameController.Instance.balance = Galnevio.GameController.Instance.balance - totalChips;
+                inPlay = inPlay + totalChips;
                 UpdateBalance(Galnevio.GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 UpdateTotalBalanceGroup();
@@ -2134,13 +2133,13 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     /// </summary>
     public void ClrAction()
     {
-        int valuePara = 0;
+        int amount = 0;
         foreach (ButtonSC e in betButtons)
         {
             e.clear();
             if (seatBetDict.ContainsKey(e.seat))
             {
-                valuePara = valuePara + seatBetDict[e.seat];
+                amount = amount + seatBetDict[e.seat];
             }
         }
         foreach (GroupButtonSC e in grpBetButtons)
@@ -2148,7 +2147,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             e.clear();
             if (seatBetDict.ContainsKey(e.seat))
             {
-                valuePara = valuePara + seatBetDict[e.seat];
+                amount = amount + seatBetDict[e.seat];
             }
         }
         if (previousBet.Count > 0 || previousGroupBet.Count > 0)
@@ -2159,7 +2158,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         {
             EnablePlayButton(ButtonType.REPEAT, false);
         }
-        if (valuePara <= 0)
+        if (amount <= 0)
         {
             EnablePlayButton(ButtonType.CLEAR, false); ;
             EnablePlayButton(ButtonType.DOUBLE, false);
@@ -2203,7 +2202,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     {
         int total = 0;
         ISFSArray finaBetArr = new SFSArray();
-        int tempP = 0;
+        int prevBet = 0;
         try
         {
             ValidateRandBet(section, chip);
@@ -2256,7 +2255,7 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             {
                 if (seatBetDict.ContainsKey(slot))
                 {
-                    tempP = tempP + seatBetDict[slot];
+                    prevBet = prevBet + seatBetDict[slot];
                     prevBetSeatList.Add(slot);
                 }
             }
@@ -2270,15 +2269,15 @@ public class GameJoker16C : MonoBehaviour, GameCentre
             foreach (string slot in parsedSlots)
             {
                 total = total + curChip;
-                if (total <= (Galnevio.GameController.Instance.balance + tempP))
+                if (total <= (Galnevio.GameController.Instance.balance + prevBet))
                 {
-                    SFSObject objActual = new SFSObject();
-                    objActual.PutText("seat", slot);
-                    objActual.PutInt("bet", curChip);
-                    finaBetArr.AddSFSObject(objActual);
+                    SFSObject obj = new SFSObject();
+                    obj.PutText("seat", slot);
+                    obj.PutInt("bet", curChip);
+                    finaBetArr.AddSFSObject(obj);
                 }
             }
-            SendRandomBetRequest(section, finaBetArr, Galnevio.GameController.Instance.tripleBetTabIndex, tempP, prevBetSeatList, total, tempP);
+            SendRandomBetRequest(section, finaBetArr, Galnevio.GameController.Instance.tripleBetTabIndex, prevBet, prevBetSeatList, total, prevBet);
         }
         catch (Exception e)
         {
@@ -2399,10 +2398,10 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         if (digitCount == 3)
         {
             String prefixC = Convert.ToString(Math.Floor(Convert.ToInt32(seatNo) / ((float)100)) * 100);
-            int tabIndexTemp = Convert.ToInt32(seatNo.Substring(0, 1));
+            int tabIndex = Convert.ToInt32(seatNo.Substring(0, 1));
             tripleNumberPanelSwitch tn = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tb = tn.GetTabById(tabIndexTemp);
-            ButtonSC btn = tb.transform.Find("InnerFrame/" + seatNo).GetComponent<ButtonSC>();
+            GameObject tabGO = tn.GetTabById(tabIndex);
+            ButtonSC btn = tabGO.transform.Find("InnerFrame/" + seatNo).GetComponent<ButtonSC>();
             btn.valueUpdates(chips, false);
         }
         else
@@ -2426,53 +2425,52 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         Debug.Log(luckyNo + " : lucky number");
         String outer = (luckyNo.Substring(0, 1));
         Debug.Log("c1:"+outer);
-        int cord1 = int.Parse(outer.ToString());
+        int outerIndex = int.Parse(outer);
         outer = (luckyNo.Substring(1, 1));
-        int cord2 = int.Parse(outer.ToString());
-        int cord3 =  int.Parse(outer.ToString());
+        int middleIndex = int.Parse(outer);
         AudioManager.Instance.wheelSpinSound.Play();
         UpdateResult(string.Empty);
-        switch (cord1)
+        switch (outerIndex)
         {
             case 0:
-                cord1 = 0;
+                outerIndex = 0;
                 break;
             case 1:
-                cord1 = 1;
+                outerIndex = 1;
                 break;
             case 2:
-                cord1 = 2;
+                outerIndex = 2;
                 break;
             case 3:
-                cord1 = 3;
+                outerIndex = 3;
                 break;
         }
-        switch (cord2)
+        switch (middleIndex)
         {
             case 0:
             case 4:
             case 8:
-                cord2 = 0;
+                middleIndex = 0;
                 break;
             case 1:
             case 5:
             case 9:
-                cord2 = 1;
+                middleIndex = 1;
                 break;
             case 2:
             case 6:
-                cord2 = 2;
+                middleIndex = 2;
                 break;
             case 3:
             case 7:
-                cord2 = 3;
+                middleIndex = 3;
                 break;
         }
 		spinScriptCS0.temp = int.Parse(luckyNo.Substring(0, 1));
         spinScriptCS1.temp = int.Parse(luckyNo.Substring(1, 1));
 
-		spinScriptCS0.startRotation(cord1.ToString(), 1);
-        spinScriptCS1.startRotation(cord2.ToString(), 2);
+		spinScriptCS0.startRotation(outerIndex.ToString(), 1);
+        spinScriptCS1.startRotation(middleIndex.ToString(), 2);
         if (Galnevio.GameController.Instance.playerBonus)
         {
             wheel.GetComponent<WheelSC>().StartCenterWheelRotation("2xAnim");
@@ -2556,9 +2554,9 @@ public class GameJoker16C : MonoBehaviour, GameCentre
         gameState = GameState.STOP_COUNTDOWN;
     }
 
-    public void GameHistoryItemClicked(string a)
+    public void GameHistoryItemClicked(string historyItem)
     {
-        infoPanel.GetComponent<InfoPanel>().GHClicked(a);
+        infoPanel.GetComponent<InfoPanel>().GHClicked(historyItem);
     }
 
     #endregion
@@ -2567,6 +2565,6 @@ public class GameJoker16C : MonoBehaviour, GameCentre
     public void Reset()
     {
         if(selectedChip!=null)
-        curChip = selectedChip[(int)(0)].GetComponent<HoverButton>().chips;
+        curChip = selectedChip[0].GetComponent<HoverButton>().chips;
     }
 }
