@@ -745,7 +745,7 @@ public class Game : MonoBehaviour, GameCentre
 		GameObject panelTab = ins.GetTabById(tabIndex);
 		// The triple seat is marked after a delay so the tab switched to just above has had time
 		// to become active.
-		StartCoroutine(test(panelTab, number, (tripleBetWinChips > 0)));
+		StartCoroutine(HighlightWonTripleSeat(panelTab, number, (tripleBetWinChips > 0)));
 		
 		if(totalBetWinChips > 0)
 		{
@@ -764,7 +764,7 @@ public class Game : MonoBehaviour, GameCentre
 	
 
 
-	private IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+	private IEnumerator HighlightWonTripleSeat(GameObject panelTab, string number, bool tripleBetWon)
 	{
 		yield return new WaitForSeconds(0.5f);
 
