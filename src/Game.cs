@@ -122,12 +122,12 @@ public class Game : MonoBehaviour, GameCentre
 	public GameObject winTripleBetSlotInfoRUI { get; private set; }
 	public Transform GetResult()
 	{
-		Transform trn = null;
+		Transform resultTransform = null;
 		if(Result)
 		{
-			trn = Result.transform;
+			resultTransform = Result.transform;
 		}
-		return trn;
+		return resultTransform;
 	}
 	public int singleBetWinChips { get; set; }
 	public int doubleBetWinChips { get; set; }

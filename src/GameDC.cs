@@ -61,12 +61,12 @@ public class GameDC : MonoBehaviour, GameCentre
     public Button[] secLeftRandom;
     public Transform GetResult()
     {
-        Transform _ret = null;
+        Transform resultTransform = null;
         if (Result)
         {
-            _ret = Result.transform;
+            resultTransform = Result.transform;
         }
-        return _ret;
+        return resultTransform;
     }
     public GameObject insuffBalanceBox, insuffBalanceBoxR;
 

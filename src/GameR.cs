@@ -52,17 +52,17 @@ public class GameR : MonoBehaviour, GameCentre
 
     public Transform GetResult()
     {
-        Transform X;
+        Transform resultTransform;
         if (Result)
         {
-            X = Result.transform;
+            resultTransform = Result.transform;
         }
         else
         {
-            X = null;
+            resultTransform = null;
         }
 
-        return X;
+        return resultTransform;
     }
 
 
