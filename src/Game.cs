@@ -2223,11 +2223,11 @@ public class Game : MonoBehaviour, GameCentre
 			{
 				
 				number = item.Value.luckyNo;
-				string db = number.Substring(1,2);
-				string sg = number.Substring(2,1);
+				string doubleNo = number.Substring(1,2);
+				string singleNo = number.Substring(2,1);
 				UpdateGamePlayHistory(item.Key, number);
-				UpdateGamePlayHistory(item.Key+6, db);
-				UpdateGamePlayHistory(item.Key+12, sg);
+				UpdateGamePlayHistory(item.Key+6, doubleNo);
+				UpdateGamePlayHistory(item.Key+12, singleNo);
 			}
 		}
 	}

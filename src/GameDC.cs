@@ -2320,10 +2320,10 @@ public class GameDC : MonoBehaviour, GameCentre
 
             // The first two digits fill history slot k and the last single digit fills slot k+10.
             // The history lists must have at least k+11 entries.
-            var luckyinner = luckyno.Substring(0, 2);
-            var luckyouter = luckyno.Substring(1, 1);
-            UpdateGamePlayHistory(entry.Key, luckyinner);
-            UpdateGamePlayHistory(entry.Key + 10, luckyouter);
+            var doubleNo = luckyno.Substring(0, 2);
+            var singleNo = luckyno.Substring(1, 1);
+            UpdateGamePlayHistory(entry.Key, doubleNo);
+            UpdateGamePlayHistory(entry.Key + 10, singleNo);
         }
     }
 
