@@ -610,13 +610,11 @@ public class GameDC : MonoBehaviour, GameCentre
         // number is outer+mid+inner, as built in Highlight. Here the outer and mid digits are the
         // same, so for "447" Substring(1,2) gives "47" (two-digit slot) and Substring(2,1) gives
         // "7" (single slot).
-        var singleN = number.Substring(1, 2);
-        var doubleN = number.Substring(2, 1);
+        var doubleN = number.Substring(1, 2);
+        var singleN = number.Substring(2, 1);
 
-        // The names look swapped, but they are used consistently: doubleU is the two-digit slot
-        // and singleU is the one-digit slot.
-        var doubleU = doubleBetContainer.transform.Find(singleN).gameObject;
-        var singleU = singleBetContainer.transform.Find(doubleN).gameObject;
+        var doubleU = doubleBetContainer.transform.Find(doubleN).gameObject;
+        var singleU = singleBetContainer.transform.Find(singleN).gameObject;
         var gm = GameController.Instance;
 
         singleBetWinChips = s;
