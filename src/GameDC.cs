@@ -2208,7 +2208,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
         int tempBet = 0;
         int totalValue = 0;
-        int slNo = 0;
+        int numAvailToPlay = 0;
         ISFSArray betArray = new SFSArray();
         //iterate to validate 
         foreach (string pSlot in pickedSlots)
@@ -2219,10 +2219,10 @@ public class GameDC : MonoBehaviour, GameCentre
             // since that amount will be refunded. It throws only if not even one fits.
             if (totalValue <= (GameController.Instance.balance + prevTotalBet))
             {
-                slNo++;
+                numAvailToPlay++;
             }
         }
-        if (slNo <= 0)
+        if (numAvailToPlay <= 0)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2231,18 +2231,18 @@ public class GameDC : MonoBehaviour, GameCentre
     public void ValidateDoubleBet()
     {
         int totalValue = 0;
-        List<string> exceptionList = new List<string>();
+        List<string> doubleBetSeatList = new List<string>();
 
         foreach (KeyValuePair<string, int> entry in seatBetDict)
         {
             totalValue += entry.Value;
             if (totalValue <= (GameController.Instance.balance))
             {
-                exceptionList.Add(entry.Key);
+                doubleBetSeatList.Add(entry.Key);
             }
         }
 
-        if (exceptionList.Count <= 0)
+        if (doubleBetSeatList.Count <= 0)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2454,13 +2454,13 @@ public class GameDC : MonoBehaviour, GameCentre
             }
 
             //calculate prevtotalbet on randslots
-            List<string> plist = new List<string>();
+            List<string> prevBetSeatList = new List<string>();
             foreach (string slot in slots)
             {
                 if (seatBetDict.ContainsKey(slot))
                 {
                     prevTotalBet += seatBetDict[slot];
-                    plist.Add(slot);
+                    prevBetSeatList.Add(slot);
                 }
             }
 
@@ -2492,7 +2492,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
 
             //moving the UI
-            SendRandomBetRequest(section, betArray, GameController.Instance.tripleBetTabIndex, prevTotalBet, plist, total, prevTotalBet);
+            SendRandomBetRequest(section, betArray, GameController.Instance.tripleBetTabIndex, prevTotalBet, prevBetSeatList, total, prevTotalBet);
 
         }
         catch (Exception e)
@@ -2565,8 +2565,8 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             string tabId = Convert.ToString(Math.Floor((Convert.ToInt32(seatNo) / 100f)) * 100);
             int panelTabId = Convert.ToInt32(seatNo.Substring(0, 1));
-            tripleNumberPanelSwitch gb = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tab = gb.GetTabById(panelTabId);
+            tripleNumberPanelSwitch triplePanel = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
+            GameObject tab = triplePanel.GetTabById(panelTabId);
             var obj = tab.transform.Find("InnerFrame/" + seatNo);
             var btn = obj.GetComponent<ButtonDC>();
             btn.OnUndo(chip);
@@ -2614,8 +2614,8 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             string tabId = Convert.ToString(Math.Floor((Convert.ToInt32(key) / 100f)) * 100);
             int panelTabId = Convert.ToInt32(key.Substring(0, 1));
-            tripleNumberPanelSwitch gb = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tab = gb.GetTabById(panelTabId);
+            tripleNumberPanelSwitch triplePanel = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
+            GameObject tab = triplePanel.GetTabById(panelTabId);
             var obj = tab.transform.Find("InnerFrame/" + key);
             var btn = obj.GetComponent<ButtonDC>();
             btn.valueUpdates(value, false);
