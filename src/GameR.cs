@@ -283,7 +283,7 @@ public class GameR : MonoBehaviour, GameCentre
         }
     }
 
-    void OnError(Exception obj)
+    void OnError(Exception e)
     {
         UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
     }
@@ -429,38 +429,38 @@ public class GameR : MonoBehaviour, GameCentre
     {
         if (Input.GetKeyUp(KeyCode.LeftArrow)) //Left arrow selection
         {
-            Selectable a = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnLeft();
+            Selectable left = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnLeft();
 
-            if (a != null && a.GetComponent<BetButton>())
+            if (left != null && left.GetComponent<BetButton>())
             {
-                a.GetComponent<BetButton>().numberSelection();
+                left.GetComponent<BetButton>().numberSelection();
             }
         }
         else if (Input.GetKeyUp(KeyCode.RightArrow)) //Right arrow selection
         {
-            Selectable a = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnRight();
+            Selectable right = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnRight();
 
-            if (a != null && a.GetComponent<BetButton>())
+            if (right != null && right.GetComponent<BetButton>())
             {
-                a.GetComponent<BetButton>().numberSelection();
+                right.GetComponent<BetButton>().numberSelection();
             }
         }
         else if (Input.GetKeyUp(KeyCode.UpArrow)) //Up shift arrow selection
         {
-            Selectable a = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnUp();
+            Selectable up = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnUp();
 
-            if (a != null && a.GetComponent<BetButton>())
+            if (up != null && up.GetComponent<BetButton>())
             {
-                a.GetComponent<BetButton>().numberSelection();
+                up.GetComponent<BetButton>().numberSelection();
             }
         }
         else if (Input.GetKeyUp(KeyCode.DownArrow)) //Down arrow selection
         {
-            Selectable a = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
+            Selectable down = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
 
-            if (a != null && a.GetComponent<BetButton>())
+            if (down != null && down.GetComponent<BetButton>())
             {
-                a.GetComponent<BetButton>().numberSelection();
+                down.GetComponent<BetButton>().numberSelection();
             }
         }
         else if (Input.GetKeyUp(KeyCode.C)) //Clear bet button on keyboard
@@ -2582,17 +2582,17 @@ public class GameR : MonoBehaviour, GameCentre
 
             GameObject g = triplePanel.GetTabById(tabVal);
 
-            UISetup ot = g.transform.Find("InnerFrame/" + seat).GetComponent<UISetup>();
+            UISetup btnSelected = g.transform.Find("InnerFrame/" + seat).GetComponent<UISetup>();
 
-            ot.valueUpdates(chip, false);
+            btnSelected.valueUpdates(chip, false);
             return;
         }
 
         if (GameObject.Find(seat).GetComponent<UISetup>())
         {
-            UISetup ot = GameObject.Find(seat).GetComponent<UISetup>();
+            UISetup btnSelected = GameObject.Find(seat).GetComponent<UISetup>();
 
-            ot.valueUpdates(chip, false);
+            btnSelected.valueUpdates(chip, false);
         }
     }
 
