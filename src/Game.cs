@@ -675,16 +675,14 @@ public class Game : MonoBehaviour, GameCentre
 
 	public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
 	{
-		int v = 1;
 		if(!powerSpinMode)
 		{
-			this.powerSpinValue = v;
+			this.powerSpinValue = 1;
 		}
 		singleBetWinChips = 0;
 		doubleBetWinChips = 0;
 		tripleBetWinChips = 0;
 		totalBetWinChips = 0;
-		string o = number;
 		string[] strArr = new string[2];
 		// For "347", strArr[0] is "47" for the two-digit board and strArr[1] is "7" for the single
 		// board.
@@ -738,8 +736,8 @@ public class Game : MonoBehaviour, GameCentre
 		else
 			doubleWon.GetComponent<Image>().sprite = wonImg;
 			
-		string tabNameNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(o)/100f)*100);
-		int tabIndex = System.Convert.ToInt32(o.Substring(0, 1));
+		string tabNameNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(number)/100f)*100);
+		int tabIndex = System.Convert.ToInt32(number.Substring(0, 1));
 		tripleNumberPanelSwitch ins = tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
 		ins.Switch(tabIndex);
 		GameObject panelTab = ins.GetTabById(tabIndex);
@@ -1382,8 +1380,7 @@ public class Game : MonoBehaviour, GameCentre
 	{
 		Debug.Log("balkance: " + bal);
 		Debug.Log("inplay: " + betInplay);
-		int isPlayed = betInplay;
-		if(isPlayed > 0)
+		if(betInplay > 0)
 		{
 			UpdateStatusMsg(Constants.BET_ACCEPTED);
 		}

@@ -597,8 +597,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
     public GameObject GetSeatBySeatNo(string seatNo)
     {
-        var obj = GameObject.Find(seatNo);
-        return obj;
+        return GameObject.Find(seatNo);
     }
     
     public void HighlightWonNumber(string number, int totaWin, int s, int d, int t)
@@ -1384,9 +1383,8 @@ public class GameDC : MonoBehaviour, GameCentre
 
         // An in-play value of zero or less means the server accepted nothing, so the local bets
         // are cleared to match.
-        var dataB = betInplay;
         //alert user of accepted
-        if (dataB > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }
@@ -2597,14 +2595,12 @@ public class GameDC : MonoBehaviour, GameCentre
 
     public void UIUpdate(ISFSObject dt)
     {
-        var obj_ = dt;
-
-        int value = obj_.GetInt("bet");
-        int sectionId = obj_.GetInt("section");
-        string key = obj_.GetText("seatno");
-        GameController.Instance.balance = obj_.GetInt("balance");
+        int value = dt.GetInt("bet");
+        int sectionId = dt.GetInt("section");
+        string key = dt.GetText("seatno");
+        GameController.Instance.balance = dt.GetInt("balance");
         this.UpdateBalance(GameController.Instance.balance);
-        this.UpdateInPlayChips(obj_.GetInt("inplay"));
+        this.UpdateInPlayChips(dt.GetInt("inplay"));
 
         seatBetDict[key] = value;
 

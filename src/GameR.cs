@@ -1232,11 +1232,9 @@ public class GameR : MonoBehaviour, GameCentre
         Debug.Log("balkance: " + bal);
         Debug.Log("inplay: " + betInplay);
 
-        var ip = betInplay;
-
         // An in-play value of 0 means the server kept no bet, so the local stakes are cleared as
         // well.
-        if (ip > 0)
+        if (betInplay > 0)
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         else
         {
