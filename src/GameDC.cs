@@ -1000,7 +1000,7 @@ public class GameDC : MonoBehaviour, GameCentre
         
         UpdateBalance(GameController.Instance.balance);
         
-        Debug.Log((object)data);
+        Debug.Log(data);
         UpdateStatusMsg("Rs." + data + " has been deducted from your balance.");
     }
 
@@ -1012,7 +1012,7 @@ public class GameDC : MonoBehaviour, GameCentre
     {
         GameController.Instance.balance = GameController.Instance.balance + data;
         UpdateBalance(GameController.Instance.balance);
-        Debug.Log((object)data);
+        Debug.Log(data);
         UpdateStatusMsg("Rs." + data + " has been added to your balance.");
     }
     
@@ -1339,7 +1339,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
         }
         GameController.Instance.balance = bal;
-        Debug.Log((object)("OnExtensionResponse : clrmb Ack..... " + betInplay));
+        Debug.Log("OnExtensionResponse : clrmb Ack..... " + betInplay);
         this.UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(betInplay);
 
