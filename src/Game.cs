@@ -2549,11 +2549,11 @@ public class Game : MonoBehaviour, GameCentre
 	{
 		wheel.GetComponent<Wheel>().CancelTweens();
 		string rotationIndexStr = luckyNo.Substring(0, 1);
-		int rotationIndexInt = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt = Int32.Parse(rotationIndexStr);
 		rotationIndexStr = luckyNo.Substring(1, 1);
-		int rotationIndexInt2 = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt2 = Int32.Parse(rotationIndexStr);
 		rotationIndexStr = luckyNo.Substring(2, 1);
-		int rotationIndexInt3 = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt3 = Int32.Parse(rotationIndexStr);
 
 		AudioManager.Instance.wheelSpinSound.Play();
 		Result.text = string.Empty;
@@ -2562,7 +2562,7 @@ public class Game : MonoBehaviour, GameCentre
 		spinScriptCS2.temp = rotationIndexInt2;
 		spinScriptCS3.temp = rotationIndexInt3;
 
-		ShowResultTxt(luckyNo.ToString(), totalWon);
+		ShowResultTxt(luckyNo, totalWon);
 		spinScriptCS.startRotation(rotationIndexInt.ToString(), 1);
 		spinScriptCS2.startRotation(rotationIndexInt2.ToString(), 2);
 		spinScriptCS3.startRotation(rotationIndexInt3.ToString(), 3);
@@ -2611,7 +2611,7 @@ public class Game : MonoBehaviour, GameCentre
 	void ShowResultTxt(string number, int totalWin)
 	{
 		Result.gameObject.SetActive(false);
-		Result.text = number.ToString();
+		Result.text = number;
 		EnableWinLabel(false);
 		StartCoroutine(Res(number, totalWin));
 	}

@@ -2312,7 +2312,7 @@ public class GameDC : MonoBehaviour, GameCentre
         foreach (KeyValuePair<int, SpinHistory> entry in spinHistoryDict)
         {
             //get lucky numbers
-            var luckyno = entry.Value.luckyNo.ToString();
+            var luckyno = entry.Value.luckyNo;
 
             // The first two digits fill history slot k and the last single digit fills slot k+10.
             // The history lists must have at least k+11 entries.
@@ -2641,20 +2641,20 @@ public class GameDC : MonoBehaviour, GameCentre
         // Outer and middle both read the first digit. The outer ring's value is the same as the
         // mid wheel's result.
         string str = luckyNo.Substring(0, 1);
-        int outer = int.Parse(str.ToString());
+        int outer = int.Parse(str);
 
         str = luckyNo.Substring(0, 1);
-        int middle = int.Parse(str.ToString());
+        int middle = int.Parse(str);
 
         str = luckyNo.Substring(1, 1);
-        int inner = int.Parse(str.ToString());
+        int inner = int.Parse(str);
         AudioManager.Instance.wheelSpinSound.Play();
 
         Result.text = " ";
 
         spinScriptCS2.temp = middle;
         spinScriptCS3.temp = inner;
-        this.ShowResultTxt(luckyNo.ToString(), totalWon);
+        this.ShowResultTxt(luckyNo, totalWon);
         spinScriptCS2.startRotation(middle.ToString(), 2);
         spinScriptCS3.startRotation(inner.ToString(), 3);
 
@@ -2706,7 +2706,7 @@ public class GameDC : MonoBehaviour, GameCentre
     private void ShowResultTxt(string number, int totalWin)
     {
         Result.gameObject.SetActive(false);
-        Result.text = number.ToString();
+        Result.text = number;
         this.EnableWinLabel(false);
         StartCoroutine(Res(number, totalWin));
     }
