@@ -1704,7 +1704,7 @@ public class Game : MonoBehaviour, GameCentre
 				for(int index=0 ; index<10 ; index++)
 				{
 					seat = null;
-					if(row == true)
+					if(row)
 					{
 
 						if(section == 2)
@@ -2014,7 +2014,7 @@ public class Game : MonoBehaviour, GameCentre
 		{
 			int chipUsed = curChip;
 			seat = null;
-			if(row == true)
+			if(row)
 			{
 
 				if(section == 2)

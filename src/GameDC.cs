@@ -471,7 +471,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
         }
         //show warning if insufficient chips
-        if (fullSprites == false || partialSprites == true)
+        if (!fullSprites || partialSprites)
         {
             Debug.Log("show warning");
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
@@ -1602,7 +1602,7 @@ public class GameDC : MonoBehaviour, GameCentre
                             break;
                     }
 
-                    if (maxBetReached == false)
+                    if (!maxBetReached)
                     {
                         UpdateChipsOnSeat(slot, doubledChips);
                         seatBetDict[slot] = doubledChips;
@@ -1895,7 +1895,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
                     // A pick over its limit is skipped and costs nothing. The others still go
                     // through, and one warning is shown at the end.
-                    if (maxBetReached == false)
+                    if (!maxBetReached)
                     {
                         seatBetDict[seat] = chips;
                         UpdateChipsOnSeat(seat, chips);

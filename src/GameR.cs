@@ -402,7 +402,7 @@ public class GameR : MonoBehaviour, GameCentre
             {
                 // Focus is kept off the bet input fields unless one of them is selected, so
                 // keyboard navigation only moves between bet buttons.
-                if (EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<InputField>() == false)
+                if (!EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<InputField>())
                     DisableInputFields();
 
                 // Arrow and shortcut keys work only while bets are open.
