@@ -122,12 +122,12 @@ public class Game : MonoBehaviour, GameCentre
 	public GameObject winTripleBetSlotInfoRUI { get; private set; }
 	public Transform GetResult()
 	{
-		Transform trn = null;
+		Transform resultTransform = null;
 		if(Result)
 		{
-			trn = Result.transform;
+			resultTransform = Result.transform;
 		}
-		return trn;
+		return resultTransform;
 	}
 	public int singleBetWinChips { get; set; }
 	public int doubleBetWinChips { get; set; }
@@ -675,16 +675,14 @@ public class Game : MonoBehaviour, GameCentre
 
 	public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
 	{
-		int v = 1;
 		if(!powerSpinMode)
 		{
-			this.powerSpinValue = v;
+			this.powerSpinValue = 1;
 		}
 		singleBetWinChips = 0;
 		doubleBetWinChips = 0;
 		tripleBetWinChips = 0;
 		totalBetWinChips = 0;
-		string o = number;
 		string[] strArr = new string[2];
 		// For "347", strArr[0] is "47" for the two-digit board and strArr[1] is "7" for the single
 		// board.
@@ -738,14 +736,14 @@ public class Game : MonoBehaviour, GameCentre
 		else
 			doubleWon.GetComponent<Image>().sprite = wonImg;
 			
-		string tabNameNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(o)/100f)*100);
-		int tabIndex = System.Convert.ToInt32(o.Substring(0, 1));
+		string tabNameNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(number)/100f)*100);
+		int tabIndex = System.Convert.ToInt32(number.Substring(0, 1));
 		tripleNumberPanelSwitch ins = tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
 		ins.Switch(tabIndex);
 		GameObject panelTab = ins.GetTabById(tabIndex);
 		// The triple seat is marked after a delay so the tab switched to just above has had time
 		// to become active.
-		StartCoroutine(test(panelTab, number, (tripleBetWinChips > 0)));
+		StartCoroutine(HighlightWonTripleSeat(panelTab, number, (tripleBetWinChips > 0)));
 		
 		if(totalBetWinChips > 0)
 		{
@@ -764,7 +762,7 @@ public class Game : MonoBehaviour, GameCentre
 	
 
 
-	private IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+	private IEnumerator HighlightWonTripleSeat(GameObject panelTab, string number, bool tripleBetWon)
 	{
 		yield return new WaitForSeconds(0.5f);
 
@@ -1382,8 +1380,7 @@ public class Game : MonoBehaviour, GameCentre
 	{
 		Debug.Log("balkance: " + bal);
 		Debug.Log("inplay: " + betInplay);
-		int isPlayed = betInplay;
-		if(isPlayed > 0)
+		if(betInplay > 0)
 		{
 			UpdateStatusMsg(Constants.BET_ACCEPTED);
 		}
@@ -1707,7 +1704,7 @@ public class Game : MonoBehaviour, GameCentre
 				for(int index=0 ; index<10 ; index++)
 				{
 					seat = null;
-					if(row == true)
+					if(row)
 					{
 
 						if(section == 2)
@@ -2017,7 +2014,7 @@ public class Game : MonoBehaviour, GameCentre
 		{
 			int chipUsed = curChip;
 			seat = null;
-			if(row == true)
+			if(row)
 			{
 
 				if(section == 2)
@@ -2223,11 +2220,11 @@ public class Game : MonoBehaviour, GameCentre
 			{
 				
 				number = item.Value.luckyNo;
-				string db = number.Substring(1,2);
-				string sg = number.Substring(2,1);
+				string doubleNo = number.Substring(1,2);
+				string singleNo = number.Substring(2,1);
 				UpdateGamePlayHistory(item.Key, number);
-				UpdateGamePlayHistory(item.Key+6, db);
-				UpdateGamePlayHistory(item.Key+12, sg);
+				UpdateGamePlayHistory(item.Key+6, doubleNo);
+				UpdateGamePlayHistory(item.Key+12, singleNo);
 			}
 		}
 	}
@@ -2552,11 +2549,11 @@ public class Game : MonoBehaviour, GameCentre
 	{
 		wheel.GetComponent<Wheel>().CancelTweens();
 		string rotationIndexStr = luckyNo.Substring(0, 1);
-		int rotationIndexInt = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt = Int32.Parse(rotationIndexStr);
 		rotationIndexStr = luckyNo.Substring(1, 1);
-		int rotationIndexInt2 = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt2 = Int32.Parse(rotationIndexStr);
 		rotationIndexStr = luckyNo.Substring(2, 1);
-		int rotationIndexInt3 = Int32.Parse(rotationIndexStr.ToString());
+		int rotationIndexInt3 = Int32.Parse(rotationIndexStr);
 
 		AudioManager.Instance.wheelSpinSound.Play();
 		Result.text = string.Empty;
@@ -2565,7 +2562,7 @@ public class Game : MonoBehaviour, GameCentre
 		spinScriptCS2.temp = rotationIndexInt2;
 		spinScriptCS3.temp = rotationIndexInt3;
 
-		ShowResultTxt(luckyNo.ToString(), totalWon);
+		ShowResultTxt(luckyNo, totalWon);
 		spinScriptCS.startRotation(rotationIndexInt.ToString(), 1);
 		spinScriptCS2.startRotation(rotationIndexInt2.ToString(), 2);
 		spinScriptCS3.startRotation(rotationIndexInt3.ToString(), 3);
@@ -2614,7 +2611,7 @@ public class Game : MonoBehaviour, GameCentre
 	void ShowResultTxt(string number, int totalWin)
 	{
 		Result.gameObject.SetActive(false);
-		Result.text = number.ToString();
+		Result.text = number;
 		EnableWinLabel(false);
 		StartCoroutine(Res(number, totalWin));
 	}

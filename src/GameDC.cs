@@ -61,12 +61,12 @@ public class GameDC : MonoBehaviour, GameCentre
     public Button[] secLeftRandom;
     public Transform GetResult()
     {
-        Transform _ret = null;
+        Transform resultTransform = null;
         if (Result)
         {
-            _ret = Result.transform;
+            resultTransform = Result.transform;
         }
-        return _ret;
+        return resultTransform;
     }
     public GameObject insuffBalanceBox, insuffBalanceBoxR;
 
@@ -471,7 +471,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
         }
         //show warning if insufficient chips
-        if (fullSprites == false || partialSprites == true)
+        if (!fullSprites || partialSprites)
         {
             Debug.Log("show warning");
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
@@ -597,8 +597,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
     public GameObject GetSeatBySeatNo(string seatNo)
     {
-        var obj = GameObject.Find(seatNo);
-        return obj;
+        return GameObject.Find(seatNo);
     }
     
     public void HighlightWonNumber(string number, int totaWin, int s, int d, int t)
@@ -610,13 +609,11 @@ public class GameDC : MonoBehaviour, GameCentre
         // number is outer+mid+inner, as built in Highlight. Here the outer and mid digits are the
         // same, so for "447" Substring(1,2) gives "47" (two-digit slot) and Substring(2,1) gives
         // "7" (single slot).
-        var singleN = number.Substring(1, 2);
-        var doubleN = number.Substring(2, 1);
+        var doubleN = number.Substring(1, 2);
+        var singleN = number.Substring(2, 1);
 
-        // The names look swapped, but they are used consistently: doubleU is the two-digit slot
-        // and singleU is the one-digit slot.
-        var doubleU = doubleBetContainer.transform.Find(singleN).gameObject;
-        var singleU = singleBetContainer.transform.Find(doubleN).gameObject;
+        var doubleU = doubleBetContainer.transform.Find(doubleN).gameObject;
+        var singleU = singleBetContainer.transform.Find(singleN).gameObject;
         var gm = GameController.Instance;
 
         singleBetWinChips = s;
@@ -1003,7 +1000,7 @@ public class GameDC : MonoBehaviour, GameCentre
         
         UpdateBalance(GameController.Instance.balance);
         
-        Debug.Log((object)data);
+        Debug.Log(data);
         UpdateStatusMsg("Rs." + data + " has been deducted from your balance.");
     }
 
@@ -1015,7 +1012,7 @@ public class GameDC : MonoBehaviour, GameCentre
     {
         GameController.Instance.balance = GameController.Instance.balance + data;
         UpdateBalance(GameController.Instance.balance);
-        Debug.Log((object)data);
+        Debug.Log(data);
         UpdateStatusMsg("Rs." + data + " has been added to your balance.");
     }
     
@@ -1342,7 +1339,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
         }
         GameController.Instance.balance = bal;
-        Debug.Log((object)("OnExtensionResponse : clrmb Ack..... " + betInplay));
+        Debug.Log("OnExtensionResponse : clrmb Ack..... " + betInplay);
         this.UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(betInplay);
 
@@ -1386,9 +1383,8 @@ public class GameDC : MonoBehaviour, GameCentre
 
         // An in-play value of zero or less means the server accepted nothing, so the local bets
         // are cleared to match.
-        var dataB = betInplay;
         //alert user of accepted
-        if (dataB > 0)
+        if (betInplay > 0)
         {
             UpdateStatusMsg(Constants.BET_ACCEPTED);
         }
@@ -1606,7 +1602,7 @@ public class GameDC : MonoBehaviour, GameCentre
                             break;
                     }
 
-                    if (maxBetReached == false)
+                    if (!maxBetReached)
                     {
                         UpdateChipsOnSeat(slot, doubledChips);
                         seatBetDict[slot] = doubledChips;
@@ -1899,7 +1895,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
                     // A pick over its limit is skipped and costs nothing. The others still go
                     // through, and one warning is shown at the end.
-                    if (maxBetReached == false)
+                    if (!maxBetReached)
                     {
                         seatBetDict[seat] = chips;
                         UpdateChipsOnSeat(seat, chips);
@@ -2210,7 +2206,7 @@ public class GameDC : MonoBehaviour, GameCentre
 
         int tempBet = 0;
         int totalValue = 0;
-        int slNo = 0;
+        int numAvailToPlay = 0;
         ISFSArray betArray = new SFSArray();
         //iterate to validate 
         foreach (string pSlot in pickedSlots)
@@ -2221,10 +2217,10 @@ public class GameDC : MonoBehaviour, GameCentre
             // since that amount will be refunded. It throws only if not even one fits.
             if (totalValue <= (GameController.Instance.balance + prevTotalBet))
             {
-                slNo++;
+                numAvailToPlay++;
             }
         }
-        if (slNo <= 0)
+        if (numAvailToPlay <= 0)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2233,18 +2229,18 @@ public class GameDC : MonoBehaviour, GameCentre
     public void ValidateDoubleBet()
     {
         int totalValue = 0;
-        List<string> exceptionList = new List<string>();
+        List<string> doubleBetSeatList = new List<string>();
 
         foreach (KeyValuePair<string, int> entry in seatBetDict)
         {
             totalValue += entry.Value;
             if (totalValue <= (GameController.Instance.balance))
             {
-                exceptionList.Add(entry.Key);
+                doubleBetSeatList.Add(entry.Key);
             }
         }
 
-        if (exceptionList.Count <= 0)
+        if (doubleBetSeatList.Count <= 0)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2316,14 +2312,14 @@ public class GameDC : MonoBehaviour, GameCentre
         foreach (KeyValuePair<int, SpinHistory> entry in spinHistoryDict)
         {
             //get lucky numbers
-            var luckyno = entry.Value.luckyNo.ToString();
+            var luckyno = entry.Value.luckyNo;
 
             // The first two digits fill history slot k and the last single digit fills slot k+10.
             // The history lists must have at least k+11 entries.
-            var luckyinner = luckyno.Substring(0, 2);
-            var luckyouter = luckyno.Substring(1, 1);
-            UpdateGamePlayHistory(entry.Key, luckyinner);
-            UpdateGamePlayHistory(entry.Key + 10, luckyouter);
+            var doubleNo = luckyno.Substring(0, 2);
+            var singleNo = luckyno.Substring(1, 1);
+            UpdateGamePlayHistory(entry.Key, doubleNo);
+            UpdateGamePlayHistory(entry.Key + 10, singleNo);
         }
     }
 
@@ -2456,13 +2452,13 @@ public class GameDC : MonoBehaviour, GameCentre
             }
 
             //calculate prevtotalbet on randslots
-            List<string> plist = new List<string>();
+            List<string> prevBetSeatList = new List<string>();
             foreach (string slot in slots)
             {
                 if (seatBetDict.ContainsKey(slot))
                 {
                     prevTotalBet += seatBetDict[slot];
-                    plist.Add(slot);
+                    prevBetSeatList.Add(slot);
                 }
             }
 
@@ -2494,7 +2490,7 @@ public class GameDC : MonoBehaviour, GameCentre
             }
 
             //moving the UI
-            SendRandomBetRequest(section, betArray, GameController.Instance.tripleBetTabIndex, prevTotalBet, plist, total, prevTotalBet);
+            SendRandomBetRequest(section, betArray, GameController.Instance.tripleBetTabIndex, prevTotalBet, prevBetSeatList, total, prevTotalBet);
 
         }
         catch (Exception e)
@@ -2567,8 +2563,8 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             string tabId = Convert.ToString(Math.Floor((Convert.ToInt32(seatNo) / 100f)) * 100);
             int panelTabId = Convert.ToInt32(seatNo.Substring(0, 1));
-            tripleNumberPanelSwitch gb = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tab = gb.GetTabById(panelTabId);
+            tripleNumberPanelSwitch triplePanel = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
+            GameObject tab = triplePanel.GetTabById(panelTabId);
             var obj = tab.transform.Find("InnerFrame/" + seatNo);
             var btn = obj.GetComponent<ButtonDC>();
             btn.OnUndo(chip);
@@ -2599,14 +2595,12 @@ public class GameDC : MonoBehaviour, GameCentre
 
     public void UIUpdate(ISFSObject dt)
     {
-        var obj_ = dt;
-
-        int value = obj_.GetInt("bet");
-        int sectionId = obj_.GetInt("section");
-        string key = obj_.GetText("seatno");
-        GameController.Instance.balance = obj_.GetInt("balance");
+        int value = dt.GetInt("bet");
+        int sectionId = dt.GetInt("section");
+        string key = dt.GetText("seatno");
+        GameController.Instance.balance = dt.GetInt("balance");
         this.UpdateBalance(GameController.Instance.balance);
-        this.UpdateInPlayChips(obj_.GetInt("inplay"));
+        this.UpdateInPlayChips(dt.GetInt("inplay"));
 
         seatBetDict[key] = value;
 
@@ -2616,8 +2610,8 @@ public class GameDC : MonoBehaviour, GameCentre
         {
             string tabId = Convert.ToString(Math.Floor((Convert.ToInt32(key) / 100f)) * 100);
             int panelTabId = Convert.ToInt32(key.Substring(0, 1));
-            tripleNumberPanelSwitch gb = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject tab = gb.GetTabById(panelTabId);
+            tripleNumberPanelSwitch triplePanel = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
+            GameObject tab = triplePanel.GetTabById(panelTabId);
             var obj = tab.transform.Find("InnerFrame/" + key);
             var btn = obj.GetComponent<ButtonDC>();
             btn.valueUpdates(value, false);
@@ -2647,20 +2641,20 @@ public class GameDC : MonoBehaviour, GameCentre
         // Outer and middle both read the first digit. The outer ring's value is the same as the
         // mid wheel's result.
         string str = luckyNo.Substring(0, 1);
-        int outer = int.Parse(str.ToString());
+        int outer = int.Parse(str);
 
         str = luckyNo.Substring(0, 1);
-        int middle = int.Parse(str.ToString());
+        int middle = int.Parse(str);
 
         str = luckyNo.Substring(1, 1);
-        int inner = int.Parse(str.ToString());
+        int inner = int.Parse(str);
         AudioManager.Instance.wheelSpinSound.Play();
 
         Result.text = " ";
 
         spinScriptCS2.temp = middle;
         spinScriptCS3.temp = inner;
-        this.ShowResultTxt(luckyNo.ToString(), totalWon);
+        this.ShowResultTxt(luckyNo, totalWon);
         spinScriptCS2.startRotation(middle.ToString(), 2);
         spinScriptCS3.startRotation(inner.ToString(), 3);
 
@@ -2712,7 +2706,7 @@ public class GameDC : MonoBehaviour, GameCentre
     private void ShowResultTxt(string number, int totalWin)
     {
         Result.gameObject.SetActive(false);
-        Result.text = number.ToString();
+        Result.text = number;
         this.EnableWinLabel(false);
         StartCoroutine(Res(number, totalWin));
     }
